@@ -400,9 +400,22 @@ namespace C1.DataFilter
 		/// <summary>
 		/// Checklist items are read from ItemsSource using the property name as both value and
 		/// display path; both paths are then cleared, so the filter keeps only the loaded items.
+		/// They start selected, and range filters span the data's smallest to largest value.
 		/// </summary>
 		private void InitializeFilterItems(Filter filter, PropertyDescriptor property)
 		{
+			var values = ((IEnumerable)GetItemsSource()).Cast<object>().Select(property.GetValue).ToList();
+			if (filter is RangeFilterBase range && values.Count > 0)
+			{
+				range.Maximum = double.MaxValue;
+				range.Minimum = values.Min(Convert.ToDouble);
+				range.Maximum = values.Max(Convert.ToDouble);
+			}
+			if (filter is DateRangeFilterBase dateRange && values.Count > 0)
+			{
+				dateRange.Minimum = values.Cast<DateTime>().Min();
+				dateRange.Maximum = values.Cast<DateTime>().Max();
+			}
 			if (!(filter is ChecklistFilterBase checkFilter))
 				return;
 			checkFilter.ValueMemberPath = property.Name;
@@ -410,6 +423,7 @@ namespace C1.DataFilter
 			checkFilter.SetItems(ItemsSource);
 			checkFilter.DisplayMemberPath = string.Empty;
 			checkFilter.ValueMemberPath = string.Empty;
+			checkFilter.SelectAll();
 		}
 
 		private void ClearFiltersHandlers()

@@ -187,10 +187,10 @@ namespace C1.DataFilter
             get
             {
                 CombinationExpression expression = new CombinationExpression();
-                // Both bounds are inclusive and are combined with And.
+                // Both bounds are inclusive, the upper one to the last tick of its day, and are combined with And.
                 expression.FilterCombination = C1.CollectionView.FilterCombination.And;
                 expression.Expressions.Add(new OperationExpression() { FilterOperation = C1.CollectionView.FilterOperation.GreaterThanOrEqualTo, Value = LowerValue, PropertyName = PropertyName });
-                expression.Expressions.Add(new OperationExpression() { FilterOperation = C1.CollectionView.FilterOperation.LessThanOrEqualTo, Value = UpperValue, PropertyName = PropertyName });
+                expression.Expressions.Add(new OperationExpression() { FilterOperation = C1.CollectionView.FilterOperation.LessThanOrEqualTo, Value = UpperValue.AddTicks(TimeSpan.TicksPerDay - 1), PropertyName = PropertyName });
                 return expression;
             }
             internal set
