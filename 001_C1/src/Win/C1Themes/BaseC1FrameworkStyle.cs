@@ -176,11 +176,11 @@ namespace C1.Win.C1Themes
                         {
                             case "Padding":
                                 if (Style.Padding == ds.Style.Padding)
-                                    Style.Padding = tp.GetThickness(Root + "\\Padding", Style.Padding);
+                                    Style.Padding = GetThickness(tp, Root + "\\Padding", Style.Padding);
                                 break;
                             case "Margins":
                                 if (Style.Margins == ds.Style.Margins)
-                                    Style.Margins = tp.GetThickness(Root + "\\Margins", Style.Margins);
+                                    Style.Margins = GetThickness(tp, Root + "\\Margins", Style.Margins);
                                 break;
                             case "Font":
                                 // Font does not overload ==, so this is a reference comparison. An

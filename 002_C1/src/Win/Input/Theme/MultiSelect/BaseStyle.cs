@@ -2,6 +2,7 @@ using System.ComponentModel;
 using System.Drawing;
 using C1.Framework;
 using C1.Win.C1Themes.Shared;
+using GradientMode = C1.Framework.GradientMode;
 using C1.Win.C1Themes.Shared.Utils;
 using Point = System.Drawing.Point;
 

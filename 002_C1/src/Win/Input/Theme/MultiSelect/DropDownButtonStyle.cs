@@ -3,6 +3,8 @@ using System.ComponentModel;
 using System.Drawing;
 using C1.Framework;
 using C1.Win.C1Themes.Shared;
+using ImageAlignment = C1.Framework.ImageAlignment;
+using ImageScaling = C1.Framework.ImageScaling;
 using C1.Win.Input.Localization;
 
 namespace C1.Win.Input.Theme.MultiSelect

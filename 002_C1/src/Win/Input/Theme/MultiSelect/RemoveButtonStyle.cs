@@ -3,6 +3,9 @@ using System.Drawing;
 using C1.Framework;
 using C1.Win.Input.Localization;
 using C1.Win.C1Themes.Shared;
+using Alignment = C1.Framework.Alignment;
+using ImageAlignment = C1.Framework.ImageAlignment;
+using ImageScaling = C1.Framework.ImageScaling;
 
 namespace C1.Win.Input.Theme.MultiSelect
 {

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using C1.Framework;
 using C1.Win.C1Themes;
 using C1.Win.C1Themes.Shared;
+using Alignment = C1.Framework.Alignment;
 using C1.Win.Input.Localization;
 using C1.Win.Input.Theme.MultiSelect;
 
