@@ -2,6 +2,8 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using C1.Framework;
+using C1.Win.DataFilter.View.FilterElements.CheckListFilter;
+using C1.Win.Input;
 using Xunit;
 
 namespace C1.Win.Tests
@@ -44,7 +46,10 @@ namespace C1.Win.Tests
             var d = new Element { Width = 10 };
             var e = new Element { Size = new Size(10, 20) };
             var hidden = new Element { Size = new Size(50, 50), Visible = false };
-            foreach (Element x in new[] { a, hidden, b, row })
+            var wrap = new StackWrapPanel(new Style { ChildSpacing = new Size(5, 5) }, true) { Width = 100 };
+            for (int i = 0; i < 3; i++)
+                wrap.Children.Add(new Element { Size = new Size(40, 10) });
+            foreach (Element x in new[] { a, hidden, b, row, wrap })
                 root.Children.Add(x);
             foreach (Element x in new[] { c, d, e })
                 row.Children.Add(x);
@@ -56,6 +61,8 @@ namespace C1.Win.Tests
                 Assert.Equal(new Rectangle(82, 30, 36, 20), row.Bounds);
                 Assert.Equal(new[] { new Rectangle(0, 0, 10, 20), new Rectangle(13, 0, 10, 20), new Rectangle(26, 0, 10, 20) }, new[] { c.Bounds, d.Bounds, e.Bounds });
                 Assert.Equal(new Rectangle(108, 30, 10, 20), view.GetBounds(e));
+                Assert.Equal(new Rectangle(50, 54, 100, 25), wrap.Bounds);
+                Assert.Equal(new[] { new Point(0, 0), new Point(45, 0), new Point(0, 15) }, new[] { wrap.Children[0].Location, wrap.Children[1].Location, wrap.Children[2].Location });
 
                 row.RightToLeft = true;
                 root.Layout();
@@ -107,7 +114,7 @@ namespace C1.Win.Tests
         {
             var root = new ColumnPanel();
             var label = new TextElement("Label");
-            var editor = new TextBoxElement { Text = "abc", Style = new Style { Padding = 3 } };
+            var editor = new SearchEditor { Text = "abc", Style = new Style { Padding = 3 } };
             root.Children.Add(label);
             root.Children.Add(editor);
 
@@ -138,13 +145,40 @@ namespace C1.Win.Tests
         }
 
         [Fact]
+        public void TabMovesTheFocusAmongFocusableElements()
+        {
+            var root = new ColumnPanel();
+            var first = new SearchEditor();
+            var second = new SearchEditor();
+            root.Children.Add(first);
+            root.Children.Add(new CheckButtonElement { Text = "Not focusable" });
+            root.Children.Add(second);
+
+            Show(root, view =>
+            {
+                view.FocusedElement = first;
+                Assert.True(view.IsInputKey(first.Control, Keys.Tab));
+                Assert.False(view.IsInputKey(first.Control, Keys.Tab | Keys.Shift));
+
+                var tab = new KeyEventArgs(Keys.Tab);
+                first.OnKeyDown(tab);
+                Assert.True(tab.Handled);
+                Assert.Same(second, view.FocusedElement);
+                Assert.False(view.IsInputKey(second.Control, Keys.Tab));
+                Assert.True(view.IsInputKey(second.Control, Keys.Enter));
+
+                second.Visible = false;
+                Assert.False(view.IsInputKey(first.Control, Keys.Tab));
+            });
+        }
+
+        [Fact]
         public void ScrollBarPanelScrollsTallerContent()
         {
             var list = new ColumnPanel();
             for (int i = 0; i < 10; i++)
                 list.Children.Add(new Element { Size = new Size(80, 20) });
-            var panel = new ScrollBarPanel { Height = 60, ContentElement = list };
-            panel.ScrollablePanel.HitTestable = true;
+            var panel = new ListScrollBarPanel { MaxHeight = 60, ContentElement = list };
             var root = new ColumnPanel();
             root.Children.Add(panel);
 

@@ -629,7 +629,7 @@ namespace C1.Framework
 		}
 
 		/// <summary>Called on a key press while the element has the focus; Tab moves the focus to the next element.</summary>
-		public virtual void OnKeyDown(KeyEventArgs e) => View?.ProcessElementKey(e);
+		public virtual void OnKeyDown(KeyEventArgs e) => View?.ProcessElementKey(this, e);
 
 		#endregion
 	}
