@@ -78,7 +78,7 @@ namespace C1.Win.Tests
         [Fact]
         public void ButtonClicksOnReleaseOverItAndCheckButtonToggles()
         {
-            var root = new RowPanel();
+            var root = new RowPanel { HitTestable = true };
             var button = new ButtonElement { Text = "OK" };
             var check = new CheckButtonElement { Text = "Check" };
             root.Children.Add(button);
@@ -89,6 +89,10 @@ namespace C1.Win.Tests
             Show(root, view =>
             {
                 Assert.True(button.Width > 0 && check.Left >= button.Width);
+                view.MoveTo(view.CenterOf(button));
+                Assert.True(button.IsHot && root.IsHot);
+                view.MoveTo(new Point(190, 5));
+                Assert.True(!button.IsHot && root.IsHot);
                 view.ClickAt(view.CenterOf(button));
                 Assert.Equal(1, clicks);
                 Assert.False(button.IsPressed);
