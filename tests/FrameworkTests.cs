@@ -22,6 +22,18 @@ namespace C1.Win.Tests
             public Point CenterOf(Element e) { Rectangle r = GetBounds(e); return new Point(r.X + r.Width / 2, r.Y + r.Height / 2); }
         }
 
+        /// <summary>A panel that owns a style and colours it by the state of the element drawn with it.</summary>
+        private class OwnerPanel : RowPanel
+        {
+            protected override bool UpdateStyle(DynamicStyle ds, Element targetElement)
+            {
+                if (ds.Name != "Owned")
+                    return base.UpdateStyle(ds, targetElement);
+                ds.BackColor = targetElement.IsHot ? Color.Green : Color.Yellow;
+                return true;
+            }
+        }
+
         private static void Show(Element root, Action<TestView> test)
         {
             using (var form = new Form { ClientSize = new Size(200, 150) })
@@ -219,8 +231,10 @@ namespace C1.Win.Tests
                 Size = new Size(40, 20),
                 Style = new Style { BackColor = Color.White, Border = 1, BorderColor = Color.Blue, Hot = new Style { BackColor = Color.Red }, Disabled = new Style { BackColor = Color.Gray } }
             };
-            var root = new RowPanel { Style = new Style { Padding = 5 } };
+            var root = new OwnerPanel { Style = new Style { Padding = 5 } };
+            var owned = new ButtonElement { Size = new Size(20, 20), Style = new Style(root) { Name = "Owned" } };
             root.Children.Add(button);
+            root.Children.Add(owned);
 
             Show(root, view =>
             {
@@ -240,6 +254,10 @@ namespace C1.Win.Tests
                 Assert.True(button.IsHot);
                 Assert.Equal(Color.Red.ToArgb(), pixel(center).ToArgb());
                 Assert.Equal(Color.Blue.ToArgb(), pixel(new Point(5, 5)).ToArgb());
+
+                Assert.Equal(Color.Yellow.ToArgb(), pixel(view.CenterOf(owned)).ToArgb());
+                view.MoveTo(view.CenterOf(owned));
+                Assert.Equal(Color.Green.ToArgb(), pixel(view.CenterOf(owned)).ToArgb());
 
                 root.Enabled = false;
                 Assert.Equal(Color.Gray.ToArgb(), pixel(center).ToArgb());
