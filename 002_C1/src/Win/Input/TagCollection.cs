@@ -24,7 +24,7 @@ namespace C1.Win.Input
         /// </summary>
         public void Add(object tag)
         {
-            Add(tag?.ToString());
+            base.Add(tag?.ToString());
         }
 
         /// <summary>
@@ -32,7 +32,7 @@ namespace C1.Win.Input
         /// </summary>
         public bool Remove(object tag)
         {
-            return Remove(tag?.ToString());
+            return base.Remove(tag?.ToString());
         }
 
         /// <summary>

@@ -260,14 +260,13 @@ namespace C1.Win.Input
                     _tagEditorViewModel.ResetTags(newTagsInEditor);
                 }
             }
-            else if (oldTagsInEditor.Length - 1 == newTagsInEditor.Length)
+            else if (oldTagsInEditor.Length + 1 == newTagsInEditor.Length)
             {
                 List<KeyValuePair<int, string>> newTagsInEditorNotExistsInOldTagsInEditor = FindNonExistingInSecondArray(newTagsInEditor, oldTagsInEditor);
                 List<KeyValuePair<int, string>> oldTagsInEditorNotExistsInNewTagsInEditor = FindNonExistingInSecondArray(oldTagsInEditor, newTagsInEditor);
 
-                // The Insert/Remove naming is crossed with the counts here, so these branches go
-                // by the code. With one fewer tag, the single value missing from the old text is
-                // inserted at its index in the new text.
+                // With one more tag, the single value missing from the old text is inserted at its
+                // index in the new text.
                 if (newTagsInEditorNotExistsInOldTagsInEditor.Count == 1 && oldTagsInEditorNotExistsInNewTagsInEditor.Count == 0)
                 {
                     _tagEditorViewModel.InsertTag(newTagsInEditorNotExistsInOldTagsInEditor[0].Key, newTagsInEditorNotExistsInOldTagsInEditor[0].Value);
@@ -277,7 +276,7 @@ namespace C1.Win.Input
                     _tagEditorViewModel.ResetTags(newTagsInEditor);
                 }
             }
-            else if (oldTagsInEditor.Length == newTagsInEditor.Length - 1)
+            else if (oldTagsInEditor.Length - 1 == newTagsInEditor.Length)
             {
                 List<KeyValuePair<int, string>> newTagsInEditorNotExistsInOldTagsInEditor = FindNonExistingInSecondArray(newTagsInEditor, oldTagsInEditor);
                 List<KeyValuePair<int, string>> oldTagsInEditorNotExistsInNewTagsInEditor = FindNonExistingInSecondArray(oldTagsInEditor, newTagsInEditor);

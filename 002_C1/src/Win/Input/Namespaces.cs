@@ -1,0 +1,5 @@
+// Namespaces the Input files import (EditorElement, TagElement, TagTextElement,
+// TagRemoveButtonElement, HeaderFormatElement); the types they use are all in C1.Win.Input,
+// so these hold none.
+namespace C1.Win.Input.Internal { }
+namespace C1.Win.Input.C1Resources { }
