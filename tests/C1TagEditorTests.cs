@@ -180,27 +180,232 @@ namespace C1.Win.Tests
             Show(editor, () =>
             {
                 editor.Tags.Add("a");
-                editor.Tags.Add("b");
                 editor.DisplayMode = DisplayMode.Text;
                 Assert.Empty(Chips(editor));
-                Assert.Equal("a,b,", Box(editor).Text);
+                Assert.Equal("a,", Box(editor).Text);
+                Assert.Equal(new[] { "a" }, editor.Tags.ToArray());
 
                 var changes = new List<NotifyCollectionChangedEventArgs>();
                 editor.Tags.CollectionChanged += (s, e) => changes.Add(e);
-                Box(editor).Select(4, 0);
-                Type(editor, "c,");
-                Assert.Equal(new[] { "a", "b", "c" }, editor.Tags.ToArray());
+                Box(editor).Select(2, 0);
+                Type(editor, "b,");
+                Assert.Equal(new[] { "a", "b" }, editor.Tags.ToArray());
                 Assert.Equal(NotifyCollectionChangedAction.Add, changes.Last().Action);
-                Assert.Equal(2, changes.Last().NewStartingIndex);
+                Assert.Equal(1, changes.Last().NewStartingIndex);
 
+                editor.Tags.Add("c");
+                Assert.Equal("a,b,c,", Box(editor).Text);
                 Box(editor).Select(2, 2);
                 Box(editor).SelectedText = "";
                 Assert.Equal(new[] { "a", "c" }, editor.Tags.ToArray());
                 Assert.Equal(NotifyCollectionChangedAction.Remove, changes.Last().Action);
                 Assert.Equal(1, changes.Last().OldStartingIndex);
 
+                editor.Separator = ";";
+                Assert.Equal("a;c;", Box(editor).Text);
+                Assert.Equal(new[] { "a", "c" }, editor.Tags.ToArray());
                 editor.DisplayMode = DisplayMode.Tag;
                 Assert.Equal(new[] { "a", "c" }, ChipTexts(editor));
+            });
+        }
+
+        [Fact]
+        public void PlaceholderShowsOnlyWhileTheEditorIsEmptyAndUnfocused()
+        {
+            var editor = new C1TagEditor { Placeholder = "Add tags" };
+            var other = new TextBox();
+            Show(editor, () =>
+            {
+                editor.Parent.Controls.Add(other);
+                Assert.Equal("Add tags", Box(editor).Text);
+                Assert.Equal("", editor.Text);
+
+                Type(editor, "a,");
+                other.Focus();
+                Assert.Equal("", Box(editor).Text);
+                Assert.Equal("a,", editor.Text);
+
+                editor.Tags.Clear();
+                Assert.Equal("Add tags", Box(editor).Text);
+            });
+        }
+
+        [Fact]
+        public void TagWrapRemoveButtonsAndHeaderFormatChangeHowChipsShow()
+        {
+            var editor = new C1TagEditor();
+            Show(editor, () =>
+            {
+                foreach (string tag in new[] { "alpha", "beta", "gamma", "delta" })
+                    editor.Tags.Add(tag);
+                editor.tagEditorElement.Layout();
+                Assert.Single(Chips(editor).Select(c => c.Top).Distinct());
+
+                editor.TagWrap = true;
+                editor.tagEditorElement.Layout();
+                Assert.True(Chips(editor).Last().Top >= Chips(editor).First().Bounds.Bottom);
+
+                Assert.All(Chips(editor), c => Assert.True(c.Children[1].Visible));
+                editor.ShowRemoveButton = false;
+                Assert.All(Chips(editor), c => Assert.False(c.Children[1].Visible));
+                editor.Tags.Add("epsilon");
+                Assert.False(Chips(editor).Last().Children[1].Visible);
+
+                editor.HeaderFormat = "{count} tags";
+                editor.MaxHeaderItems = 3;
+                Assert.Empty(Chips(editor));
+                Assert.Equal("5 tags", editor.tagEditorElement.Children.OfType<HeaderFormatElement>().Single().Text);
+                editor.Tags.RemoveAt(0);
+                Assert.Equal("4 tags", editor.tagEditorElement.Children.OfType<HeaderFormatElement>().Single().Text);
+
+                editor.MaxHeaderItems = -1;
+                Assert.Empty(editor.tagEditorElement.Children.OfType<HeaderFormatElement>());
+                Assert.Equal(new[] { "beta", "gamma", "delta", "epsilon" }, ChipTexts(editor));
+            }, 120);
+        }
+
+        private class Person
+        {
+            public string Name { get; set; }
+        }
+
+        [Fact]
+        public void BoundTagsAreTheListsMembersAndFollowItsChanges()
+        {
+            var people = new BindingList<Person> { new Person { Name = "Ann" }, new Person { Name = "Bob" } };
+            var editor = new C1TagEditor();
+            Show(editor, () =>
+            {
+                editor.BindingInfo.DisplayMemberPath = "Name";
+                editor.BindingInfo.DataSource = people;
+                Assert.Equal(new[] { "Ann", "Bob" }, editor.Tags.ToArray());
+                Assert.Equal(new[] { "Ann", "Bob" }, ChipTexts(editor));
+
+                people.Add(new Person { Name = "Cid" });
+                people.RemoveAt(0);
+                Assert.Equal(new[] { "Bob", "Cid" }, ChipTexts(editor));
+
+                editor.BindingInfo.DataSource = null;
+                people.Add(new Person { Name = "Dan" });
+                Assert.Equal(new[] { "Bob", "Cid" }, editor.Tags.ToArray());
+            });
+        }
+
+        [Fact]
+        public void StylesColourTheEditorTagsAndRemoveButtonsByStateAndRaiseStylesChanged()
+        {
+            var editor = new C1TagEditor();
+            int changes = 0;
+            editor.StylesChanged += (s, e) => changes++;
+            Show(editor, () =>
+            {
+                editor.Tags.Add("a");
+                editor.Styles.Common.BackColor = Color.LightYellow;
+                editor.Styles.Tag.BackColor = Color.LightBlue;
+                editor.Styles.Tag.Hot.BackColor = Color.Orange;
+                editor.Styles.Tag.Pressed.BackColor = Color.Red;
+                editor.Styles.Tag.Disabled.BackColor = Color.Gray;
+                editor.Styles.RemoveButton.Hot.ForeColor = Color.Green;
+                Assert.Equal(6, changes);
+
+                TagElement chip = Chips(editor)[0];
+                Element button = chip.Children[1];
+                editor.tagEditorElement.Layout();
+                Rectangle r = View(editor).GetBounds(chip);
+                Point inChip = new Point(r.X + 3, r.Y + r.Height / 2);
+                Assert.Equal(Color.LightYellow.ToArgb(), Pixel(editor, new Point(250, 15)).ToArgb());
+                Assert.Equal(Color.LightBlue.ToArgb(), Pixel(editor, inChip).ToArgb());
+
+                Raise(View(editor), "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, inChip.X, inChip.Y, 0));
+                Assert.Equal(Color.Orange.ToArgb(), Pixel(editor, inChip).ToArgb());
+                Raise(View(editor), "OnMouseDown", Mouse(inChip));
+                Assert.Equal(Color.Red.ToArgb(), Pixel(editor, inChip).ToArgb());
+                Raise(View(editor), "OnMouseUp", Mouse(inChip));
+
+                Point onButton = Center(editor, button);
+                Raise(View(editor), "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, onButton.X, onButton.Y, 0));
+                Assert.True(button.IsHot);
+                Assert.Equal(Color.Green.ToArgb(), ((Bitmap)button.RenderStyle.BackImage).GetPixel(button.RenderStyle.BackImage.Width / 2, button.RenderStyle.BackImage.Height / 2).ToArgb());
+
+                editor.Enabled = false;
+                Assert.Equal(Color.Gray.ToArgb(), Pixel(editor, inChip).ToArgb());
+            });
+        }
+
+        [Fact]
+        public void BorderStyleDrawsTheThemedBorderTheViewsBorderOrNone()
+        {
+            var editor = new C1TagEditor();
+            Show(editor, () =>
+            {
+                editor.BorderColor = Color.Blue;
+                Assert.Equal(Color.Blue.ToArgb(), Pixel(editor, new Point(0, 15)).ToArgb());
+
+                editor.BorderStyle = BorderStyle.None;
+                Assert.Equal(editor.Styles.Common.BackColor.ToArgb(), Pixel(editor, new Point(0, 15)).ToArgb());
+
+                editor.BorderStyle = BorderStyle.Fixed3D;
+                Assert.Equal(BorderStyle.Fixed3D, View(editor).BorderStyle);
+                Assert.Equal(0, editor.tagEditorElement.RenderStyle.Border.Left);
+
+                editor.BorderStyle = BorderStyle.FixedSingle;
+                Assert.Equal(BorderStyle.None, View(editor).BorderStyle);
+                Assert.Equal(Color.Blue.ToArgb(), Pixel(editor, new Point(0, 15)).ToArgb());
+            });
+        }
+
+        [Fact]
+        public void AThemeRecoloursTheEditorAndNoThemeRestoresIt()
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, @"<Theme><C1Input><C1MultiSelect><C1TagEditor>
+                <Common><BorderColor>Red</BorderColor><Background><BackColor>Navy</BackColor></Background></Common>
+                <Tag><ForeColor>Yellow</ForeColor><Background><BackColor>Green</BackColor></Background></Tag>
+                </C1TagEditor></C1MultiSelect></C1Input></Theme>");
+            var editor = new C1TagEditor { BorderStyle = BorderStyle.None };
+            int changes = 0;
+            editor.StylesChanged += (s, e) => changes++;
+            Show(editor, () =>
+            {
+                editor.Tags.Add("a");
+                editor.tagEditorElement.Layout();
+                Rectangle r = View(editor).GetBounds(Chips(editor)[0]);
+                Point inChip = new Point(r.X + 3, r.Y + r.Height / 2);
+                Color back = Pixel(editor, new Point(250, 15)), chipBack = Pixel(editor, inChip);
+
+                editor.ThemeChanged(new C1Theme(file));
+                File.Delete(file);
+                Assert.True(changes > 0);
+                Assert.Equal(BorderStyle.FixedSingle, editor.BorderStyle);
+                Assert.Equal(Color.Red.ToArgb(), Pixel(editor, new Point(0, 15)).ToArgb());
+                Assert.Equal(Color.Navy.ToArgb(), Pixel(editor, new Point(250, 15)).ToArgb());
+                Assert.Equal(Color.Green.ToArgb(), Pixel(editor, inChip).ToArgb());
+                Assert.Equal(Color.Yellow.ToArgb(), Chips(editor)[0].RenderStyle.ForeColor.ToArgb());
+
+                editor.ThemeChanged(null);
+                Assert.Equal(back.ToArgb(), Pixel(editor, new Point(250, 15)).ToArgb());
+                Assert.Equal(chipBack.ToArgb(), Pixel(editor, inChip).ToArgb());
+                Assert.Equal(SystemColors.ControlText.ToArgb(), Chips(editor)[0].RenderStyle.ForeColor.ToArgb());
+            });
+        }
+
+        [Fact]
+        public void MouseAndKeyEventsOfTheInnerPartsReachTheControl()
+        {
+            var editor = new C1TagEditor();
+            var seen = new List<string>();
+            editor.Click += (s, e) => seen.Add("Click");
+            editor.DoubleClick += (s, e) => seen.Add("DoubleClick");
+            editor.MouseDown += (s, e) => seen.Add("MouseDown " + e.Button);
+            editor.KeyDown += (s, e) => seen.Add("KeyDown " + e.KeyCode);
+            Show(editor, () =>
+            {
+                Press(editor, Keys.A);
+                Raise(Box(editor), "OnMouseDown", Mouse(new Point(2, 2), MouseButtons.Right));
+                Raise(View(editor), "OnMouseDown", Mouse(new Point(250, 25)));
+                Raise(View(editor), "OnClick", EventArgs.Empty);
+                Raise(View(editor), "OnDoubleClick", EventArgs.Empty);
+                Assert.Equal(new[] { "KeyDown A", "MouseDown Right", "MouseDown Left", "Click", "DoubleClick" }, seen);
             });
         }
     }

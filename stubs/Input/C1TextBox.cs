@@ -70,7 +70,7 @@ namespace C1.Win.C1Input
             set
             {
                 _foreColor = value;
-                base.ForeColor = Enabled ? value : DisabledForeColor;
+                base.ForeColor = Enabled || DisabledForeColor.IsEmpty ? value : DisabledForeColor;
             }
         }
 

@@ -741,6 +741,7 @@ namespace C1.Win.Input
         private void InitializeComponent()
         {
             ThemeProvider = new TagEditorThemeProvider();
+            ThemeProvider.ControlFont = Font;
             _tagEditorModel = new TagEditorModel();
             _tagEditorViewModel = new TagEditorViewModel(_tagEditorModel);
             _tagEditorViewModel.AutoCompleting += _tagEditorViewModel_AutoCompleting;

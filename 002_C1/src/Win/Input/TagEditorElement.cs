@@ -298,7 +298,8 @@ namespace C1.Win.Input
             }
 
             // The snapshot must be updated after the diff so the next change is compared with this
-            // text. CreateEditorElement resets it whenever the editor is rebuilt.
+            // text. CreateEditorElement resets it whenever the editor is rebuilt, and code that
+            // writes the tags into the editor sets it to that text first.
             _previousText = text;
         }
 
@@ -1081,7 +1082,7 @@ namespace C1.Win.Input
                         tagFromTextInEditor = string.Empty;
 
                     string newText = TagsToText() + tagFromTextInEditor;
-                    _editorElement.Text = newText;
+                    _editorElement.Text = _previousText = newText;
                 }
             }
         }
@@ -1324,7 +1325,7 @@ namespace C1.Win.Input
                 _tagEditorViewModel.AddingTagIndex = 0;
                 if (_editorElement != null)
                 {
-                    _editorElement.Text = text;
+                    _editorElement.Text = _previousText = text;
                 }
             }
 
@@ -1337,7 +1338,7 @@ namespace C1.Win.Input
         {
             if (_editorElement != null)
             {
-                _editorElement.Text = TagsToText();
+                _editorElement.Text = _previousText = TagsToText();
             }
 
             SetDirty(true);
