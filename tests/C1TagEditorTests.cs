@@ -49,12 +49,7 @@ namespace C1.Win.Tests
                 Box(editor).SelectedText = ch.ToString();
         }
 
-        private static KeyEventArgs Press(C1TagEditor editor, Keys key)
-        {
-            var e = new KeyEventArgs(key);
-            Raise(Box(editor), "OnKeyDown", e);
-            return e;
-        }
+        private static void Press(C1TagEditor editor, Keys key) => Raise(Box(editor), "OnKeyDown", new KeyEventArgs(key));
 
         private static Point Center(C1TagEditor editor, Element e)
         {
