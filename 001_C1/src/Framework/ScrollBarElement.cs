@@ -92,6 +92,9 @@ namespace C1.Framework
 			Children.Add(LineUpButton);
 			Children.Add(LineDownButton);
 			Children.Add(Thumb);
+			// The bar places and sizes its parts; a part laid out again (hot, or restyled) keeps that size.
+			foreach (Element e in Children)
+				e.Size = Size.Empty;
 		}
 
 		/// <summary>Gets whether the bar is vertical.</summary>

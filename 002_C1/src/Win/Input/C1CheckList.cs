@@ -377,7 +377,7 @@ namespace C1.Win.Input
             /// <summary>
             /// Resets the theme-related properties.
             /// </summary>
-            protected new void ResetStyles()
+            internal new void ResetStyles()
             {
                 // Detached while the base resets styles so the reset's own changes do not go
                 // through the handler, then reattached to keep the mirror active afterwards.
