@@ -119,6 +119,8 @@ namespace C1.Win.TreeView
             _table.Children.Add(_header);
             _view.ContentElement = _table;
             AutoSizeElement = AutoSizeElement.Both;
+            // Tab leaves the list instead of walking its rows.
+            HandleElementFocus = false;
             base.Element = _view;
             BorderStyle = BorderStyle.FixedSingle;
 
@@ -182,17 +184,18 @@ namespace C1.Win.TreeView
         public bool IsFocusSynchronizedWithSelection { get; set; } = true;
 
         /// <summary>
-        /// Gets or sets how many nodes can be selected; a change clears the selection.
+        /// Gets or sets how many nodes can be selected; a change to single selection unselects all nodes.
         /// </summary>
         public C1TreeViewSelectionMode SelectionMode
         {
             get { return _selectionMode; }
             set
             {
-                if (_selectionMode == value)
-                    return;
-                foreach (C1TreeNode node in Nodes.Where(n => n.Selected).ToArray())
-                    node.Selected = false;
+                if (_selectionMode != value && value == C1TreeViewSelectionMode.Single)
+                {
+                    foreach (C1TreeNode node in Nodes.Where(n => n.Selected).ToArray())
+                        node.Selected = false;
+                }
                 _selectionMode = value;
             }
         }
