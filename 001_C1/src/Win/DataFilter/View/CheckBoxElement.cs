@@ -101,7 +101,7 @@ namespace C1.Win.DataFilter.View
                     else
                     {
                         style = Theme.CheckBox.Glyph.Checked.GetStyle();
-                        glyphState = IsRadio ? Glyphs.RadioCheckedNormal : Glyphs.CheckBoxCheckedNormal;
+                        glyphState = IsRadio ? Glyphs.RadioChecked : Glyphs.CheckBoxChecked;
                     }
                     break;
                 case CheckState.Indeterminate:
@@ -135,7 +135,7 @@ namespace C1.Win.DataFilter.View
                     else
                     {
                         style = Theme.CheckBox.Glyph.Unchecked.GetStyle();
-                        glyphState = IsRadio ? Glyphs.RadioUncheckedNormal : Glyphs.CheckBoxUncheckedNormal;
+                        glyphState = IsRadio ? Glyphs.RadioUnchecked : Glyphs.CheckBoxUnchecked;
                     }
                     break;
             }

@@ -1,6 +1,6 @@
 using C1.DataFilter;
 using C1.Framework;
-using C1.Win.DataFilter.Localization.Strings;
+using static C1.Win.DataFilter.Localization.Strings;
 using C1.Win.DataFilter.Styles;
 using C1.Win.DataFilter.View.FilterElements.CheckListFilter;
 using System;
