@@ -61,12 +61,11 @@ namespace C1.Win.Tests
         }
 
         [Fact]
-        public void GeneratedFiltersStartFromTheDataAndOnlyTheBoolFilterHidesRows()
+        public void GeneratedFiltersStartFromTheDataAndHideNoRow()
         {
             var model = Generate();
-            Assert.Equal("5,40", Passing(model));
-            model.Filters.RemoveAt(0);
             Assert.Equal("1,5,12,40,200", Passing(model));
+            model.Filters.RemoveAt(0);
 
             var count = (RangeFilter)model.Filters[0];
             var price = (RangeFilter)model.Filters[1];

@@ -6,7 +6,7 @@ namespace C1.Win.DataFilter
     /// <summary>
     /// Makes the filter of a property: a <see cref="BoolFilter"/>, <see cref="RangeFilter"/>,
     /// <see cref="ChecklistFilter"/> or <see cref="DateRangeFilter"/>, headed by the property name and marked
-    /// auto-generated.
+    /// auto-generated. A bool filter applies only while checked, so a new one hides no row.
     /// </summary>
     internal class FilterInitializer : FilterInitializerBase
     {
@@ -17,7 +17,7 @@ namespace C1.Win.DataFilter
 
         protected override BoolFilterBase GetBoolFilter(PropertyDescriptor property)
         {
-            return new BoolFilter(property.Name, true) { HeaderText = property.Name };
+            return new BoolFilter(property.Name, true) { HeaderText = property.Name, DefaultValue = false, IgnoreDefault = false };
         }
 
         protected override RangeFilterBase GetRangeFilter(PropertyDescriptor property)

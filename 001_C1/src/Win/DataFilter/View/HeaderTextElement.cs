@@ -37,7 +37,7 @@ namespace C1.Win.DataFilter.View
 					if (e.Cancel)
 						return string.Empty;
 
-					return accordionElement.Filter.ToolTip;
+					return e.ToolTip;
 				}
 
 				return string.Empty;

@@ -138,6 +138,7 @@ namespace C1.Win.DataFilter.View.FilterElements.CheckListFilter
                 var theme = ((DataFilterView)dfv).Theme;
                 ApplyStyle(theme);
             }
+            OnSelectionChanged();
         }
 
         /// <summary>

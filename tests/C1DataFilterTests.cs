@@ -1,0 +1,146 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using C1.CollectionView;
+using C1.DataFilter;
+using C1.Framework;
+using C1.Win.Calendar;
+using C1.Win.C1Themes;
+using C1.Win.DataFilter;
+using C1.Win.DataFilter.View;
+using C1.Win.DataFilter.View.FilterElements.CheckListFilter;
+using C1.Win.DataFilter.View.FilterElements.RangeFilter;
+using Xunit;
+
+
+namespace C1.Win.Tests
+{
+    public class C1DataFilterTests
+    {
+        public class Row
+        {
+            public bool Active { get; set; }
+            public int Count { get; set; }
+            public DateTime Date { get; set; }
+            public string Name { get; set; }
+        }
+
+        private static List<Row> Rows() => new List<Row>
+        {
+            new Row { Active = true, Count = 1, Date = new DateTime(2024, 1, 1), Name = "Red" },
+            new Row { Active = false, Count = 5, Date = new DateTime(2024, 1, 5), Name = "Green" },
+            new Row { Active = true, Count = 12, Date = new DateTime(2024, 1, 10), Name = "Blue" },
+            new Row { Active = false, Count = 40, Date = new DateTime(2024, 1, 5), Name = "Red" },
+            new Row { Active = true, Count = 200, Date = new DateTime(2024, 1, 20), Name = "Green" },
+        };
+
+        /// <summary>
+        /// Shows a data filter generating its filters from the rows beside a grid bound to the rows that pass.
+        /// </summary>
+        private static void Show(Action<C1DataFilter, DataGridView, XView> test, Action<C1DataFilter> setUp = null)
+        {
+            using (var form = new Form { ClientSize = new Size(700, 800) })
+            {
+                var dataFilter = new C1DataFilter { Dock = DockStyle.Left, Width = 320, AutoGenerateFilters = true, HeaderText = "Filters" };
+                var grid = new DataGridView { Dock = DockStyle.Fill };
+                form.Controls.Add(grid);
+                form.Controls.Add(dataFilter);
+                setUp?.Invoke(dataFilter);
+                form.Show();
+                dataFilter.DataSource = Rows();
+                grid.DataSource = dataFilter.View;
+                var view = (XView)dataFilter.Controls[0];
+                view.Element.Layout();
+                test(dataFilter, grid, view);
+            }
+        }
+
+        // The rows the grid shows, by their Count.
+        private static string Shown(DataGridView grid) => string.Join(",", grid.Rows.Cast<DataGridViewRow>().Select(r => ((Row)r.DataBoundItem).Count));
+
+        private static IEnumerable<T> Find<T>(Element e) where T : Element
+        {
+            if (e is T t)
+                yield return t;
+            foreach (Element child in e.Children)
+                foreach (T found in Find<T>(child))
+                    yield return found;
+        }
+
+        private static T Item<T>(XView view, int index) where T : Element => (T)Find<AccordionElement>(view.Element).ElementAt(index).FilterElement;
+
+        private static object Call(object target, string method, params object[] args) =>
+            target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, args);
+
+        private static void Mouse(XView view, string method, Point p, MouseButtons button = MouseButtons.Left) =>
+            Call(view, method, new MouseEventArgs(button, 1, p.X, p.Y, 0));
+
+        private static Point Center(XView view, Element e)
+        {
+            view.Element.Layout();
+            Rectangle r = view.GetBounds(e);
+            return new Point(r.X + r.Width / 2, r.Y + r.Height / 2);
+        }
+
+        private static void Click(XView view, Element e)
+        {
+            Point p = Center(view, e);
+            Mouse(view, "OnMouseMove", p, MouseButtons.None);
+            Mouse(view, "OnMouseDown", p);
+            Mouse(view, "OnMouseUp", p);
+        }
+
+        // Types a whole text into an editor and presses Enter.
+        private static void Type(TextBoxElement editor, string text)
+        {
+            editor.Text = text;
+            Call(editor.Control, "OnKeyDown", new KeyEventArgs(Keys.Return));
+        }
+
+        private static ButtonElement Day(C1CalendarView calendar, int day) =>
+            Find<ButtonElement>(((XView)calendar.Controls[0]).Element).First(b => b.IsEnabled && b.Text == day.ToString());
+
+        [Fact]
+        public void GeneratedFiltersShowOneHeadedItemEachAndTheGridEveryRow()
+        {
+            Show((dataFilter, grid, view) =>
+            {
+                var items = Find<AccordionElement>(view.Element).ToList();
+                Assert.Equal(new[] { "Active", "Count", "Date", "Name" }, items.Select(i => Find<HeaderTextElement>(i).Single().Text));
+                Assert.Equal(new[] { typeof(BoolFilterElement), typeof(RangeFilterElement), typeof(DateRangeFilterElement), typeof(CheckListFilterElement) },
+                    items.Select(i => i.FilterElement.GetType()));
+                Assert.All(items, i => Assert.True(i.IsVisible && i.Height > 0));
+                Assert.Equal("1,5,12,40,200", Shown(grid));
+            });
+        }
+
+        [Fact]
+        public void BoolCheckBoxRangeThumbAndRangeEditorNarrowTheGrid()
+        {
+            Show((dataFilter, grid, view) =>
+            {
+                Click(view, Item<BoolFilterElement>(view, 0));
+                Assert.Equal("1,12,200", Shown(grid));
+
+                var range = (RangeFilter)dataFilter.Filters[1];
+                var slider = Find<RangeSliderElement>(Item<RangeFilterElement>(view, 1)).Single();
+                ThumbElement upper = Find<ThumbElement>(slider).Last();
+                Mouse(view, "OnMouseMove", Center(view, upper), MouseButtons.None);
+                Mouse(view, "OnMouseDown", Center(view, upper));
+                Mouse(view, "OnMouseMove", Center(view, slider));
+                Assert.Equal(200, range.UpperValue);
+                Mouse(view, "OnMouseUp", Center(view, slider));
+                Assert.InRange(range.UpperValue, 13, 199);
+                Assert.Equal("1,12", Shown(grid));
+
+                Type(Find<NumericEditor>(Item<RangeFilterElement>(view, 1)).First(), "10");
+                Assert.Equal(10, range.LowerValue);
+                Assert.Equal("12", Shown(grid));
+            });
+        }
+    }
+}
