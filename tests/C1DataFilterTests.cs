@@ -13,7 +13,9 @@ using C1.Win.C1Themes;
 using C1.Win.DataFilter;
 using C1.Win.DataFilter.View;
 using C1.Win.DataFilter.View.FilterElements.CheckListFilter;
+using C1.Win.DataFilter.View.FilterElements.DateRangeFilter;
 using C1.Win.DataFilter.View.FilterElements.RangeFilter;
+using DateEditorElement = C1.Win.DataFilter.View.FilterElements.DateRangeFilter.EditorElement;
 using Xunit;
 
 
@@ -140,6 +142,106 @@ namespace C1.Win.Tests
                 Type(Find<NumericEditor>(Item<RangeFilterElement>(view, 1)).First(), "10");
                 Assert.Equal(10, range.LowerValue);
                 Assert.Equal("12", Shown(grid));
+            });
+        }
+
+        [Fact]
+        public void DateRangeEditorsAndDropDownCalendarNarrowTheGrid()
+        {
+            Show((dataFilter, grid, view) =>
+            {
+                var dates = (DateRangeFilter)dataFilter.Filters[2];
+                var element = Item<DateRangeFilterElement>(view, 2);
+                Type(Find<DateEditor>(element).First(), new DateTime(2024, 1, 4).ToShortDateString());
+                Assert.Equal(new DateTime(2024, 1, 4), dates.LowerValue);
+                Assert.Equal("5,12,40,200", Shown(grid));
+
+                var upper = Find<DateEditorElement>(element).Last();
+                Click(view, Find<DropDownButtonElement>(upper).Single());
+                Assert.True(upper.IsDroppedDown);
+                var host = (DropDownCalendarHost)typeof(DateEditorElement).GetField("_dropDownHost", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(upper);
+                C1CalendarView calendar = host.Calendar;
+                Assert.Equal(new[] { new DateTime(2024, 1, 20) }, calendar.SelectedDates);
+                Click((XView)calendar.Controls[0], Day(calendar, 10));
+                Assert.False(upper.IsDroppedDown);
+                Assert.Equal(new DateTime(2024, 1, 10), dates.UpperValue.Date);
+                Assert.Equal("5,12,40", Shown(grid));
+            });
+        }
+
+        [Fact]
+        public void ChecklistItemsSearchBoxSelectAllAndMoreLessNarrowTheGrid()
+        {
+            Show((dataFilter, grid, view) =>
+            {
+                var element = Item<CheckListFilterElement>(view, 3);
+                var items = Find<CheckListItemElement>(element).ToList();
+                CheckListItemElement selectAll = items[0], red = items[1], green = items[2], blue = items[3];
+                ButtonElement moreLess = Find<ButtonElement>(element).Last();
+                Assert.Equal(new[] { "Red", "Green" }, items.Where(i => i.IsVisible).Select(i => i.Text));
+                Assert.Equal("More", moreLess.Text);
+
+                Click(view, moreLess);
+                Assert.Equal(new[] { "Unselect All", "Red", "Green", "Blue" }, items.Where(i => i.IsVisible).Select(i => i.Text));
+                Assert.Equal("Less", moreLess.Text);
+                Click(view, red);
+                Assert.Equal(CheckState.Indeterminate, selectAll.CheckState);
+                Assert.Equal("5,12,200", Shown(grid));
+
+                Find<SearchEditor>(element).Single().Text = "gr";
+                Assert.Equal(new[] { green }, items.Where(i => i.IsVisible));
+                Click(view, green);
+                Assert.Equal("12", Shown(grid));
+                Find<SearchEditor>(element).Single().Text = "";
+                Assert.True(selectAll.IsVisible);
+
+                Assert.Equal("Unselect All", selectAll.Text);
+                Click(view, selectAll);
+                Assert.Equal("", Shown(grid));
+                Assert.Equal("Select All", selectAll.Text);
+                Click(view, selectAll);
+                Assert.Equal("1,5,12,40,200", Shown(grid));
+                Click(view, moreLess);
+                Assert.False(blue.IsVisible);
+            }, dataFilter => dataFilter.FilterAutoGenerating += (s, e) =>
+            {
+                if (e.Filter is ChecklistFilter names)
+                {
+                    names.DisplayedItems = 2;
+                    names.ShowSearchBox = true;
+                }
+            });
+        }
+
+        [Fact]
+        public void DaysPickedInACalendarFilterAndACustomFiltersControlNarrowTheGrid()
+        {
+            var big = new CheckBox { Text = "Big" };
+            var custom = new CustomFilter { HeaderText = "Custom", Control = big };
+            big.CheckedChanged += (s, e) => custom.Condition = big.Checked
+                ? new OperationExpression { PropertyName = "Count", FilterOperation = FilterOperation.GreaterThanOrEqualTo, Value = 10 } : null;
+            Show((dataFilter, grid, view) =>
+            {
+                dataFilter.Filters.Add(custom);
+                var calendar = (C1CalendarView)Item<CalendarFilterElement>(view, 2).Control;
+                Assert.Same(view, calendar.Parent);
+                Click((XView)calendar.Controls[0], Day(calendar, 5));
+                Assert.Equal("5,40", Shown(grid));
+                Click((XView)calendar.Controls[0], Day(calendar, 20));
+                Assert.Equal("5,40,200", Shown(grid));
+                Click((XView)calendar.Controls[0], Day(calendar, 5));
+                Assert.Equal("200", Shown(grid));
+                Click((XView)calendar.Controls[0], Day(calendar, 5));
+
+                view.Element.Layout();
+                Assert.Same(view, big.Parent);
+                Assert.True(big.Visible && Item<CustomFilterElement>(view, 4).Height >= big.Height);
+                big.Checked = true;
+                Assert.Equal("40,200", Shown(grid));
+            }, dataFilter => dataFilter.FilterAutoGenerating += (s, e) =>
+            {
+                if (e.Property.Name == "Date")
+                    e.Filter = new CalendarFilter("Date", true) { MinDate = new DateTime(2024, 1, 1), MaxDate = new DateTime(2024, 1, 31), MaxSelectionCount = 2 };
             });
         }
     }

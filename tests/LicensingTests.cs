@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using C1.Util.Licensing;
 using Xunit;
@@ -10,6 +11,8 @@ namespace C1.Win.Tests
         [Fact]
         public void ValidateWithoutLicenceRunsAsEvaluationAndAboutBoxSaysSo()
         {
+            // A control made by another test may have validated first; the evaluation is told once a process.
+            typeof(ProviderInfo).GetField("_nagged", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
             LicenseInfo li = ProviderInfo.Validate(typeof(LicensingTests), this);
 
             Assert.False(li.IsValid);

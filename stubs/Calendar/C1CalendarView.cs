@@ -37,6 +37,7 @@ namespace C1.Win.Calendar
         private CalendarWeekRule _weekRule = CalendarWeekRule.FirstDay;
         private bool _showToday = true, _showArrowButtons = true, _showWeekNumbers;
         private int _maxSelectionCount = 1;
+        private Size _preferredSize;
 
         /// <summary>
         /// Creates a calendar showing the current month.
@@ -76,7 +77,7 @@ namespace C1.Win.Calendar
                     _days[w + 1, d + 1].Element = button;
                 }
             }
-            _today = new ButtonElement { Style = new Style { Padding = new Thickness(2), Hot = Theme.Day.Hot } };
+            _today = new ButtonElement { Style = new Style { Padding = new Thickness(2), Hot = Theme.Day.Hot, Disabled = Theme.Day.Disabled } };
             _today.Click += (s, e) => PickDay(DateTime.Today, false);
             _root.Children.Add(_header);
             _root.Children.Add(_days);
@@ -86,9 +87,9 @@ namespace C1.Win.Calendar
             _view.Element = _root;
             _month = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1);
             Theme.Common.StyleChanged += (s, e) => UpdateSizes();
-            UpdateSizes();
             ShowMonth(_month);
-            Size = GetPreferredSize(Size.Empty);
+            UpdateSizes();
+            Width = _preferredSize.Width;
         }
 
         #region Properties
@@ -273,8 +274,7 @@ namespace C1.Win.Calendar
         }
 
         /// <summary>
-        /// Sizes the cells to the font, then the calendar to its month: an auto-sized calendar in both
-        /// directions, any other in height.
+        /// Sizes the cells to the font, then the calendar to its month.
         /// </summary>
         private void UpdateSizes()
         {
@@ -286,11 +286,22 @@ namespace C1.Win.Calendar
                 e.Size = cell;
             _title.Size = new Size(cell.Width * (_showWeekNumbers ? 6 : 5), cell.Height);
             _today.Visible = _showToday;
-            Size size = GetPreferredSize(Size.Empty);
-            if (AutoSize)
-                Size = size;
-            else
-                Height = size.Height;
+            _preferredSize = GetPreferredSize(Size.Empty);
+            Size = _preferredSize;
+        }
+
+        /// <summary>
+        /// Keeps the calendar as high as its month, and an auto-sized calendar as wide.
+        /// </summary>
+        protected override void SetBoundsCore(int x, int y, int width, int height, BoundsSpecified specified)
+        {
+            if (!_preferredSize.IsEmpty)
+            {
+                height = _preferredSize.Height;
+                if (AutoSize)
+                    width = _preferredSize.Width;
+            }
+            base.SetBoundsCore(x, y, width, height, specified);
         }
 
         /// <summary>

@@ -87,7 +87,7 @@ namespace C1.Framework
 
 		internal override Size MeasureContent(Graphics g) => _control?.Size ?? Size.Empty;
 
-		/// <summary>Places the control over the element's content area and shows it while the element is visible.</summary>
+		/// <summary>Places the control over the element's content area, once the element is laid out, and shows it while the element is visible.</summary>
 		internal void SyncControl(XView view)
 		{
 			if (_control == null || _control.Parent != view)
@@ -95,8 +95,9 @@ namespace C1.Framework
 			_syncing = true;
 			try
 			{
+				// An element not laid out yet would squeeze the control, whose size it measures, to nothing.
 				Rectangle r = RenderStyle.Insets.Deflate(view.GetBounds(this));
-				if (_control.Bounds != r)
+				if (_control.Bounds != r && !IsDirty)
 					_control.Bounds = r;
 				bool visible = IsVisible;
 				if (_control.Visible != visible)

@@ -384,7 +384,7 @@ namespace C1.Framework
 			Element e = this;
 			for (; e._parent != null; e = e._parent)
 				e._parent._dirty = true;
-			e.RootOf?.ElementInvalidated();
+			e.RootOf?.ElementDirtied(this);
 		}
 
 		/// <summary>
