@@ -244,5 +244,153 @@ namespace C1.Win.Tests
                     e.Filter = new CalendarFilter("Date", true) { MinDate = new DateTime(2024, 1, 1), MaxDate = new DateTime(2024, 1, 31), MaxSelectionCount = 2 };
             });
         }
+
+        [Fact]
+        public void HeaderClickCollapsesAndExpandsAFilterAndHeadersShowTheirTexts()
+        {
+            Show((dataFilter, grid, view) =>
+            {
+                var header = (TextElement)view.Element.Children[0];
+                var count = Find<AccordionElement>(view.Element).ElementAt(1);
+                var date = Find<AccordionElement>(view.Element).ElementAt(2);
+                int top = date.Top;
+                Click(view, Find<ButtonElement>(Find<AccordionElementHeader>(count).Single()).Single());
+                Assert.False(dataFilter.Filters[1].Expanded || count.FilterElement.IsVisible);
+                view.Element.Layout();
+                Assert.True(date.Top < top);
+                Click(view, Find<ButtonElement>(Find<AccordionElementHeader>(count).Single()).Single());
+                Assert.True(dataFilter.Filters[1].Expanded && count.FilterElement.IsVisible);
+                view.Element.Layout();
+                Assert.Equal(top, date.Top);
+
+                Assert.Equal("Filters", header.Text);
+                dataFilter.HeaderText = "Rows";
+                dataFilter.Filters[1].HeaderText = "Quantity";
+                Assert.Equal(new[] { "Rows", "Quantity" }, new[] { header.Text, Find<HeaderTextElement>(count).Single().Text });
+                dataFilter.ShowHeader = false;
+                dataFilter.Filters[1].ShowHeader = false;
+                view.Element.Layout();
+                Assert.False(header.IsVisible || Find<AccordionElementHeader>(count).Single().IsVisible);
+                Assert.True(date.Top < top);
+            });
+        }
+
+        [Fact]
+        public void WithoutAutoApplyTheGridChangesOnlyOnApplyFilter()
+        {
+            Show((dataFilter, grid, view) =>
+            {
+                dataFilter.AutoApply = false;
+                Click(view, Item<BoolFilterElement>(view, 0));
+                Assert.True(((BoolFilter)dataFilter.Filters[0]).Value);
+                Assert.Equal("1,5,12,40,200", Shown(grid));
+                dataFilter.ApplyFilter();
+                Assert.Equal("1,12,200", Shown(grid));
+            });
+        }
+
+        [Fact]
+        public void BeforeTooltipShowGetsTheHoveredElementsValueAndItsHandlersTextIsShown()
+        {
+            Show((dataFilter, grid, view) =>
+            {
+                var values = new List<object>();
+                dataFilter.BeforeTooltipShow += (s, e) =>
+                {
+                    Assert.Same(dataFilter, s);
+                    values.Add(e.Value);
+                    e.ToolTip = e.Filter.PropertyName + ": " + e.Value;
+                };
+                var toolTip = typeof(XView).GetField("_toolTip", BindingFlags.NonPublic | BindingFlags.Instance);
+                Func<Element, string> hover = e =>
+                {
+                    Mouse(view, "OnMouseMove", Center(view, e), MouseButtons.None);
+                    return ((ToolTip)toolTip.GetValue(view))?.GetToolTip(view);
+                };
+                dataFilter.Filters[1].ToolTip = "How many";
+                Assert.Equal("Count: How many", hover(Find<HeaderTextElement>(view.Element).ElementAt(1)));
+                Assert.Equal("Count: 200", hover(Find<ThumbElement>(Item<RangeFilterElement>(view, 1)).Last()));
+                Assert.Equal("Name: Green", hover(Find<CheckListItemElement>(Item<CheckListFilterElement>(view, 3)).ElementAt(2)));
+                Assert.Equal(new object[] { "How many", 200d, "Green" }, values);
+            });
+        }
+
+        [Fact]
+        public void TabMovesTheFocusThroughTheFiltersEditorsInOrder()
+        {
+            Show((dataFilter, grid, view) =>
+            {
+                dataFilter.Filters.Add(new CalendarFilter("Date", false));
+                view.Element.Layout();
+                Func<Keys, bool> press = keys => (bool)Call(dataFilter, "ProcessDialogKey", keys);
+                var focused = new List<Element>();
+                for (int i = 0; i < 10; i++)
+                {
+                    Assert.True(press(Keys.Tab));
+                    focused.Add(view.FocusedElement);
+                }
+                Assert.Equal(new[] { typeof(BoolFilterElement), typeof(NumericEditor), typeof(NumericEditor), typeof(DateEditor), typeof(DateEditor),
+                    typeof(CheckListItemElement), typeof(CheckListItemElement), typeof(CheckListItemElement), typeof(CheckListItemElement), typeof(CalendarFilterElement) },
+                    focused.Select(e => e.GetType()));
+                Assert.Equal(new[] { "Unselect All", "Red", "Green", "Blue" }, focused.OfType<CheckListItemElement>().Select(e => e.Text));
+                Assert.True(((CalendarFilterElement)focused[9]).Control.ContainsFocus);
+                Assert.True(press(Keys.Tab | Keys.Shift));
+                Assert.Same(focused[8], view.FocusedElement);
+                Assert.True(press(Keys.Tab | Keys.Shift));
+                Assert.Same(focused[7], view.FocusedElement);
+                press(Keys.Tab);
+                press(Keys.Tab);
+                press(Keys.Tab);
+                Assert.False(dataFilter.ContainsFocus);
+            });
+        }
+
+        [Fact]
+        public void ThemeObjectRecoloursHeaderCaptionsAndEditorsAndNullBringsTheDefaultsBack()
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, @"<Theme><C1DataFilter><C1DataFilter>
+                <Header><ForeColor>Red</ForeColor></Header>
+                <FilterCaption><BackColor>Navy</BackColor><ForeColor>White</ForeColor></FilterCaption>
+                <Editor><BackColor>LightYellow</BackColor></Editor>
+                </C1DataFilter></C1DataFilter>
+                <C1CalendarView><SelectedDay><BackColor>Green</BackColor></SelectedDay></C1CalendarView></Theme>");
+            var theme = new C1Theme(file);
+            File.Delete(file);
+            Show((dataFilter, grid, view) =>
+            {
+                dataFilter.Filters.Add(new CalendarFilter("Date", false) { SelectedDates = new[] { DateTime.Today } });
+                var header = (TextElement)view.Element.Children[0];
+                var caption = Find<AccordionElementHeader>(view.Element).First();
+                var editor = Find<NumericEditor>(view.Element).First();
+                var calendar = (C1CalendarView)Find<CalendarFilterElement>(view.Element).Single().Control;
+                Func<Element, Color> back = Element.GetBackColor;
+                var defaults = new[] { header.RenderStyle.ForeColor, back(caption), Element.GetForeColor(Find<HeaderTextElement>(caption).Single()), back(editor), calendar.Theme.SelectedDay.BackColor };
+
+                dataFilter.ThemeChanged(theme);
+                Assert.Equal(new[] { Color.Red, Color.Navy, Color.White, Color.LightYellow, Color.Green }.Select(c => c.ToArgb()),
+                    new[] { header.RenderStyle.ForeColor, back(caption), Element.GetForeColor(Find<HeaderTextElement>(caption).Single()), back(editor), calendar.Theme.SelectedDay.BackColor }.Select(c => c.ToArgb()));
+                Assert.Equal(Color.LightYellow.ToArgb(), editor.Control.BackColor.ToArgb());
+
+                dataFilter.ThemeChanged(null);
+                Assert.Equal(defaults, new[] { header.RenderStyle.ForeColor, back(caption), Element.GetForeColor(Find<HeaderTextElement>(caption).Single()), back(editor), calendar.Theme.SelectedDay.BackColor });
+            });
+        }
+
+        [Fact]
+        public void DataSourceThatIsNotAListShowsNoFilters()
+        {
+            using (var form = new Form())
+            {
+                var dataFilter = new C1DataFilter { AutoGenerateFilters = true, DataSource = 42 };
+                form.Controls.Add(dataFilter);
+                form.Show();
+                dataFilter.GenerateFilters(true);
+                dataFilter.ApplyFilter();
+                Assert.Empty(dataFilter.Filters);
+                Assert.Empty(Find<AccordionElement>(((XView)dataFilter.Controls[0]).Element));
+                Assert.Null(dataFilter.View);
+            }
+        }
     }
 }
