@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel.Design;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -11,6 +12,7 @@ using C1.Framework;
 using C1.Win.Calendar;
 using C1.Win.C1Themes;
 using C1.Win.DataFilter;
+using C1.Win.DataFilter.Design;
 using C1.Win.DataFilter.View;
 using C1.Win.DataFilter.View.FilterElements.CheckListFilter;
 using C1.Win.DataFilter.View.FilterElements.DateRangeFilter;
@@ -280,12 +282,17 @@ namespace C1.Win.Tests
         {
             Show((dataFilter, grid, view) =>
             {
+                var raised = new List<string>();
+                dataFilter.FilterValueChanged += (s, e) => raised.Add("value " + e.Filter.PropertyName + (s == dataFilter));
+                dataFilter.FilterChanging += (s, e) => raised.Add("changing" + (s == dataFilter));
+                dataFilter.FilterChanged += (s, e) => raised.Add("changed" + (s == dataFilter));
                 dataFilter.AutoApply = false;
                 Click(view, Item<BoolFilterElement>(view, 0));
                 Assert.True(((BoolFilter)dataFilter.Filters[0]).Value);
                 Assert.Equal("1,5,12,40,200", Shown(grid));
                 dataFilter.ApplyFilter();
                 Assert.Equal("1,12,200", Shown(grid));
+                Assert.Equal(new[] { "value ActiveTrue", "changingTrue", "changedTrue" }, raised);
             });
         }
 
@@ -391,6 +398,75 @@ namespace C1.Win.Tests
                 Assert.Empty(Find<AccordionElement>(((XView)dataFilter.Controls[0]).Element));
                 Assert.Null(dataFilter.View);
             }
+        }
+
+        [Fact]
+        public void DesignerVerbsEditGenerateAndRemoveFilters()
+        {
+            using (var surface = new DesignSurface(typeof(Form)))
+            {
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var dataFilter = (C1DataFilter)host.CreateComponent(typeof(C1DataFilter));
+                var designer = (C1DataFilterDesigner)host.GetDesigner(dataFilter);
+                dataFilter.AutoGenerateFilters = true;
+                dataFilter.DataSource = Rows();
+                Assert.Empty(dataFilter.Filters);
+                Assert.Equal(new[] { "Edit filters", "Generate filters", "Remove filters", "About C1DataFilter" }, designer.Verbs.Cast<DesignerVerb>().Select(v => v.Text));
+
+                designer.Verbs[1].Invoke();
+                Assert.Equal(new[] { "Active", "Count", "Date", "Name" }, dataFilter.Filters.Select(f => f.HeaderText));
+                designer.Verbs[2].Invoke();
+                Assert.Empty(dataFilter.Filters);
+
+                var dialogs = new List<Form>();
+                using (var timer = new Timer { Interval = 100 })
+                {
+                    timer.Tick += (s, e) =>
+                    {
+                        dialogs.AddRange(Application.OpenForms.Cast<Form>().Where(f => f.Modal));
+                        dialogs.ForEach(f => f.Close());
+                    };
+                    timer.Start();
+                    designer.Verbs[0].Invoke();
+                }
+                Assert.StartsWith(typeof(CollectionEditor).FullName, dialogs.Single().GetType().FullName);
+            }
+        }
+
+        [Fact]
+        public void FiltersMovedReplacedRemovedAndClearedInCodeShowAtTheirIndex()
+        {
+            Show((dataFilter, grid, view) =>
+            {
+                Func<string> headers = () => string.Join(",", Find<HeaderTextElement>(view.Element).Select(h => h.Text));
+                dataFilter.Filters.Move(0, 3);
+                Assert.Equal("Count,Date,Name,Active", headers());
+                dataFilter.Filters[1] = new CalendarFilter("Date", false) { HeaderText = "Day" };
+                Assert.Equal("Count,Day,Name,Active", headers());
+                Assert.IsType<CalendarFilterElement>(Item<Element>(view, 1));
+                dataFilter.Filters.RemoveAt(0);
+                Assert.Equal("Day,Name,Active", headers());
+                dataFilter.Filters.Clear();
+                Assert.Equal("", headers());
+                dataFilter.GenerateFilters(true);
+                Assert.Equal("Active,Count,Date,Name", headers());
+            });
+        }
+
+        [Fact]
+        public void FiltersAreGeneratedOnceInitializationEnds()
+        {
+            var dataFilter = new C1DataFilter();
+            var generated = 0;
+            dataFilter.FilterAutoGenerating += (s, e) => generated++;
+            dataFilter.BeginInit();
+            dataFilter.AutoGenerateFilters = true;
+            dataFilter.DataSource = Rows();
+            Assert.Empty(dataFilter.Filters);
+            dataFilter.EndInit();
+            Assert.Equal(4, generated);
+            Assert.Equal(4, dataFilter.Filters.Count);
+            dataFilter.Dispose();
         }
     }
 }
