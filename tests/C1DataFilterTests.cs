@@ -168,6 +168,7 @@ namespace C1.Win.Tests
                 Assert.False(upper.IsDroppedDown);
                 Assert.Equal(new DateTime(2024, 1, 10), dates.UpperValue.Date);
                 Assert.Equal("5,12,40", Shown(grid));
+                host.Dispose(); // the editor never disposes its drop-down
             });
         }
 
