@@ -1,4 +1,5 @@
 using System;
+using C1.Util.Licensing;
 using System.Collections.Generic;
 using System.ComponentModel.Design;
 using System.Drawing;
@@ -402,7 +403,7 @@ namespace C1.Win.Tests
         }
 
         [Fact]
-        public void DesignerVerbsEditGenerateAndRemoveFilters()
+        public void DesignerVerbsEditGenerateRemoveFiltersAndShowAbout()
         {
             using (var surface = new DesignSurface(typeof(Form)))
             {
@@ -420,17 +421,22 @@ namespace C1.Win.Tests
                 Assert.Empty(dataFilter.Filters);
 
                 var dialogs = new List<Form>();
+                var texts = new List<string>();
                 using (var timer = new Timer { Interval = 100 })
                 {
                     timer.Tick += (s, e) =>
                     {
                         dialogs.AddRange(Application.OpenForms.Cast<Form>().Where(f => f.Modal));
+                        texts.AddRange(dialogs.SelectMany(f => f.Controls.Find("Status", false)).Select(c => c.Text));
                         dialogs.ForEach(f => f.Close());
                     };
                     timer.Start();
                     designer.Verbs[0].Invoke();
+                    Assert.StartsWith(typeof(CollectionEditor).FullName, dialogs.Single().GetType().FullName);
+                    designer.Verbs[3].Invoke();
                 }
-                Assert.StartsWith(typeof(CollectionEditor).FullName, dialogs.Single().GetType().FullName);
+                Assert.IsType<AboutForm>(dialogs.Last());
+                Assert.Contains("Evaluation", texts.Single());
             }
         }
 

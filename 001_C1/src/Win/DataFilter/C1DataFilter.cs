@@ -258,7 +258,7 @@ namespace C1.Win.DataFilter
         /// </summary>
         public void ShowAboutBox()
         {
-            ProviderInfo.ShowAboutBox(this);
+            ProviderInfo.ShowAboutBox(typeof(C1DataFilter), null, DesignMode);
         }
 
         /// <summary>
