@@ -9,8 +9,8 @@ namespace C1.Framework
 		None,
 		/// <summary>The root is given the client size as a fixed size in both directions.</summary>
 		Both,
-		/// <summary>The root is given the client size to lay out in, then keeps the size its
-		/// content needs (it is not stretched beyond it).</summary>
+		/// <summary>The root is given the client size, as with Both; a control that auto-sizes
+		/// sizes itself to the root's content.</summary>
 		NormalWithoutStretch
 	}
 }

@@ -16,6 +16,8 @@ namespace C1.Win.Input
 
 		private const int CS_SAVEBITS = 0x0800;
 		private const int CS_DROPSHADOW = 0x00020000;
+		private const int WS_CHILD = 0x40000000;
+		private const int WS_POPUP = unchecked((int)0x80000000);
 		private const int WS_EX_TOPMOST = 0x00000008;
 		private const int WS_EX_TOOLWINDOW = 0x00000080;
 		private const int WS_EX_COMPOSITED = 0x02000000;
@@ -100,9 +102,10 @@ namespace C1.Win.Input
 				// is used. TOPMOST and TOOLWINDOW keep the popup above other windows and off the
 				// taskbar.
 				cp.ExStyle |= WS_EX_NOACTIVATE | WS_EX_COMPOSITED | WS_EX_TOOLWINDOW | WS_EX_TOPMOST;
-				// A zero parent makes the window top-level, so its Location is in screen
-				// coordinates rather than relative to a container.
+				// A zero parent and the popup style make the window top-level, so its Location
+				// is in screen coordinates rather than relative to a container.
 				cp.Parent = IntPtr.Zero;
+				cp.Style = (cp.Style & ~WS_CHILD) | WS_POPUP;
 
 				return cp;
 			}
@@ -399,11 +402,9 @@ namespace C1.Win.Input
 					if (btn != null && f != null)
 					{
 						Rectangle rect = btn.Bounds;
-						// Button bounds are relative to the owner control. Adding the control's
-						// location turns them into coordinates of the control's parent, which are
-						// then compared with form-client coordinates.
-						rect.Offset(_ownerControl.Location);
-						hasPointOnOwner = rect.Contains(f.PointToClient(screenPoint));
+						// Button bounds are relative to the owner control, so they are compared with
+						// the click in screen coordinates.
+						hasPointOnOwner = _ownerControl.RectangleToScreen(rect).Contains(screenPoint);
 					}
 
 					// A click on the drop-down button is excluded, so the owner's own toggle logic

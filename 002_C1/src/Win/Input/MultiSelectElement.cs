@@ -265,7 +265,7 @@ namespace C1.Win.Input
         /// </summary>
         public void SetRightToLeft(RightToLeft rightToLeft)
         {
-            this.RightToLeft = rightToLeft == RightToLeft.Yes;
+            this.RightToLeft = rightToLeft == System.Windows.Forms.RightToLeft.Yes;
             _multiSelectEditorElement.TagEditor.SetRightToLeft(rightToLeft);
         }
 

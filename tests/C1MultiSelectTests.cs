@@ -1,0 +1,131 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using C1.Framework;
+using C1.Win.C1Themes;
+using C1.Win.Input;
+using Xunit;
+
+namespace C1.Win.Tests
+{
+    public class C1MultiSelectTests
+    {
+        #region helpers
+
+        private static readonly string[] Fruits = { "Apple", "Banana", "Cherry", "Date" };
+
+        private static C1MultiSelect Select(params string[] texts)
+        {
+            var ms = new C1MultiSelect();
+            foreach (string text in texts)
+                ms.Items.Add(new C1CheckListItem(text));
+            return ms;
+        }
+
+        /// <summary>Shows the control in a panel on a form, as forms group their fields.</summary>
+        private static void Show(C1MultiSelect ms, Action test)
+        {
+            using (var form = new Form { ClientSize = new Size(320, 300), StartPosition = FormStartPosition.Manual, Location = new Point(40, 40) })
+            {
+                var panel = new Panel { Bounds = new Rectangle(10, 10, 300, 60) };
+                ms.Bounds = new Rectangle(10, 10, 260, 30);
+                panel.Controls.Add(ms);
+                form.Controls.Add(panel);
+                form.Show();
+                Application.DoEvents();
+                test();
+                ms.DroppedDown = false;
+            }
+        }
+
+        private static XView View(C1MultiSelect ms) => (XView)ms.Controls[0];
+
+        private static C1TagEditor Editor(C1MultiSelect ms) => ms.MultiSelectElement.multiSelectEditorElement.TagEditor;
+
+        private static TextBox Box(C1MultiSelect ms) => ((XView)Editor(ms).Controls[0]).Controls.OfType<TextBox>().Single(b => b.Visible);
+
+        private static string[] Tags(C1MultiSelect ms) => Editor(ms).Tags.ToArray();
+
+        private static string[] ChipTexts(C1MultiSelect ms) => Editor(ms).tagEditorElement.Children.OfType<TagElement>().Select(c => c.Text).ToArray();
+
+        private static string[] Selected(C1MultiSelect ms) => ms.SelectedItems.Select(i => i.Value.ToString()).ToArray();
+
+        private static T Field<T>(C1MultiSelect ms, string name) =>
+            (T)typeof(C1MultiSelect).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ms);
+
+        private static C1CheckList List(C1MultiSelect ms) => Field<C1CheckList>(ms, "_checkList");
+
+        private static C1CheckList SuggestList(C1MultiSelect ms) => Field<C1CheckList>(ms, "_autoSuggestCheckList");
+
+        private static void Raise(Control c, string method, EventArgs e) =>
+            typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { e.GetType() }, null).Invoke(c, new object[] { e });
+
+        private static void Type(C1MultiSelect ms, string text)
+        {
+            Box(ms).Focus();
+            foreach (char ch in text)
+                Box(ms).SelectedText = ch.ToString();
+        }
+
+        private static void Press(C1MultiSelect ms, Keys key) => Raise(Box(ms), "OnKeyDown", new KeyEventArgs(key));
+
+        private static void Click(XView view, Element e)
+        {
+            view.Element.Layout();
+            Rectangle r = view.GetBounds(e);
+            var args = new MouseEventArgs(MouseButtons.Left, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0);
+            Raise(view, "OnMouseDown", args);
+            Raise(view, "OnMouseUp", args);
+        }
+
+        /// <summary>Clicks a row of a drop-down list.</summary>
+        private static void ClickRow(C1CheckList list, int index) => Click(list.TreeView, list.TreeView.Element.Children[index + 1]);
+
+        /// <summary>A left button press at a screen point, as the message loop hands it to the open drop-down.</summary>
+        private static void MouseDownAt(C1MultiSelect ms, Point screen)
+        {
+            Cursor.Position = screen;
+            var m = Message.Create(IntPtr.Zero, 0x0201, IntPtr.Zero, IntPtr.Zero);
+            ((IMessageFilter)Field<Control>(ms, "_multiSelectDropDown")).PreFilterMessage(ref m);
+        }
+
+        #endregion
+
+        [Fact]
+        public void TheButtonF4AndAltDownOpenTheListAndTheButtonEscapeAndAClickOutsideCloseIt()
+        {
+            var ms = Select(Fruits);
+            Show(ms, () =>
+            {
+                Element button = ms.MultiSelectElement.ButtonElement;
+                Click(View(ms), button);
+                Assert.True(ms.DroppedDown);
+                Control dropDown = Field<Control>(ms, "_multiSelectDropDown");
+                Assert.Equal(ms.RectangleToScreen(ms.ClientRectangle).Bottom, dropDown.Top);
+
+                Rectangle r = View(ms).GetBounds(button);
+                MouseDownAt(ms, View(ms).PointToScreen(new Point(r.X + r.Width / 2, r.Y + r.Height / 2)));
+                Assert.True(ms.DroppedDown);
+                Click(View(ms), button);
+                Assert.False(ms.DroppedDown);
+
+                Press(ms, Keys.F4);
+                Assert.True(ms.DroppedDown);
+                Press(ms, Keys.Escape);
+                Assert.False(ms.DroppedDown);
+
+                Press(ms, Keys.Alt | Keys.Down);
+                Assert.True(ms.DroppedDown);
+                MouseDownAt(ms, new Point(dropDown.Left + 5, dropDown.Top + 5));
+                Assert.True(ms.DroppedDown);
+                MouseDownAt(ms, View(ms).PointToScreen(new Point(5, 5)));
+                Assert.False(ms.DroppedDown);
+            });
+        }
+    }
+}
