@@ -127,5 +127,146 @@ namespace C1.Win.Tests
                 Assert.False(ms.DroppedDown);
             });
         }
+
+        public class Fruit
+        {
+            public string Name { get; set; }
+            public bool Picked { get; set; }
+        }
+
+        [Fact]
+        public void ABoundListOpensByKeyAndItsCheckedItemsShowAsTagsInOrderThatRemovingUnchecks()
+        {
+            var fruits = new BindingList<Fruit>(Fruits.Select(f => new Fruit { Name = f }).ToList());
+            var ms = new C1MultiSelect();
+            ms.BindingInfo.DisplayMemberPath = "Name";
+            ms.BindingInfo.CheckedMemberPath = "Picked";
+            ms.BindingInfo.DataSource = fruits;
+            Show(ms, () =>
+            {
+                Press(ms, Keys.F4);
+                Assert.True(ms.DroppedDown);
+                ClickRow(List(ms), 2);
+                ClickRow(List(ms), 0);
+                ClickRow(List(ms), 3);
+                Assert.Equal(new[] { "Cherry", "Apple", "Date" }, Tags(ms));
+                Assert.Equal(new[] { "Cherry", "Apple", "Date" }, ChipTexts(ms));
+                Assert.Equal(new[] { "Cherry", "Apple", "Date" }, Selected(ms));
+                Press(ms, Keys.F4);
+                Assert.False(ms.DroppedDown);
+
+                TagElement apple = Editor(ms).tagEditorElement.Children.OfType<TagElement>().ElementAt(1);
+                Click((XView)Editor(ms).Controls[0], apple.Children.OfType<TagRemoveButtonElement>().Single());
+                Assert.Equal(new[] { "Cherry", "Date" }, Tags(ms));
+                Assert.Equal(new[] { "Cherry", "Date" }, Selected(ms));
+                Assert.False(List(ms).Items[0].Selected);
+
+                Press(ms, Keys.Back);
+                Assert.Equal(new[] { "Cherry" }, Tags(ms));
+                Assert.Equal(new[] { "Cherry" }, Selected(ms));
+                Assert.Equal(new[] { "Cherry" }, ChipTexts(ms));
+            });
+        }
+
+        [Fact]
+        public void TypingAnItemsTextAndTheSeparatorSelectsItButNoOtherTextOrASelectedItemIsPlaced()
+        {
+            var ms = Select(Fruits);
+            Show(ms, () =>
+            {
+                Type(ms, "cherry,");
+                Assert.Equal(new[] { "Cherry" }, Tags(ms));
+                Assert.Equal(new[] { "Cherry" }, Selected(ms));
+                Assert.Equal("", Box(ms).Text);
+
+                Type(ms, "Kiwi,");
+                Assert.Equal("Kiwi,", Box(ms).Text);
+                Box(ms).Text = "";
+                Type(ms, "Cherry,");
+                Assert.Equal("Cherry,", Box(ms).Text);
+                Assert.Equal(new[] { "Cherry" }, Tags(ms));
+                Assert.Equal(new[] { "Cherry" }, Selected(ms));
+                Assert.Equal(new[] { "Cherry" }, ChipTexts(ms));
+            });
+        }
+
+        [Fact]
+        public void SingleSelectionKeepsOneTag()
+        {
+            var ms = Select(Fruits);
+            ms.SelectionMode = Input.SelectionMode.Single;
+            Show(ms, () =>
+            {
+                ms.DroppedDown = true;
+                ClickRow(List(ms), 0);
+                ClickRow(List(ms), 2);
+                Assert.Equal(new[] { "Cherry" }, Tags(ms));
+                Assert.Equal(new[] { "Cherry" }, Selected(ms));
+                ms.DroppedDown = false;
+
+                XView view = (XView)Editor(ms).Controls[0];
+                view.Element.Layout();
+                Rectangle r = view.GetBounds(Editor(ms).tagEditorElement.Children.OfType<TagElement>().Single().Children[0]);
+                Point p = new Point(r.X + r.Width / 2, r.Y + r.Height / 2);
+                Raise(view, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, p.X, p.Y, 0));
+                Raise(view, "OnDoubleClick", new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0));
+                Box(ms).SelectAll();
+                Type(ms, "date");
+                Press(ms, Keys.Enter);
+                Assert.Equal(new[] { "Date" }, Tags(ms));
+                Assert.Equal(new[] { "Date" }, Selected(ms));
+                Assert.Equal(new[] { "Date" }, ChipTexts(ms));
+            });
+        }
+
+        [Fact]
+        public void SelectAllShowsEveryTagOrTheHeaderSummaryPastMaxHeaderItems()
+        {
+            var ms = Select(Fruits);
+            ms.ShowSelectAll = true;
+            Show(ms, () =>
+            {
+                ms.DroppedDown = true;
+                Click(List(ms).TreeView, List(ms).TreeView.HeaderCheckBox);
+                Assert.Equal(Fruits, Tags(ms));
+                Assert.Equal(Fruits, ChipTexts(ms));
+                Assert.False(ms.IsHeaderFormatVisible);
+
+                ms.HeaderFormat = "{count} fruits";
+                ms.MaxHeaderItems = 3;
+                Assert.True(ms.IsHeaderFormatVisible);
+                Assert.Empty(ChipTexts(ms));
+                Assert.Equal("4 fruits", Editor(ms).tagEditorElement.Children.OfType<HeaderFormatElement>().Single().Text);
+
+                Click(List(ms).TreeView, List(ms).TreeView.HeaderCheckBox);
+                Assert.Empty(Tags(ms));
+                Assert.Empty(ms.SelectedItems);
+                Assert.False(ms.IsHeaderFormatVisible);
+            });
+        }
+
+        [Fact]
+        public void WithTheListOpenTypingFindsAndShowsTheFirstMatchingItem()
+        {
+            var ms = Select(Fruits);
+            Show(ms, () =>
+            {
+                Press(ms, Keys.F4);
+                Type(ms, "an");
+                Assert.True(List(ms).Items[1].Selected);
+                Assert.Empty(ms.SelectedItems);
+                Assert.Empty(Tags(ms));
+                Type(ms, "a");
+                Assert.True(List(ms).Items[1].Selected);
+
+                Box(ms).SelectAll();
+                Type(ms, "Banana,");
+                Assert.Equal(new[] { "Banana" }, Tags(ms));
+                Assert.Equal(new[] { "Banana" }, Selected(ms));
+                Type(ms, "h");
+                Assert.True(List(ms).Items[2].Selected);
+                Assert.Equal(new[] { "Banana" }, Selected(ms));
+            });
+        }
     }
 }

@@ -1058,7 +1058,7 @@ namespace C1.Win.Input
                 startIndex = item == null ? 0 : (Items.IndexOf(item)) + 1;
                 item = FindItem(containedTextValue, startWith, startIndex);
             }        
-            while (item != null && item.Selected);
+            while (item != null && _selectedItems.Contains(item));
 
             return item;
         }
@@ -1075,7 +1075,7 @@ namespace C1.Win.Input
                 startIndex = item == null ? 0 : (this.Items.IndexOf(item)) + 1;
                 item = this.GetItem(textValue, startIndex, caseInsensitive);
             }
-            while (item != null && item.Selected);
+            while (item != null && _selectedItems.Contains(item));
 
             return item;
         }
