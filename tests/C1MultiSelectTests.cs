@@ -36,6 +36,7 @@ namespace C1.Win.Tests
                 ms.Bounds = new Rectangle(10, 10, 260, 30);
                 panel.Controls.Add(ms);
                 form.Controls.Add(panel);
+                Cursor.Position = Point.Empty;
                 form.Show();
                 Application.DoEvents();
                 test();
@@ -94,10 +95,36 @@ namespace C1.Win.Tests
             ((IMessageFilter)Field<Control>(ms, "_multiSelectDropDown")).PreFilterMessage(ref m);
         }
 
+        private static int Pixel(XView view, Element e, int dx = 3)
+        {
+            view.Element.Layout();
+            Rectangle r = view.GetBounds(e);
+            using (var bmp = new Bitmap(view.Width, view.Height))
+            {
+                view.DrawToBitmap(bmp, new Rectangle(Point.Empty, view.Size));
+                return bmp.GetPixel(r.X + dx, r.Y + r.Height / 2).ToArgb();
+            }
+        }
+
+        /// <summary>Background colours of the drop-down button, the tag editor (right of its tags) and the list's first row.</summary>
+        private static int[] Backs(C1MultiSelect ms)
+        {
+            XView editor = (XView)Editor(ms).Controls[0];
+            return new[] { Pixel(View(ms), ms.MultiSelectElement.ButtonElement), Pixel(editor, editor.Element, editor.Width - 30),
+                Pixel(List(ms).TreeView, List(ms).TreeView.Element.Children[1], List(ms).Width - 10) };
+        }
+
+        /// <summary>A key press as the message loop hands it to the open drop-down; true when it took the key.</summary>
+        private static bool KeyDownAt(C1MultiSelect ms, Keys key)
+        {
+            var m = Message.Create(IntPtr.Zero, 0x0100, (IntPtr)(int)key, IntPtr.Zero);
+            return ((IMessageFilter)Field<Control>(ms, "_multiSelectDropDown")).PreFilterMessage(ref m);
+        }
+
         #endregion
 
         [Fact]
-        public void TheButtonF4AndAltDownOpenTheListAndTheButtonEscapeAndAClickOutsideCloseIt()
+        public void TheListOpensByButtonF4OrAltDownTakesSpaceAndClosesByButtonEscapeOrAClickOutside()
         {
             var ms = Select(Fruits);
             Show(ms, () =>
@@ -121,6 +148,11 @@ namespace C1.Win.Tests
 
                 Press(ms, Keys.Alt | Keys.Down);
                 Assert.True(ms.DroppedDown);
+                ClickRow(List(ms), 1);
+                Assert.Equal(new[] { "Banana" }, Tags(ms));
+                Assert.True(KeyDownAt(ms, Keys.Space));
+                Assert.Empty(Tags(ms));
+                Assert.False(KeyDownAt(ms, Keys.A));
                 MouseDownAt(ms, new Point(dropDown.Left + 5, dropDown.Top + 5));
                 Assert.True(ms.DroppedDown);
                 MouseDownAt(ms, View(ms).PointToScreen(new Point(5, 5)));
@@ -266,6 +298,141 @@ namespace C1.Win.Tests
                 Type(ms, "h");
                 Assert.True(List(ms).Items[2].Selected);
                 Assert.Equal(new[] { "Banana" }, Selected(ms));
+            });
+        }
+
+        [Fact]
+        public void AppendCompletesTheTypedTextFromTheFirstUnselectedItem()
+        {
+            var ms = Select("Apple", "Apricot", "Banana");
+            ms.AutoCompleteMode = AutoCompleteMode.Append;
+            Show(ms, () =>
+            {
+                Type(ms, "ap");
+                Assert.Equal("apple", Box(ms).Text);
+                Assert.Equal("ple", Box(ms).SelectedText);
+                Press(ms, Keys.Enter);
+                Assert.Equal(new[] { "Apple" }, Tags(ms));
+
+                Type(ms, "ap");
+                Assert.Equal("apricot", Box(ms).Text);
+                Type(ms, "x");
+                Assert.Equal("apx", Box(ms).Text);
+            });
+        }
+
+        [Fact]
+        public void SuggestShowsOnlyMatchingItemsAndPickingOnePlacesItsTag()
+        {
+            var ms = Select(Fruits);
+            ms.AutoCompleteMode = AutoCompleteMode.Suggest;
+            ms.AutoSuggestMode = C1.Win.C1Input.AutoSuggestMode.Contains;
+            Show(ms, () =>
+            {
+                C1CheckList suggestions = SuggestList(ms);
+                string[] Shown() => suggestions.TreeView.Element.Children.Skip(1).Where(r => r.Visible).Select(r => ((ButtonElement)r).Text).ToArray();
+
+                Type(ms, "a");
+                Assert.True(ms.AutoSuggestDroppedDown);
+                Assert.Equal(new[] { "Apple", "Banana", "Date" }, Shown());
+                Type(ms, "n");
+                Assert.Equal(new[] { "Banana" }, Shown());
+
+                ClickRow(suggestions, 1);
+                Assert.Equal(new[] { "Banana" }, Tags(ms));
+                Assert.Equal(new[] { "Banana" }, Selected(ms));
+                Assert.False(ms.AutoSuggestDroppedDown);
+
+                ms.AutoSuggestMode = C1.Win.C1Input.AutoSuggestMode.None;
+                Box(ms).Text = "";
+                Type(ms, "a");
+                Assert.Equal(new[] { "Apple" }, Shown());
+                Type(ms, "x");
+                Assert.False(ms.AutoSuggestDroppedDown);
+            });
+        }
+
+        [Fact]
+        public void TagsBoundToAListSelectTheirItemsAndFollowTheList()
+        {
+            var picked = new BindingList<Fruit> { new Fruit { Name = "Cherry" }, new Fruit { Name = "Apple" } };
+            var ms = Select(Fruits);
+            Show(ms, () =>
+            {
+                ms.BindingInfo.TagsMemberPath = "Name";
+                ms.BindingInfo.TagsDataSource = picked;
+                Assert.Equal(new[] { "Cherry", "Apple" }, Tags(ms));
+                Assert.Equal(new[] { "Cherry", "Apple" }, ChipTexts(ms));
+                Assert.Equal(new[] { "Cherry", "Apple" }, Selected(ms));
+
+                picked.Add(new Fruit { Name = "Date" });
+                picked.RemoveAt(0);
+                Assert.Equal(new[] { "Apple", "Date" }, ChipTexts(ms));
+                Assert.Equal(new[] { "Apple", "Date" }, Selected(ms));
+            });
+        }
+
+        [Fact]
+        public void StylesColourTheButtonTheTagEditorAndTheListAndRaiseStylesChanged()
+        {
+            var ms = Select(Fruits);
+            int changes = 0;
+            ms.StylesChanged += (s, e) => changes++;
+            Show(ms, () =>
+            {
+                ms.DroppedDown = true;
+                ms.Styles.DropDownButton.BackColor = Color.Orange;
+                Assert.Equal(1, changes);
+                ms.Styles.TagEditor.Common.BackColor = Color.LightYellow;
+                ms.Styles.CheckList.Default.BackColor = Color.LightBlue;
+                Assert.Equal(new[] { Color.Orange.ToArgb(), Color.LightYellow.ToArgb(), Color.LightBlue.ToArgb() }, Backs(ms));
+                Assert.Equal(Color.LightYellow, ms.BackColor);
+            });
+        }
+
+        [Fact]
+        public void AThemeRecoloursTheControlAndItsListAndNoThemeRestoresThem()
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, @"<Theme><C1Input><C1MultiSelect>
+                <DropDownButton><Background><BackColor>Red</BackColor></Background></DropDownButton>
+                <C1TagEditor><Common><Background><BackColor>Navy</BackColor></Background></Common></C1TagEditor>
+                <C1CheckList><Default><Background><BackColor>Green</BackColor></Background></Default></C1CheckList>
+                </C1MultiSelect></C1Input></Theme>");
+            var ms = Select(Fruits);
+            int changes = 0;
+            ms.StylesChanged += (s, e) => changes++;
+            Show(ms, () =>
+            {
+                ms.DroppedDown = true;
+                int[] before = Backs(ms);
+                ms.ThemeChanged(new C1Theme(file));
+                File.Delete(file);
+                Assert.True(changes > 0);
+                Assert.Equal(new[] { Color.Red.ToArgb(), Color.Navy.ToArgb(), Color.Green.ToArgb() }, Backs(ms));
+
+                ms.ThemeChanged(null);
+                Assert.Equal(before, Backs(ms));
+            });
+        }
+
+        [Fact]
+        public void SelectionChangedClickAndKeyDownReachTheCaller()
+        {
+            var ms = Select(Fruits);
+            var seen = new List<string>();
+            ms.SelectionChanged += (s, e) => seen.Add("SelectionChanged " + string.Join(",", Selected(ms)));
+            ms.Click += (s, e) => seen.Add("Click");
+            ms.KeyDown += (s, e) => seen.Add("KeyDown " + e.KeyCode);
+            Show(ms, () =>
+            {
+                ms.DroppedDown = true;
+                ClickRow(List(ms), 1);
+                ms.DroppedDown = false;
+                Type(ms, "date,");
+                Raise((XView)Editor(ms).Controls[0], "OnClick", EventArgs.Empty);
+                Press(ms, Keys.A);
+                Assert.Equal(new[] { "SelectionChanged Banana", "SelectionChanged Banana,Date", "Click", "KeyDown A" }, seen);
             });
         }
     }

@@ -59,6 +59,16 @@ namespace C1.Win.C1Themes
         public Font GetFont(string path, Font defaultValue) => HasValue(path) ? GetFont(path) : defaultValue;
 
         /// <summary>
+        /// Hands the theme to a themed control; false for any other object.
+        /// </summary>
+        public bool ApplyThemeToObject(object obj)
+        {
+            var control = obj as C1.Win.C1Themes.Shared.IC1ThemeControl;
+            control?.ThemeChanged(this);
+            return control != null;
+        }
+
+        /// <summary>
         /// Returns the font at the path, or the default font with the Name, Size, Bold and Italic
         /// values found under the path.
         /// </summary>
