@@ -87,12 +87,18 @@ namespace C1.Win.Tests
         /// <summary>Clicks a row of a drop-down list.</summary>
         private static void ClickRow(C1CheckList list, int index) => Click(list.TreeView, list.TreeView.Element.Children[index + 1]);
 
-        /// <summary>A left button press at a screen point, as the message loop hands it to the open drop-down.</summary>
+        /// <summary>Hands a message to the drop-down as the message loop does; true when it took it.</summary>
+        private static bool Filter(C1MultiSelect ms, int msg, int wParam = 0)
+        {
+            var m = Message.Create(IntPtr.Zero, msg, (IntPtr)wParam, IntPtr.Zero);
+            return ((IMessageFilter)Field<Control>(ms, "_multiSelectDropDown")).PreFilterMessage(ref m);
+        }
+
+        /// <summary>A left button press at a screen point.</summary>
         private static void MouseDownAt(C1MultiSelect ms, Point screen)
         {
             Cursor.Position = screen;
-            var m = Message.Create(IntPtr.Zero, 0x0201, IntPtr.Zero, IntPtr.Zero);
-            ((IMessageFilter)Field<Control>(ms, "_multiSelectDropDown")).PreFilterMessage(ref m);
+            Filter(ms, 0x0201);
         }
 
         private static int Pixel(XView view, Element e, int dx = 3)
@@ -112,13 +118,6 @@ namespace C1.Win.Tests
             XView editor = (XView)Editor(ms).Controls[0];
             return new[] { Pixel(View(ms), ms.MultiSelectElement.ButtonElement), Pixel(editor, editor.Element, editor.Width - 30),
                 Pixel(List(ms).TreeView, List(ms).TreeView.Element.Children[1], List(ms).Width - 10) };
-        }
-
-        /// <summary>A key press as the message loop hands it to the open drop-down; true when it took the key.</summary>
-        private static bool KeyDownAt(C1MultiSelect ms, Keys key)
-        {
-            var m = Message.Create(IntPtr.Zero, 0x0100, (IntPtr)(int)key, IntPtr.Zero);
-            return ((IMessageFilter)Field<Control>(ms, "_multiSelectDropDown")).PreFilterMessage(ref m);
         }
 
         #endregion
@@ -150,9 +149,9 @@ namespace C1.Win.Tests
                 Assert.True(ms.DroppedDown);
                 ClickRow(List(ms), 1);
                 Assert.Equal(new[] { "Banana" }, Tags(ms));
-                Assert.True(KeyDownAt(ms, Keys.Space));
+                Assert.True(Filter(ms, 0x0100, (int)Keys.Space));
                 Assert.Empty(Tags(ms));
-                Assert.False(KeyDownAt(ms, Keys.A));
+                Assert.False(Filter(ms, 0x0100, (int)Keys.A));
                 MouseDownAt(ms, new Point(dropDown.Left + 5, dropDown.Top + 5));
                 Assert.True(ms.DroppedDown);
                 MouseDownAt(ms, View(ms).PointToScreen(new Point(5, 5)));
