@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using C1.Framework;
 using C1.Win.C1Themes;
@@ -54,34 +53,12 @@ namespace C1.Win.Tests
 
         private static CheckButtonElement Header(C1CheckList list) => list.TreeView.HeaderCheckBox;
 
-        private static void Raise(Control c, string method, EventArgs e) =>
-            typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { e.GetType() }, null).Invoke(c, new object[] { e });
-
-        private static void Click(C1CheckList list, Element e)
-        {
-            View(list).Element.Layout();
-            Rectangle r = View(list).GetBounds(e);
-            var args = new MouseEventArgs(MouseButtons.Left, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0);
-            Raise(View(list), "OnMouseDown", args);
-            Raise(View(list), "OnMouseUp", args);
-        }
-
-        private static Color Pixel(C1CheckList list, int x, int y)
-        {
-            XView view = View(list);
-            using (var bmp = new Bitmap(view.Width, view.Height))
-            {
-                view.DrawToBitmap(bmp, new Rectangle(Point.Empty, view.Size));
-                return bmp.GetPixel(x, y);
-            }
-        }
-
         /// <summary>The background of an element, right of its content.</summary>
         private static int Back(C1CheckList list, Element e)
         {
             View(list).Element.Layout();
             Rectangle r = View(list).GetBounds(e);
-            return Pixel(list, r.Right - 4, r.Y + r.Height / 2).ToArgb();
+            return Ui.Pixel(View(list), new Point(r.Right - 4, r.Y + r.Height / 2)).ToArgb();
         }
 
         #endregion
@@ -97,21 +74,21 @@ namespace C1.Win.Tests
                 Assert.Equal(new[] { "Apple", "Banana", "Cherry" }, Texts(list));
                 Assert.Equal(-1, list.SelectedIndex);
 
-                Click(list, Row(list, 1).Children[0]);
+                Ui.Click(View(list), Row(list, 1).Children[0]);
                 Assert.Equal(1, changes);
                 Assert.Equal(new[] { list.Items[1] }, list.SelectedItems.ToArray());
                 Assert.Equal(list.Items[1], list.SelectedItem);
                 Assert.Equal(1, list.SelectedIndex);
                 Assert.Equal(CheckState.Checked, ((CheckButtonElement)Row(list, 1)).CheckState);
 
-                Click(list, Row(list, 2));
+                Ui.Click(View(list), Row(list, 2));
                 Assert.Equal(2, list.SelectedIndex);
-                Click(list, Row(list, 1).Children[0]);
+                Ui.Click(View(list), Row(list, 1).Children[0]);
                 Assert.Equal(new[] { list.Items[2] }, list.SelectedItems.ToArray());
                 Assert.Equal(3, changes);
 
                 View(list).FocusedElement = Row(list, 0);
-                Raise(View(list), "OnKeyDown", new KeyEventArgs(Keys.Space));
+                Ui.Raise(View(list), "OnKeyDown", new KeyEventArgs(Keys.Space));
                 Assert.Equal(new[] { list.Items[2], list.Items[0] }, list.SelectedItems.ToArray());
                 Assert.Equal(0, list.SelectedIndex);
 
@@ -139,10 +116,10 @@ namespace C1.Win.Tests
                 Assert.Equal(new[] { "Apple", "Banana", "Cherry" }, Texts(list));
                 Assert.Equal(new[] { list.Items[1] }, list.SelectedItems.ToArray());
 
-                Click(list, Row(list, 2).Children[0]);
+                Ui.Click(View(list), Row(list, 2).Children[0]);
                 Assert.False(list.Items[2].Selected);
                 Assert.False(list.Items[2].Enabled);
-                Click(list, Row(list, 0).Children[0]);
+                Ui.Click(View(list), Row(list, 0).Children[0]);
                 Assert.Equal(new[] { list.Items[1], list.Items[0] }, list.SelectedItems.ToArray());
                 Assert.True(fruits[0].Picked);
                 Assert.Equal(1, changes);
@@ -161,20 +138,20 @@ namespace C1.Win.Tests
             var list = List("A", "B", "C");
             Show(list, () =>
             {
-                Click(list, Row(list, 0));
-                Click(list, Row(list, 1));
+                Ui.Click(View(list), Row(list, 0));
+                Ui.Click(View(list), Row(list, 1));
                 list.SelectionMode = C1.Win.Input.SelectionMode.Extended;
                 Assert.Equal(new[] { list.Items[0], list.Items[1] }, list.SelectedItems.ToArray());
 
-                Click(list, Row(list, 2));
+                Ui.Click(View(list), Row(list, 2));
                 Assert.Equal(new[] { list.Items[2] }, list.SelectedItems.ToArray());
                 list.Items[0].Selected = true;
 
                 list.SelectionMode = C1.Win.Input.SelectionMode.Single;
                 Assert.Equal(new[] { list.Items[2] }, list.SelectedItems.ToArray());
                 Assert.False(Header(list).Enabled);
-                Click(list, Row(list, 1));
-                Click(list, Row(list, 1));
+                Ui.Click(View(list), Row(list, 1));
+                Ui.Click(View(list), Row(list, 1));
                 list.SelectedIndex = 0;
                 Assert.Equal(new[] { list.Items[0] }, list.SelectedItems.ToArray());
                 Assert.Equal(new[] { false, false }, new[] { list.Items[1].Selected, ((CheckButtonElement)Row(list, 1)).Checked });
@@ -193,16 +170,16 @@ namespace C1.Win.Tests
             Show(list, () =>
             {
                 Assert.Equal("All", Header(list).Text);
-                Click(list, Header(list));
+                Ui.Click(View(list), Header(list));
                 Assert.Equal(3, list.SelectedItems.Count);
                 Assert.Equal(1, changes);
                 Assert.Equal(CheckState.Checked, Header(list).CheckState);
                 Assert.Equal("None", Header(list).Text);
 
-                Click(list, Row(list, 0));
+                Ui.Click(View(list), Row(list, 0));
                 Assert.Equal(CheckState.Indeterminate, Header(list).CheckState);
                 Assert.Equal("None", Header(list).Text);
-                Click(list, Header(list));
+                Ui.Click(View(list), Header(list));
                 Assert.Empty(list.SelectedItems);
                 Assert.Equal(3, changes);
                 Assert.Equal(CheckState.Unchecked, Header(list).CheckState);
@@ -239,10 +216,10 @@ namespace C1.Win.Tests
                 list.BackColor = Color.Blue;
                 list.BorderColor = Color.Orange;
                 Assert.Equal(new[] { Color.LightYellow.ToArgb(), Color.Red.ToArgb(), Color.Green.ToArgb() }, Enumerable.Range(0, 3).Select(i => Back(list, Row(list, i))));
-                Assert.Equal(Color.Blue.ToArgb(), Pixel(list, 90, 140).ToArgb());
-                Assert.Equal(Color.Orange.ToArgb(), Pixel(list, 0, 30).ToArgb());
+                Assert.Equal(Color.Blue.ToArgb(), Ui.Pixel(View(list), new Point(90, 140)).ToArgb());
+                Assert.Equal(Color.Orange.ToArgb(), Ui.Pixel(View(list), new Point(0, 30)).ToArgb());
                 list.BorderStyle = BorderStyle.None;
-                Assert.Equal(Color.LightYellow.ToArgb(), Pixel(list, 0, 10).ToArgb());
+                Assert.Equal(Color.LightYellow.ToArgb(), Ui.Pixel(View(list), new Point(0, 10)).ToArgb());
 
                 list.ResetStyles();
                 Assert.Equal(SystemColors.Window.ToArgb(), Back(list, Row(list, 0)));
@@ -273,11 +250,11 @@ namespace C1.Win.Tests
                 File.Delete(file);
                 Assert.Equal(BorderStyle.FixedSingle, list.BorderStyle);
                 Assert.Equal(new[] { Color.Gray.ToArgb(), Color.Navy.ToArgb(), Color.Orange.ToArgb(), Color.Green.ToArgb() },
-                    new[] { Back(list, list.TreeView.Element.Children[0]), Back(list, Row(list, 0)), Back(list, Row(list, 1)), Pixel(list, 0, 30).ToArgb() });
+                    new[] { Back(list, list.TreeView.Element.Children[0]), Back(list, Row(list, 0)), Back(list, Row(list, 1)), Ui.Pixel(View(list), new Point(0, 30)).ToArgb() });
 
                 list.ThemeChanged(null);
                 Assert.Equal(new[] { SystemColors.Window.ToArgb(), SystemColors.Window.ToArgb(), SystemColors.Highlight.ToArgb(), SystemColors.ControlDark.ToArgb() },
-                    new[] { Back(list, list.TreeView.Element.Children[0]), Back(list, Row(list, 0)), Back(list, Row(list, 1)), Pixel(list, 0, 30).ToArgb() });
+                    new[] { Back(list, list.TreeView.Element.Children[0]), Back(list, Row(list, 0)), Back(list, Row(list, 1)), Ui.Pixel(View(list), new Point(0, 30)).ToArgb() });
             });
         }
 

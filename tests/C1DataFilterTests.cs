@@ -78,32 +78,11 @@ namespace C1.Win.Tests
 
         private static T Item<T>(XView view, int index) where T : Element => (T)Find<AccordionElement>(view.Element).ElementAt(index).FilterElement;
 
-        private static object Call(object target, string method, params object[] args) =>
-            target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, args);
-
-        private static void Mouse(XView view, string method, Point p, MouseButtons button = MouseButtons.Left) =>
-            Call(view, method, new MouseEventArgs(button, 1, p.X, p.Y, 0));
-
-        private static Point Center(XView view, Element e)
-        {
-            view.Element.Layout();
-            Rectangle r = view.GetBounds(e);
-            return new Point(r.X + r.Width / 2, r.Y + r.Height / 2);
-        }
-
-        private static void Click(XView view, Element e)
-        {
-            Point p = Center(view, e);
-            Mouse(view, "OnMouseMove", p, MouseButtons.None);
-            Mouse(view, "OnMouseDown", p);
-            Mouse(view, "OnMouseUp", p);
-        }
-
         // Types a whole text into an editor and presses Enter.
         private static void Type(TextBoxElement editor, string text)
         {
             editor.Text = text;
-            Call(editor.Control, "OnKeyDown", new KeyEventArgs(Keys.Return));
+            Ui.Raise(editor.Control, "OnKeyDown", new KeyEventArgs(Keys.Return));
         }
 
         private static ButtonElement Day(C1CalendarView calendar, int day) =>
@@ -128,17 +107,17 @@ namespace C1.Win.Tests
         {
             Show((dataFilter, grid, view) =>
             {
-                Click(view, Item<BoolFilterElement>(view, 0));
+                Ui.Click(view, Item<BoolFilterElement>(view, 0));
                 Assert.Equal("1,12,200", Shown(grid));
 
                 var range = (RangeFilter)dataFilter.Filters[1];
                 var slider = Find<RangeSliderElement>(Item<RangeFilterElement>(view, 1)).Single();
                 ThumbElement upper = Find<ThumbElement>(slider).Last();
-                Mouse(view, "OnMouseMove", Center(view, upper), MouseButtons.None);
-                Mouse(view, "OnMouseDown", Center(view, upper));
-                Mouse(view, "OnMouseMove", Center(view, slider));
+                Ui.Raise(view, "OnMouseMove", Ui.Mouse(Ui.Center(view, upper), MouseButtons.None));
+                Ui.Raise(view, "OnMouseDown", Ui.Mouse(Ui.Center(view, upper)));
+                Ui.Raise(view, "OnMouseMove", Ui.Mouse(Ui.Center(view, slider)));
                 Assert.Equal(200, range.UpperValue);
-                Mouse(view, "OnMouseUp", Center(view, slider));
+                Ui.Raise(view, "OnMouseUp", Ui.Mouse(Ui.Center(view, slider)));
                 Assert.InRange(range.UpperValue, 13, 199);
                 Assert.Equal("1,12", Shown(grid));
 
@@ -160,12 +139,12 @@ namespace C1.Win.Tests
                 Assert.Equal("5,12,40,200", Shown(grid));
 
                 var upper = Find<DateEditorElement>(element).Last();
-                Click(view, Find<DropDownButtonElement>(upper).Single());
+                Ui.Click(view, Find<DropDownButtonElement>(upper).Single());
                 Assert.True(upper.IsDroppedDown);
                 var host = (DropDownCalendarHost)typeof(DateEditorElement).GetField("_dropDownHost", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(upper);
                 C1CalendarView calendar = host.Calendar;
                 Assert.Equal(new[] { new DateTime(2024, 1, 20) }, calendar.SelectedDates);
-                Click((XView)calendar.Controls[0], Day(calendar, 10));
+                Ui.Click((XView)calendar.Controls[0], Day(calendar, 10));
                 Assert.False(upper.IsDroppedDown);
                 Assert.Equal(new DateTime(2024, 1, 10), dates.UpperValue.Date);
                 Assert.Equal("5,12,40", Shown(grid));
@@ -185,27 +164,27 @@ namespace C1.Win.Tests
                 Assert.Equal(new[] { "Red", "Green" }, items.Where(i => i.IsVisible).Select(i => i.Text));
                 Assert.Equal("More", moreLess.Text);
 
-                Click(view, moreLess);
+                Ui.Click(view, moreLess);
                 Assert.Equal(new[] { "Unselect All", "Red", "Green", "Blue" }, items.Where(i => i.IsVisible).Select(i => i.Text));
                 Assert.Equal("Less", moreLess.Text);
-                Click(view, red);
+                Ui.Click(view, red);
                 Assert.Equal(CheckState.Indeterminate, selectAll.CheckState);
                 Assert.Equal("5,12,200", Shown(grid));
 
                 Find<SearchEditor>(element).Single().Text = "gr";
                 Assert.Equal(new[] { green }, items.Where(i => i.IsVisible));
-                Click(view, green);
+                Ui.Click(view, green);
                 Assert.Equal("12", Shown(grid));
                 Find<SearchEditor>(element).Single().Text = "";
                 Assert.True(selectAll.IsVisible);
 
                 Assert.Equal("Unselect All", selectAll.Text);
-                Click(view, selectAll);
+                Ui.Click(view, selectAll);
                 Assert.Equal("", Shown(grid));
                 Assert.Equal("Select All", selectAll.Text);
-                Click(view, selectAll);
+                Ui.Click(view, selectAll);
                 Assert.Equal("1,5,12,40,200", Shown(grid));
-                Click(view, moreLess);
+                Ui.Click(view, moreLess);
                 Assert.False(blue.IsVisible);
             }, dataFilter => dataFilter.FilterAutoGenerating += (s, e) =>
             {
@@ -229,13 +208,13 @@ namespace C1.Win.Tests
                 dataFilter.Filters.Add(custom);
                 var calendar = (C1CalendarView)Item<CalendarFilterElement>(view, 2).Control;
                 Assert.Same(view, calendar.Parent);
-                Click((XView)calendar.Controls[0], Day(calendar, 5));
+                Ui.Click((XView)calendar.Controls[0], Day(calendar, 5));
                 Assert.Equal("5,40", Shown(grid));
-                Click((XView)calendar.Controls[0], Day(calendar, 20));
+                Ui.Click((XView)calendar.Controls[0], Day(calendar, 20));
                 Assert.Equal("5,40,200", Shown(grid));
-                Click((XView)calendar.Controls[0], Day(calendar, 5));
+                Ui.Click((XView)calendar.Controls[0], Day(calendar, 5));
                 Assert.Equal("200", Shown(grid));
-                Click((XView)calendar.Controls[0], Day(calendar, 5));
+                Ui.Click((XView)calendar.Controls[0], Day(calendar, 5));
 
                 view.Element.Layout();
                 Assert.Same(view, big.Parent);
@@ -258,11 +237,11 @@ namespace C1.Win.Tests
                 var count = Find<AccordionElement>(view.Element).ElementAt(1);
                 var date = Find<AccordionElement>(view.Element).ElementAt(2);
                 int top = date.Top;
-                Click(view, Find<ButtonElement>(Find<AccordionElementHeader>(count).Single()).Single());
+                Ui.Click(view, Find<ButtonElement>(Find<AccordionElementHeader>(count).Single()).Single());
                 Assert.False(dataFilter.Filters[1].Expanded || count.FilterElement.IsVisible);
                 view.Element.Layout();
                 Assert.True(date.Top < top);
-                Click(view, Find<ButtonElement>(Find<AccordionElementHeader>(count).Single()).Single());
+                Ui.Click(view, Find<ButtonElement>(Find<AccordionElementHeader>(count).Single()).Single());
                 Assert.True(dataFilter.Filters[1].Expanded && count.FilterElement.IsVisible);
                 view.Element.Layout();
                 Assert.Equal(top, date.Top);
@@ -289,7 +268,7 @@ namespace C1.Win.Tests
                 dataFilter.FilterChanging += (s, e) => raised.Add("changing" + (s == dataFilter));
                 dataFilter.FilterChanged += (s, e) => raised.Add("changed" + (s == dataFilter));
                 dataFilter.AutoApply = false;
-                Click(view, Item<BoolFilterElement>(view, 0));
+                Ui.Click(view, Item<BoolFilterElement>(view, 0));
                 Assert.True(((BoolFilter)dataFilter.Filters[0]).Value);
                 Assert.Equal("1,5,12,40,200", Shown(grid));
                 dataFilter.ApplyFilter();
@@ -313,7 +292,7 @@ namespace C1.Win.Tests
                 var toolTip = typeof(XView).GetField("_toolTip", BindingFlags.NonPublic | BindingFlags.Instance);
                 Func<Element, string> hover = e =>
                 {
-                    Mouse(view, "OnMouseMove", Center(view, e), MouseButtons.None);
+                    Ui.Raise(view, "OnMouseMove", Ui.Mouse(Ui.Center(view, e), MouseButtons.None));
                     return ((ToolTip)toolTip.GetValue(view))?.GetToolTip(view);
                 };
                 dataFilter.Filters[1].ToolTip = "How many";
@@ -331,7 +310,7 @@ namespace C1.Win.Tests
             {
                 dataFilter.Filters.Add(new CalendarFilter("Date", false));
                 view.Element.Layout();
-                Func<Keys, bool> press = keys => (bool)Call(dataFilter, "ProcessDialogKey", keys);
+                Func<Keys, bool> press = keys => (bool)dataFilter.GetType().GetMethod("ProcessDialogKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dataFilter, new object[] { keys });
                 var focused = new List<Element>();
                 for (int i = 0; i < 10; i++)
                 {

@@ -63,29 +63,10 @@ namespace C1.Win.Tests
 
         private static C1CheckList SuggestList(C1MultiSelect ms) => Field<C1CheckList>(ms, "_autoSuggestCheckList");
 
-        private static void Raise(Control c, string method, EventArgs e) =>
-            typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { e.GetType() }, null).Invoke(c, new object[] { e });
-
-        private static void Type(C1MultiSelect ms, string text)
-        {
-            Box(ms).Focus();
-            foreach (char ch in text)
-                Box(ms).SelectedText = ch.ToString();
-        }
-
-        private static void Press(C1MultiSelect ms, Keys key) => Raise(Box(ms), "OnKeyDown", new KeyEventArgs(key));
-
-        private static void Click(XView view, Element e)
-        {
-            view.Element.Layout();
-            Rectangle r = view.GetBounds(e);
-            var args = new MouseEventArgs(MouseButtons.Left, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0);
-            Raise(view, "OnMouseDown", args);
-            Raise(view, "OnMouseUp", args);
-        }
+        private static void Press(C1MultiSelect ms, Keys key) => Ui.Raise(Box(ms), "OnKeyDown", new KeyEventArgs(key));
 
         /// <summary>Clicks a row of a drop-down list.</summary>
-        private static void ClickRow(C1CheckList list, int index) => Click(list.TreeView, list.TreeView.Element.Children[index + 1]);
+        private static void ClickRow(C1CheckList list, int index) => Ui.Click(list.TreeView, list.TreeView.Element.Children[index + 1]);
 
         /// <summary>Hands a message to the drop-down as the message loop does; true when it took it.</summary>
         private static bool Filter(C1MultiSelect ms, int msg, int wParam = 0)
@@ -105,11 +86,7 @@ namespace C1.Win.Tests
         {
             view.Element.Layout();
             Rectangle r = view.GetBounds(e);
-            using (var bmp = new Bitmap(view.Width, view.Height))
-            {
-                view.DrawToBitmap(bmp, new Rectangle(Point.Empty, view.Size));
-                return bmp.GetPixel(r.X + dx, r.Y + r.Height / 2).ToArgb();
-            }
+            return Ui.Pixel(view, new Point(r.X + dx, r.Y + r.Height / 2)).ToArgb();
         }
 
         /// <summary>Background colours of the drop-down button, the tag editor (right of its tags) and the list's first row.</summary>
@@ -129,15 +106,14 @@ namespace C1.Win.Tests
             Show(ms, () =>
             {
                 Element button = ms.MultiSelectElement.ButtonElement;
-                Click(View(ms), button);
+                Ui.Click(View(ms), button);
                 Assert.True(ms.DroppedDown);
                 Control dropDown = Field<Control>(ms, "_multiSelectDropDown");
                 Assert.Equal(ms.RectangleToScreen(ms.ClientRectangle).Bottom, dropDown.Top);
 
-                Rectangle r = View(ms).GetBounds(button);
-                MouseDownAt(ms, View(ms).PointToScreen(new Point(r.X + r.Width / 2, r.Y + r.Height / 2)));
+                MouseDownAt(ms, View(ms).PointToScreen(Ui.Center(View(ms), button)));
                 Assert.True(ms.DroppedDown);
-                Click(View(ms), button);
+                Ui.Click(View(ms), button);
                 Assert.False(ms.DroppedDown);
 
                 Press(ms, Keys.F4);
@@ -187,7 +163,7 @@ namespace C1.Win.Tests
                 Assert.False(ms.DroppedDown);
 
                 TagElement apple = Editor(ms).tagEditorElement.Children.OfType<TagElement>().ElementAt(1);
-                Click((XView)Editor(ms).Controls[0], apple.Children.OfType<TagRemoveButtonElement>().Single());
+                Ui.Click((XView)Editor(ms).Controls[0], apple.Children.OfType<TagRemoveButtonElement>().Single());
                 Assert.Equal(new[] { "Cherry", "Date" }, Tags(ms));
                 Assert.Equal(new[] { "Cherry", "Date" }, Selected(ms));
                 Assert.False(List(ms).Items[0].Selected);
@@ -205,15 +181,15 @@ namespace C1.Win.Tests
             var ms = Select(Fruits);
             Show(ms, () =>
             {
-                Type(ms, "cherry,");
+                Ui.Type(Box(ms), "cherry,");
                 Assert.Equal(new[] { "Cherry" }, Tags(ms));
                 Assert.Equal(new[] { "Cherry" }, Selected(ms));
                 Assert.Equal("", Box(ms).Text);
 
-                Type(ms, "Kiwi,");
+                Ui.Type(Box(ms), "Kiwi,");
                 Assert.Equal("Kiwi,", Box(ms).Text);
                 Box(ms).Text = "";
-                Type(ms, "Cherry,");
+                Ui.Type(Box(ms), "Cherry,");
                 Assert.Equal("Cherry,", Box(ms).Text);
                 Assert.Equal(new[] { "Cherry" }, Tags(ms));
                 Assert.Equal(new[] { "Cherry" }, Selected(ms));
@@ -236,13 +212,11 @@ namespace C1.Win.Tests
                 ms.DroppedDown = false;
 
                 XView view = (XView)Editor(ms).Controls[0];
-                view.Element.Layout();
-                Rectangle r = view.GetBounds(Editor(ms).tagEditorElement.Children.OfType<TagElement>().Single().Children[0]);
-                Point p = new Point(r.X + r.Width / 2, r.Y + r.Height / 2);
-                Raise(view, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, p.X, p.Y, 0));
-                Raise(view, "OnDoubleClick", new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0));
+                Point p = Ui.Center(view, Editor(ms).tagEditorElement.Children.OfType<TagElement>().Single().Children[0]);
+                Ui.Raise(view, "OnMouseMove", Ui.Mouse(p, MouseButtons.None));
+                Ui.Raise(view, "OnDoubleClick", Ui.Mouse(p));
                 Box(ms).SelectAll();
-                Type(ms, "date");
+                Ui.Type(Box(ms), "date");
                 Press(ms, Keys.Enter);
                 Assert.Equal(new[] { "Date" }, Tags(ms));
                 Assert.Equal(new[] { "Date" }, Selected(ms));
@@ -258,7 +232,7 @@ namespace C1.Win.Tests
             Show(ms, () =>
             {
                 ms.DroppedDown = true;
-                Click(List(ms).TreeView, List(ms).TreeView.HeaderCheckBox);
+                Ui.Click(List(ms).TreeView, List(ms).TreeView.HeaderCheckBox);
                 Assert.Equal(Fruits, Tags(ms));
                 Assert.Equal(Fruits, ChipTexts(ms));
                 Assert.False(ms.IsHeaderFormatVisible);
@@ -269,7 +243,7 @@ namespace C1.Win.Tests
                 Assert.Empty(ChipTexts(ms));
                 Assert.Equal("4 fruits", Editor(ms).tagEditorElement.Children.OfType<HeaderFormatElement>().Single().Text);
 
-                Click(List(ms).TreeView, List(ms).TreeView.HeaderCheckBox);
+                Ui.Click(List(ms).TreeView, List(ms).TreeView.HeaderCheckBox);
                 Assert.Empty(Tags(ms));
                 Assert.Empty(ms.SelectedItems);
                 Assert.False(ms.IsHeaderFormatVisible);
@@ -283,18 +257,18 @@ namespace C1.Win.Tests
             Show(ms, () =>
             {
                 Press(ms, Keys.F4);
-                Type(ms, "an");
+                Ui.Type(Box(ms), "an");
                 Assert.True(List(ms).Items[1].Selected);
                 Assert.Empty(ms.SelectedItems);
                 Assert.Empty(Tags(ms));
-                Type(ms, "a");
+                Ui.Type(Box(ms), "a");
                 Assert.True(List(ms).Items[1].Selected);
 
                 Box(ms).SelectAll();
-                Type(ms, "Banana,");
+                Ui.Type(Box(ms), "Banana,");
                 Assert.Equal(new[] { "Banana" }, Tags(ms));
                 Assert.Equal(new[] { "Banana" }, Selected(ms));
-                Type(ms, "h");
+                Ui.Type(Box(ms), "h");
                 Assert.True(List(ms).Items[2].Selected);
                 Assert.Equal(new[] { "Banana" }, Selected(ms));
             });
@@ -307,15 +281,15 @@ namespace C1.Win.Tests
             ms.AutoCompleteMode = AutoCompleteMode.Append;
             Show(ms, () =>
             {
-                Type(ms, "ap");
+                Ui.Type(Box(ms), "ap");
                 Assert.Equal("apple", Box(ms).Text);
                 Assert.Equal("ple", Box(ms).SelectedText);
                 Press(ms, Keys.Enter);
                 Assert.Equal(new[] { "Apple" }, Tags(ms));
 
-                Type(ms, "ap");
+                Ui.Type(Box(ms), "ap");
                 Assert.Equal("apricot", Box(ms).Text);
-                Type(ms, "x");
+                Ui.Type(Box(ms), "x");
                 Assert.Equal("apx", Box(ms).Text);
             });
         }
@@ -331,10 +305,10 @@ namespace C1.Win.Tests
                 C1CheckList suggestions = SuggestList(ms);
                 string[] Shown() => suggestions.TreeView.Element.Children.Skip(1).Where(r => r.Visible).Select(r => ((ButtonElement)r).Text).ToArray();
 
-                Type(ms, "a");
+                Ui.Type(Box(ms), "a");
                 Assert.True(ms.AutoSuggestDroppedDown);
                 Assert.Equal(new[] { "Apple", "Banana", "Date" }, Shown());
-                Type(ms, "n");
+                Ui.Type(Box(ms), "n");
                 Assert.Equal(new[] { "Banana" }, Shown());
 
                 ClickRow(suggestions, 1);
@@ -344,9 +318,9 @@ namespace C1.Win.Tests
 
                 ms.AutoSuggestMode = C1.Win.C1Input.AutoSuggestMode.None;
                 Box(ms).Text = "";
-                Type(ms, "a");
+                Ui.Type(Box(ms), "a");
                 Assert.Equal(new[] { "Apple" }, Shown());
-                Type(ms, "x");
+                Ui.Type(Box(ms), "x");
                 Assert.False(ms.AutoSuggestDroppedDown);
             });
         }
@@ -428,8 +402,8 @@ namespace C1.Win.Tests
                 ms.DroppedDown = true;
                 ClickRow(List(ms), 1);
                 ms.DroppedDown = false;
-                Type(ms, "date,");
-                Raise((XView)Editor(ms).Controls[0], "OnClick", EventArgs.Empty);
+                Ui.Type(Box(ms), "date,");
+                Ui.Raise((XView)Editor(ms).Controls[0], "OnClick", EventArgs.Empty);
                 Press(ms, Keys.A);
                 Assert.Equal(new[] { "SelectionChanged Banana", "SelectionChanged Banana,Date", "Click", "KeyDown A" }, seen);
             });

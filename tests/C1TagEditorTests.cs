@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using C1.Framework;
 using C1.Win.C1Themes;
@@ -38,36 +37,7 @@ namespace C1.Win.Tests
 
         private static string[] ChipTexts(C1TagEditor editor) => Chips(editor).Select(c => c.Text).ToArray();
 
-        private static void Raise(Control c, string method, EventArgs e) =>
-            typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { e.GetType() }, null).Invoke(c, new object[] { e });
-
-        /// <summary>Types text into the focused inner box one character at a time, at the caret.</summary>
-        private static void Type(C1TagEditor editor, string text)
-        {
-            Box(editor).Focus();
-            foreach (char ch in text)
-                Box(editor).SelectedText = ch.ToString();
-        }
-
-        private static void Press(C1TagEditor editor, Keys key) => Raise(Box(editor), "OnKeyDown", new KeyEventArgs(key));
-
-        private static Point Center(C1TagEditor editor, Element e)
-        {
-            Rectangle r = View(editor).GetBounds(e);
-            return new Point(r.X + r.Width / 2, r.Y + r.Height / 2);
-        }
-
-        private static MouseEventArgs Mouse(Point p, MouseButtons button = MouseButtons.Left) => new MouseEventArgs(button, 1, p.X, p.Y, 0);
-
-        private static Color Pixel(C1TagEditor editor, Point p)
-        {
-            XView view = View(editor);
-            using (var bmp = new Bitmap(view.Width, view.Height))
-            {
-                view.DrawToBitmap(bmp, new Rectangle(Point.Empty, view.Size));
-                return bmp.GetPixel(p.X, p.Y);
-            }
-        }
+        private static void Press(C1TagEditor editor, Keys key) => Ui.Raise(Box(editor), "OnKeyDown", new KeyEventArgs(key));
 
         #endregion
 
@@ -77,15 +47,15 @@ namespace C1.Win.Tests
             var editor = new C1TagEditor();
             Show(editor, () =>
             {
-                Type(editor, "red,");
+                Ui.Type(Box(editor), "red,");
                 Assert.Equal(new[] { "red" }, editor.Tags.ToArray());
                 Assert.Equal("", Box(editor).Text);
-                Type(editor, "Blue");
+                Ui.Type(Box(editor), "Blue");
                 Press(editor, Keys.Enter);
                 Assert.Equal(new[] { "red", "Blue" }, editor.Tags.ToArray());
                 Assert.Equal(new[] { "red", "Blue" }, ChipTexts(editor));
 
-                Type(editor, "RED,");
+                Ui.Type(Box(editor), "RED,");
                 Assert.Equal(new[] { "red", "Blue" }, editor.Tags.ToArray());
                 Box(editor).Text = "blue";
                 Press(editor, Keys.Enter);
@@ -106,7 +76,7 @@ namespace C1.Win.Tests
             {
                 foreach (string tag in new[] { "a", "b", "c" })
                     editor.Tags.Add(tag);
-                Type(editor, "x");
+                Ui.Type(Box(editor), "x");
                 Press(editor, Keys.Back);
                 Assert.Equal(3, editor.Tags.Count);
 
@@ -116,8 +86,7 @@ namespace C1.Win.Tests
 
                 editor.tagEditorElement.Layout();
                 Element button = Chips(editor)[0].Children.OfType<TagRemoveButtonElement>().Single();
-                Raise(View(editor), "OnMouseDown", Mouse(Center(editor, button)));
-                Raise(View(editor), "OnMouseUp", Mouse(Center(editor, button)));
+                Ui.Click(View(editor), button);
                 Assert.Equal(new[] { "b" }, editor.Tags.ToArray());
                 Assert.Equal(new[] { "b" }, ChipTexts(editor));
             });
@@ -132,16 +101,16 @@ namespace C1.Win.Tests
                 foreach (string tag in new[] { "a", "b", "c" })
                     editor.Tags.Add(tag);
                 editor.tagEditorElement.Layout();
-                Point p = Center(editor, Chips(editor)[1].Children[0]);
-                Raise(View(editor), "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, p.X, p.Y, 0));
-                Raise(View(editor), "OnDoubleClick", Mouse(p));
+                Point p = Ui.Center(View(editor), Chips(editor)[1].Children[0]);
+                Ui.Raise(View(editor), "OnMouseMove", Ui.Mouse(p, MouseButtons.None));
+                Ui.Raise(View(editor), "OnDoubleClick", Ui.Mouse(p));
 
                 Assert.Equal(new[] { "a", "c" }, ChipTexts(editor));
                 Assert.Equal("b", Box(editor).Text);
                 Assert.IsType<EditorElement>(editor.tagEditorElement.Children[1]);
 
                 Box(editor).SelectAll();
-                Type(editor, "B2");
+                Ui.Type(Box(editor), "B2");
                 Press(editor, Keys.Enter);
                 Assert.Equal(new[] { "a", "B2", "c" }, editor.Tags.ToArray());
                 Assert.Equal(new[] { "a", "B2", "c" }, ChipTexts(editor));
@@ -183,7 +152,7 @@ namespace C1.Win.Tests
                 var changes = new List<NotifyCollectionChangedEventArgs>();
                 editor.Tags.CollectionChanged += (s, e) => changes.Add(e);
                 Box(editor).Select(2, 0);
-                Type(editor, "b,");
+                Ui.Type(Box(editor), "b,");
                 Assert.Equal(new[] { "a", "b" }, editor.Tags.ToArray());
                 Assert.Equal(NotifyCollectionChangedAction.Add, changes.Last().Action);
                 Assert.Equal(1, changes.Last().NewStartingIndex);
@@ -215,7 +184,7 @@ namespace C1.Win.Tests
                 Assert.Equal("Add tags", Box(editor).Text);
                 Assert.Equal("", editor.Text);
 
-                Type(editor, "a,");
+                Ui.Type(Box(editor), "a,");
                 other.Focus();
                 Assert.Equal("", Box(editor).Text);
                 Assert.Equal("a,", editor.Text);
@@ -308,22 +277,22 @@ namespace C1.Win.Tests
                 editor.tagEditorElement.Layout();
                 Rectangle r = View(editor).GetBounds(chip);
                 Point inChip = new Point(r.X + 3, r.Y + r.Height / 2);
-                Assert.Equal(Color.LightYellow.ToArgb(), Pixel(editor, new Point(250, 15)).ToArgb());
-                Assert.Equal(Color.LightBlue.ToArgb(), Pixel(editor, inChip).ToArgb());
+                Assert.Equal(Color.LightYellow.ToArgb(), Ui.Pixel(View(editor), new Point(250, 15)).ToArgb());
+                Assert.Equal(Color.LightBlue.ToArgb(), Ui.Pixel(View(editor), inChip).ToArgb());
 
-                Raise(View(editor), "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, inChip.X, inChip.Y, 0));
-                Assert.Equal(Color.Orange.ToArgb(), Pixel(editor, inChip).ToArgb());
-                Raise(View(editor), "OnMouseDown", Mouse(inChip));
-                Assert.Equal(Color.Red.ToArgb(), Pixel(editor, inChip).ToArgb());
-                Raise(View(editor), "OnMouseUp", Mouse(inChip));
+                Ui.Raise(View(editor), "OnMouseMove", Ui.Mouse(inChip, MouseButtons.None));
+                Assert.Equal(Color.Orange.ToArgb(), Ui.Pixel(View(editor), inChip).ToArgb());
+                Ui.Raise(View(editor), "OnMouseDown", Ui.Mouse(inChip));
+                Assert.Equal(Color.Red.ToArgb(), Ui.Pixel(View(editor), inChip).ToArgb());
+                Ui.Raise(View(editor), "OnMouseUp", Ui.Mouse(inChip));
 
-                Point onButton = Center(editor, button);
-                Raise(View(editor), "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, onButton.X, onButton.Y, 0));
+                Point onButton = Ui.Center(View(editor), button);
+                Ui.Raise(View(editor), "OnMouseMove", Ui.Mouse(onButton, MouseButtons.None));
                 Assert.True(button.IsHot);
                 Assert.Equal(Color.Green.ToArgb(), ((Bitmap)button.RenderStyle.BackImage).GetPixel(button.RenderStyle.BackImage.Width / 2, button.RenderStyle.BackImage.Height / 2).ToArgb());
 
                 editor.Enabled = false;
-                Assert.Equal(Color.Gray.ToArgb(), Pixel(editor, inChip).ToArgb());
+                Assert.Equal(Color.Gray.ToArgb(), Ui.Pixel(View(editor), inChip).ToArgb());
             });
         }
 
@@ -334,10 +303,10 @@ namespace C1.Win.Tests
             Show(editor, () =>
             {
                 editor.BorderColor = Color.Blue;
-                Assert.Equal(Color.Blue.ToArgb(), Pixel(editor, new Point(0, 15)).ToArgb());
+                Assert.Equal(Color.Blue.ToArgb(), Ui.Pixel(View(editor), new Point(0, 15)).ToArgb());
 
                 editor.BorderStyle = BorderStyle.None;
-                Assert.Equal(editor.Styles.Common.BackColor.ToArgb(), Pixel(editor, new Point(0, 15)).ToArgb());
+                Assert.Equal(editor.Styles.Common.BackColor.ToArgb(), Ui.Pixel(View(editor), new Point(0, 15)).ToArgb());
 
                 editor.BorderStyle = BorderStyle.Fixed3D;
                 Assert.Equal(BorderStyle.Fixed3D, View(editor).BorderStyle);
@@ -345,7 +314,7 @@ namespace C1.Win.Tests
 
                 editor.BorderStyle = BorderStyle.FixedSingle;
                 Assert.Equal(BorderStyle.None, View(editor).BorderStyle);
-                Assert.Equal(Color.Blue.ToArgb(), Pixel(editor, new Point(0, 15)).ToArgb());
+                Assert.Equal(Color.Blue.ToArgb(), Ui.Pixel(View(editor), new Point(0, 15)).ToArgb());
             });
         }
 
@@ -366,20 +335,20 @@ namespace C1.Win.Tests
                 editor.tagEditorElement.Layout();
                 Rectangle r = View(editor).GetBounds(Chips(editor)[0]);
                 Point inChip = new Point(r.X + 3, r.Y + r.Height / 2);
-                Color back = Pixel(editor, new Point(250, 15)), chipBack = Pixel(editor, inChip);
+                Color back = Ui.Pixel(View(editor), new Point(250, 15)), chipBack = Ui.Pixel(View(editor), inChip);
 
                 editor.ThemeChanged(new C1Theme(file));
                 File.Delete(file);
                 Assert.True(changes > 0);
                 Assert.Equal(BorderStyle.FixedSingle, editor.BorderStyle);
-                Assert.Equal(Color.Red.ToArgb(), Pixel(editor, new Point(0, 15)).ToArgb());
-                Assert.Equal(Color.Navy.ToArgb(), Pixel(editor, new Point(250, 15)).ToArgb());
-                Assert.Equal(Color.Green.ToArgb(), Pixel(editor, inChip).ToArgb());
+                Assert.Equal(Color.Red.ToArgb(), Ui.Pixel(View(editor), new Point(0, 15)).ToArgb());
+                Assert.Equal(Color.Navy.ToArgb(), Ui.Pixel(View(editor), new Point(250, 15)).ToArgb());
+                Assert.Equal(Color.Green.ToArgb(), Ui.Pixel(View(editor), inChip).ToArgb());
                 Assert.Equal(Color.Yellow.ToArgb(), Chips(editor)[0].RenderStyle.ForeColor.ToArgb());
 
                 editor.ThemeChanged(null);
-                Assert.Equal(back.ToArgb(), Pixel(editor, new Point(250, 15)).ToArgb());
-                Assert.Equal(chipBack.ToArgb(), Pixel(editor, inChip).ToArgb());
+                Assert.Equal(back.ToArgb(), Ui.Pixel(View(editor), new Point(250, 15)).ToArgb());
+                Assert.Equal(chipBack.ToArgb(), Ui.Pixel(View(editor), inChip).ToArgb());
                 Assert.Equal(SystemColors.ControlText.ToArgb(), Chips(editor)[0].RenderStyle.ForeColor.ToArgb());
             });
         }
@@ -396,10 +365,10 @@ namespace C1.Win.Tests
             Show(editor, () =>
             {
                 Press(editor, Keys.A);
-                Raise(Box(editor), "OnMouseDown", Mouse(new Point(2, 2), MouseButtons.Right));
-                Raise(View(editor), "OnMouseDown", Mouse(new Point(250, 25)));
-                Raise(View(editor), "OnClick", EventArgs.Empty);
-                Raise(View(editor), "OnDoubleClick", EventArgs.Empty);
+                Ui.Raise(Box(editor), "OnMouseDown", Ui.Mouse(new Point(2, 2), MouseButtons.Right));
+                Ui.Raise(View(editor), "OnMouseDown", Ui.Mouse(new Point(250, 25)));
+                Ui.Raise(View(editor), "OnClick", EventArgs.Empty);
+                Ui.Raise(View(editor), "OnDoubleClick", EventArgs.Empty);
                 Assert.Equal(new[] { "KeyDown A", "MouseDown Right", "MouseDown Left", "Click", "DoubleClick" }, seen);
             });
         }
