@@ -118,6 +118,30 @@ namespace C1.Win.Tests
         }
 
         [Fact]
+        public void OnAShownFormTheTextBoxFollowsTheLastChip()
+        {
+            var editor = new C1TagEditor();
+            Show(editor, () =>
+            {
+                editor.Tags.Add("Oak");
+                editor.Tags.Add("Pine");
+                Application.DoEvents();
+                Ui.Type(Box(editor), "Elm");
+                Press(editor, Keys.Enter);
+                editor.Tags.Add("Ash");
+                Application.DoEvents();
+                Func<int> lastChipRight = () => View(editor).GetBounds(Chips(editor).Last()).Right;
+                Assert.InRange(Box(editor).Left, lastChipRight(), lastChipRight() + 8);
+
+                Element button = Chips(editor)[0].Children.OfType<TagRemoveButtonElement>().Single();
+                Ui.Click(View(editor), button);
+                Application.DoEvents();
+                Assert.Equal(new[] { "Pine", "Elm", "Ash" }, editor.Tags.ToArray());
+                Assert.InRange(Box(editor).Left, lastChipRight(), lastChipRight() + 8);
+            });
+        }
+
+        [Fact]
         public void TagsSetInCodeShowAsChipsAndTextJoinsThemBySeparator()
         {
             var editor = new C1TagEditor();
