@@ -2,6 +2,7 @@ using System;
 using C1.Util.Licensing;
 using System.Collections.Generic;
 using System.ComponentModel.Design;
+using System.Data;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -378,6 +379,43 @@ namespace C1.Win.Tests
                 Assert.Empty(dataFilter.Filters);
                 Assert.Empty(Find<AccordionElement>(((XView)dataFilter.Controls[0]).Element));
                 Assert.Null(dataFilter.View);
+            }
+        }
+
+        [Fact]
+        public void DataSetTableNamedByDataMemberGivesItsFiltersRowsAndColumns()
+        {
+            var table = new DataTable("Products");
+            table.Columns.Add("Name", typeof(string));
+            table.Columns.Add("Qty", typeof(int));
+            table.Columns.Add("Price", typeof(double));
+            table.Columns.Add("Added", typeof(DateTime));
+            table.Columns.Add("Active", typeof(bool));
+            table.Rows.Add("Tea", 3, 2.5, new DateTime(2024, 1, 3), true);
+            table.Rows.Add("Milk", 2, 1.2, new DateTime(2024, 1, 9), false);
+            table.Rows.Add("Salt", 5, 0.8, new DateTime(2024, 1, 5), true);
+            table.Rows.Add("Rice", 1, 3.0, new DateTime(2024, 1, 7), false);
+            var dataSet = new DataSet();
+            dataSet.Tables.Add(table);
+            using (var form = new Form { ClientSize = new Size(700, 800) })
+            {
+                var dataFilter = new C1DataFilter { Dock = DockStyle.Left, Width = 320, AutoGenerateFilters = true, DataMember = "Products" };
+                var grid = new DataGridView { Dock = DockStyle.Fill };
+                form.Controls.Add(grid);
+                form.Controls.Add(dataFilter);
+                form.Show();
+                dataFilter.DataSource = dataSet;
+                grid.DataSource = dataFilter.View;
+                var view = (XView)dataFilter.Controls[0];
+                Func<string> shown = () => string.Join(",", grid.Rows.Cast<DataGridViewRow>().Select(r => ((DataRowView)r.DataBoundItem)["Name"]));
+                Assert.Equal(new[] { "Name", "Qty", "Price", "Added", "Active" }, dataFilter.Filters.Select(f => f.PropertyName));
+                Assert.Equal(new[] { "Name", "Qty", "Price", "Added", "Active" }, grid.Columns.Cast<DataGridViewColumn>().Select(c => c.DataPropertyName));
+                var names = Find<CheckListItemElement>(Item<CheckListFilterElement>(view, 0)).ToList();
+                Assert.Equal(new[] { "Unselect All", "Tea", "Milk", "Salt", "Rice" }, names.Select(i => i.Text));
+                Ui.Click(view, names[2]);
+                Assert.Equal("Tea,Salt,Rice", shown());
+                Type(Find<NumericEditor>(Item<RangeFilterElement>(view, 2)).First(), "1");
+                Assert.Equal("Tea,Rice", shown());
             }
         }
 

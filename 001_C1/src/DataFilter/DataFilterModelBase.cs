@@ -398,8 +398,8 @@ namespace C1.DataFilter
 		}
 
 		/// <summary>
-		/// Checklist items are read from ItemsSource using the property name as both value and
-		/// display path; both paths are then cleared, so the filter keeps only the loaded items.
+		/// Checklist items are the property's values in the rows of GetItemsSource(), read through
+		/// the property descriptor, so the filter keeps only the loaded items.
 		/// They start selected, and range filters span the data's smallest to largest value.
 		/// </summary>
 		private void InitializeFilterItems(Filter filter, PropertyDescriptor property)
@@ -418,11 +418,7 @@ namespace C1.DataFilter
 			}
 			if (!(filter is ChecklistFilterBase checkFilter))
 				return;
-			checkFilter.ValueMemberPath = property.Name;
-			checkFilter.DisplayMemberPath = property.Name;
-			checkFilter.SetItems(ItemsSource);
-			checkFilter.DisplayMemberPath = string.Empty;
-			checkFilter.ValueMemberPath = string.Empty;
+			checkFilter.SetItems(values);
 			checkFilter.SelectAll();
 		}
 

@@ -1,5 +1,6 @@
 using C1.DataFilter;
 using System.ComponentModel;
+using System.Windows.Forms;
 
 namespace C1.Win.DataFilter
 {
@@ -12,6 +13,25 @@ namespace C1.Win.DataFilter
         protected override FilterInitializerBase GetFilterInitializer(PropertyDescriptor property)
         {
             return new FilterInitializer(property);
+        }
+
+        /// <summary>
+        /// A list source (a DataTable, a DataSet) gives its list, and MemberPath a list or a property of
+        /// the source; a MemberPath the source lacks is ignored.
+        /// </summary>
+        protected override object GetItemsSource()
+        {
+            if (ListBindingHelper.GetListItemProperties(ItemsSource).Find(MemberPath, true) == null)
+                return ListBindingHelper.GetList(ItemsSource);
+            return ListBindingHelper.GetList(ItemsSource, MemberPath);
+        }
+
+        /// <summary>
+        /// The properties of the list's items, the columns of a table's rows included.
+        /// </summary>
+        protected override PropertyDescriptorCollection GetSourceProperties()
+        {
+            return ListBindingHelper.GetListItemProperties(GetItemsSource());
         }
     }
 }
