@@ -1,9 +1,9 @@
 // Stands in for C1.Win.TreeView's C1TreeView (another product), with only the members the check
 // list uses: a flat list of nodes, one row each with a check box and the first column's value,
 // under an optional column header row whose check box stands for all rows; nodes are added in code
-// or bound to a list; clicks select and check nodes as the selection mode says; the rows scroll
-// when they do not fit. Built on C1.Framework: Element is the table whose first child is the header
-// row and whose child i + 1 is the row of node i.
+// or bound to a list; clicks select and check nodes as the selection mode says; the arrow, Home, End
+// and page keys move the focused row; the rows scroll when they do not fit. Built on C1.Framework:
+// Element is the table whose first child is the header row and whose child i + 1 is the row of node i.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -179,7 +179,7 @@ namespace C1.Win.TreeView
         }
 
         /// <summary>
-        /// Gets or sets whether moving the focus selects; the stand-in moves the focus only by clicks, which select anyway.
+        /// Gets or sets whether moving the focus selects; the stand-in's keys move the focus without selecting, as its caller asks.
         /// </summary>
         public bool IsFocusSynchronizedWithSelection { get; set; } = true;
 
@@ -497,6 +497,57 @@ namespace C1.Win.TreeView
                 bar.Value = row.Top + row.Height - view;
             if (select)
                 node.Selected = true;
+        }
+
+        #endregion
+
+        #region Keyboard
+
+        protected override bool IsInputKey(Keys keyData)
+        {
+            // Up and Down move the focused row, not the form's focus.
+            return keyData == Keys.Up || keyData == Keys.Down || base.IsInputKey(keyData);
+        }
+
+        protected override bool ProcessKeyEventArgs(ref Message m)
+        {
+            // Until a click or a key moves it, the focused row is the first row the list shows.
+            if (FocusedElement == null)
+                SetFocused(ShownRows().FirstOrDefault(), false);
+            return base.ProcessKeyEventArgs(ref m);
+        }
+
+        /// <summary>
+        /// Up and Down move the focused row by one, Home and End to the first and last, PageUp and
+        /// PageDown by the rows of one view, over the rows the list shows; the selection stays.
+        /// </summary>
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            base.OnKeyDown(e);
+            List<RowElement> rows = ShownRows();
+            if (e.Handled || rows.Count == 0)
+                return;
+            base.Element.Layout();
+            int i = rows.IndexOf(FocusedElement as RowElement), page = Math.Max(1, _view.ScrollablePanel.Height / rows[0].Height);
+            switch (e.KeyData)
+            {
+                case Keys.Up: i--; break;
+                case Keys.Down: i++; break;
+                case Keys.Home: i = 0; break;
+                case Keys.End: i = rows.Count - 1; break;
+                case Keys.PageUp: i -= page; break;
+                case Keys.PageDown: i += page; break;
+                default: return;
+            }
+            RowElement row = rows[Math.Max(0, Math.Min(rows.Count - 1, i))];
+            SetFocused(row, false);
+            ScrollToNode(row.Node, false, false);
+            e.Handled = true;
+        }
+
+        private List<RowElement> ShownRows()
+        {
+            return _table.Children.OfType<RowElement>().Where(r => r.IsVisible).ToList();
         }
 
         #endregion
