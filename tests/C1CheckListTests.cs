@@ -101,6 +101,23 @@ namespace C1.Win.Tests
         }
 
         [Fact]
+        public void ArrowHomeAndEndKeysMoveTheFocusedRowThatSpaceToggles()
+        {
+            var list = List("Red", "Green", "Blue", "Cyan", "Magenta");
+            Show(list, () =>
+            {
+                Ui.Click(View(list), Row(list, 0));
+                foreach (Keys key in new[] { Keys.Down, Keys.Down, Keys.Space })
+                    Ui.Key(View(list), key);
+                Assert.Equal(new[] { "Red", "Blue" }, list.SelectedItems.Select(i => i.Value).ToArray());
+                foreach (Keys key in new[] { Keys.End, Keys.Space, Keys.Home, Keys.Space })
+                    Ui.Key(View(list), key);
+                Assert.Equal(new[] { "Blue", "Magenta" }, list.SelectedItems.Select(i => i.Value).ToArray());
+                Assert.True(View(list).Focused);
+            });
+        }
+
+        [Fact]
         public void BoundItemsShowTheDisplayMemberStartCheckedFromTheListAndFollowItsChanges()
         {
             var fruits = new BindingList<Fruit> { new Fruit("Apple"), new Fruit("Banana") { Picked = true }, new Fruit("Cherry") { Sold = true } };

@@ -34,6 +34,14 @@ namespace C1.Win.Tests
             Raise(view, "OnMouseUp", Mouse(p));
         }
 
+        /// <summary>Presses a key in a focused control as the message loop does: a dialog key goes to the form, any other to the control.</summary>
+        public static void Key(Control c, Keys key)
+        {
+            var m = Message.Create(c.Handle, 0x0100, (IntPtr)key, IntPtr.Zero);
+            if (!c.PreProcessMessage(ref m))
+                typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { m });
+        }
+
         /// <summary>A pixel of a control as it draws itself.</summary>
         public static Color Pixel(Control c, Point p)
         {
