@@ -233,7 +233,7 @@ namespace C1.Win.Tests
         {
             Show((dataFilter, grid, view) =>
             {
-                var header = (TextElement)view.Element.Children[0];
+                var header = Find<TextElement>(view.Element).First();
                 var count = Find<AccordionElement>(view.Element).ElementAt(1);
                 var date = Find<AccordionElement>(view.Element).ElementAt(2);
                 int top = date.Top;
@@ -256,6 +256,28 @@ namespace C1.Win.Tests
                 Assert.False(header.IsVisible || Find<AccordionElementHeader>(count).Single().IsVisible);
                 Assert.True(date.Top < top);
             });
+        }
+
+        [Fact]
+        public void FiltersTallerThanTheControlScrollIntoViewAndTheBarHidesWhenTheyFit()
+        {
+            Show((dataFilter, grid, view) =>
+            {
+                ScrollBarElement bar = ((ScrollBarPanel)view.Element).ScrollBarVertical;
+                var blue = Find<CheckListItemElement>(Item<CheckListFilterElement>(view, 3)).ElementAt(3);
+                Assert.True(bar.IsVisible && Ui.Center(view, blue).Y > view.Height);
+                Point p = Ui.Center(view, Find<HeaderTextElement>(view.Element).First());
+                Ui.Raise(view, "OnMouseMove", Ui.Mouse(p, MouseButtons.None));
+                for (int i = 0; i < 10; i++)
+                    Ui.Raise(view, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, p.X, p.Y, -120));
+                Assert.InRange(Ui.Center(view, blue).Y, 0, view.Height);
+                Ui.Click(view, blue);
+                Assert.Equal("1,5,40,200", Shown(grid));
+
+                dataFilter.Height = 790;
+                view.Element.Layout();
+                Assert.False(bar.IsVisible);
+            }, dataFilter => { dataFilter.Dock = DockStyle.None; dataFilter.Size = new Size(300, 250); });
         }
 
         [Fact]
@@ -348,7 +370,7 @@ namespace C1.Win.Tests
             Show((dataFilter, grid, view) =>
             {
                 dataFilter.Filters.Add(new CalendarFilter("Date", false) { SelectedDates = new[] { DateTime.Today } });
-                var header = (TextElement)view.Element.Children[0];
+                var header = Find<TextElement>(view.Element).First();
                 var caption = Find<AccordionElementHeader>(view.Element).First();
                 var editor = Find<NumericEditor>(view.Element).First();
                 var calendar = (C1CalendarView)Find<CalendarFilterElement>(view.Element).Single().Control;

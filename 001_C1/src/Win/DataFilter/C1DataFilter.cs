@@ -59,7 +59,7 @@ namespace C1.Win.DataFilter
                 HandleElementFocus = false
             };
             Controls.Add(_xView);
-            _xView.Element = _view;
+            _xView.Element = new DataFilterScrollBarPanel { ContentElement = _view };
             _presenter = new DataFilterPresenter(_model, _view, _themeProvider);
 
             _model.FilterAutoGenerating += (s, e) => FilterAutoGenerating?.Invoke(this, e);

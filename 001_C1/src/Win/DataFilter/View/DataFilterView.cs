@@ -89,6 +89,7 @@ namespace C1.Win.DataFilter.View
             var theme = (DataFilterTheme)(provider.CurrentTheme);
             theme.Common.ApplyToStyle(Style);
             theme.Header.ApplyToStyle(_header.Style);
+            theme.ScrollBar.ApplyToScrollBarPanel((ScrollBarPanel)GetParentOfType(typeof(ScrollBarPanel)));
             _panel.ApplyStyle(provider, themeApplied);
             Invalidate();
         }
