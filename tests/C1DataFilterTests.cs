@@ -442,6 +442,37 @@ namespace C1.Win.Tests
         }
 
         [Fact]
+        public void NullCellsInNumberAndDateColumnsAreLeftOutOfTheRangeBounds()
+        {
+            var table = new DataTable();
+            table.Columns.Add("Name", typeof(string));
+            table.Columns.Add("Qty", typeof(int));
+            table.Columns.Add("Added", typeof(DateTime));
+            table.Columns.Add("Active", typeof(bool));
+            table.Rows.Add("Tea", 3, DBNull.Value, true);
+            table.Rows.Add("Milk", DBNull.Value, new DateTime(2024, 1, 9), false);
+            table.Rows.Add("Salt", 5, new DateTime(2024, 1, 5), true);
+            using (var form = new Form { ClientSize = new Size(700, 800) })
+            {
+                var dataFilter = new C1DataFilter { Dock = DockStyle.Left, Width = 320, AutoGenerateFilters = true };
+                var grid = new DataGridView { Dock = DockStyle.Fill };
+                form.Controls.Add(grid);
+                form.Controls.Add(dataFilter);
+                form.Show();
+                dataFilter.DataSource = table;
+                grid.DataSource = dataFilter.View;
+                var view = (XView)dataFilter.Controls[0];
+                Assert.Equal(new[] { "Name", "Qty", "Added", "Active" }, dataFilter.Filters.Select(f => f.PropertyName));
+                var quantities = Find<NumericEditor>(Item<RangeFilterElement>(view, 1)).ToList();
+                Assert.Equal(new[] { "3", "5" }, quantities.Select(e => e.Text));
+                Assert.Equal(new[] { new DateTime(2024, 1, 5).ToShortDateString(), new DateTime(2024, 1, 9).ToShortDateString() },
+                    Find<DateEditor>(Item<DateRangeFilterElement>(view, 2)).Select(e => e.Text));
+                Type(quantities[0], "4");
+                Assert.Equal(new[] { "Salt" }, grid.Rows.Cast<DataGridViewRow>().Select(r => ((DataRowView)r.DataBoundItem)["Name"]));
+            }
+        }
+
+        [Fact]
         public void DesignerVerbsEditGenerateRemoveFiltersAndShowAbout()
         {
             using (var surface = new DesignSurface(typeof(Form)))

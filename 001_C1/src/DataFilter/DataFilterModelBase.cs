@@ -400,21 +400,22 @@ namespace C1.DataFilter
 		/// <summary>
 		/// Checklist items are the property's values in the rows of GetItemsSource(), read through
 		/// the property descriptor, so the filter keeps only the loaded items.
-		/// They start selected, and range filters span the data's smallest to largest value.
+		/// They start selected, and range filters span the data's smallest to largest value that is not null.
 		/// </summary>
 		private void InitializeFilterItems(Filter filter, PropertyDescriptor property)
 		{
 			var values = ((IEnumerable)GetItemsSource()).Cast<object>().Select(property.GetValue).ToList();
-			if (filter is RangeFilterBase range && values.Count > 0)
+			var bounds = values.Where(v => v != null && !Convert.IsDBNull(v)).ToList();
+			if (filter is RangeFilterBase range && bounds.Count > 0)
 			{
 				range.Maximum = double.MaxValue;
-				range.Minimum = values.Min(Convert.ToDouble);
-				range.Maximum = values.Max(Convert.ToDouble);
+				range.Minimum = bounds.Min(Convert.ToDouble);
+				range.Maximum = bounds.Max(Convert.ToDouble);
 			}
-			if (filter is DateRangeFilterBase dateRange && values.Count > 0)
+			if (filter is DateRangeFilterBase dateRange && bounds.Count > 0)
 			{
-				dateRange.Minimum = values.Cast<DateTime>().Min();
-				dateRange.Maximum = values.Cast<DateTime>().Max();
+				dateRange.Minimum = bounds.Cast<DateTime>().Min();
+				dateRange.Maximum = bounds.Cast<DateTime>().Max();
 			}
 			if (!(filter is ChecklistFilterBase checkFilter))
 				return;
