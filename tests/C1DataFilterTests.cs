@@ -45,9 +45,9 @@ namespace C1.Win.Tests
         };
 
         /// <summary>
-        /// Shows a data filter generating its filters from the rows beside a grid bound to the rows that pass.
+        /// Shows a data filter generating its filters from the rows (or another data source) beside a grid bound to the rows that pass.
         /// </summary>
-        private static void Show(Action<C1DataFilter, DataGridView, XView> test, Action<C1DataFilter> setUp = null)
+        private static void Show(Action<C1DataFilter, DataGridView, XView> test, Action<C1DataFilter> setUp = null, object dataSource = null)
         {
             using (var form = new Form { ClientSize = new Size(700, 800) })
             {
@@ -57,7 +57,7 @@ namespace C1.Win.Tests
                 form.Controls.Add(dataFilter);
                 setUp?.Invoke(dataFilter);
                 form.Show();
-                dataFilter.DataSource = Rows();
+                dataFilter.DataSource = dataSource ?? Rows();
                 grid.DataSource = dataFilter.View;
                 var view = (XView)dataFilter.Controls[0];
                 view.Element.Layout();
@@ -67,6 +67,9 @@ namespace C1.Win.Tests
 
         // The rows the grid shows, by their Count.
         private static string Shown(DataGridView grid) => string.Join(",", grid.Rows.Cast<DataGridViewRow>().Select(r => ((Row)r.DataBoundItem).Count));
+
+        // The table rows the grid shows, by their Name.
+        private static string ShownNames(DataGridView grid) => string.Join(",", grid.Rows.Cast<DataGridViewRow>().Select(r => ((DataRowView)r.DataBoundItem)["Name"]));
 
         private static IEnumerable<T> Find<T>(Element e) where T : Element
         {
@@ -419,26 +422,17 @@ namespace C1.Win.Tests
             table.Rows.Add("Rice", 1, 3.0, new DateTime(2024, 1, 7), false);
             var dataSet = new DataSet();
             dataSet.Tables.Add(table);
-            using (var form = new Form { ClientSize = new Size(700, 800) })
+            Show((dataFilter, grid, view) =>
             {
-                var dataFilter = new C1DataFilter { Dock = DockStyle.Left, Width = 320, AutoGenerateFilters = true, DataMember = "Products" };
-                var grid = new DataGridView { Dock = DockStyle.Fill };
-                form.Controls.Add(grid);
-                form.Controls.Add(dataFilter);
-                form.Show();
-                dataFilter.DataSource = dataSet;
-                grid.DataSource = dataFilter.View;
-                var view = (XView)dataFilter.Controls[0];
-                Func<string> shown = () => string.Join(",", grid.Rows.Cast<DataGridViewRow>().Select(r => ((DataRowView)r.DataBoundItem)["Name"]));
                 Assert.Equal(new[] { "Name", "Qty", "Price", "Added", "Active" }, dataFilter.Filters.Select(f => f.PropertyName));
                 Assert.Equal(new[] { "Name", "Qty", "Price", "Added", "Active" }, grid.Columns.Cast<DataGridViewColumn>().Select(c => c.DataPropertyName));
                 var names = Find<CheckListItemElement>(Item<CheckListFilterElement>(view, 0)).ToList();
                 Assert.Equal(new[] { "Unselect All", "Tea", "Milk", "Salt", "Rice" }, names.Select(i => i.Text));
                 Ui.Click(view, names[2]);
-                Assert.Equal("Tea,Salt,Rice", shown());
+                Assert.Equal("Tea,Salt,Rice", ShownNames(grid));
                 Type(Find<NumericEditor>(Item<RangeFilterElement>(view, 2)).First(), "1");
-                Assert.Equal("Tea,Rice", shown());
-            }
+                Assert.Equal("Tea,Rice", ShownNames(grid));
+            }, dataFilter => dataFilter.DataMember = "Products", dataSet);
         }
 
         [Fact]
@@ -452,24 +446,16 @@ namespace C1.Win.Tests
             table.Rows.Add("Tea", 3, DBNull.Value, true);
             table.Rows.Add("Milk", DBNull.Value, new DateTime(2024, 1, 9), false);
             table.Rows.Add("Salt", 5, new DateTime(2024, 1, 5), true);
-            using (var form = new Form { ClientSize = new Size(700, 800) })
+            Show((dataFilter, grid, view) =>
             {
-                var dataFilter = new C1DataFilter { Dock = DockStyle.Left, Width = 320, AutoGenerateFilters = true };
-                var grid = new DataGridView { Dock = DockStyle.Fill };
-                form.Controls.Add(grid);
-                form.Controls.Add(dataFilter);
-                form.Show();
-                dataFilter.DataSource = table;
-                grid.DataSource = dataFilter.View;
-                var view = (XView)dataFilter.Controls[0];
                 Assert.Equal(new[] { "Name", "Qty", "Added", "Active" }, dataFilter.Filters.Select(f => f.PropertyName));
                 var quantities = Find<NumericEditor>(Item<RangeFilterElement>(view, 1)).ToList();
                 Assert.Equal(new[] { "3", "5" }, quantities.Select(e => e.Text));
                 Assert.Equal(new[] { new DateTime(2024, 1, 5).ToShortDateString(), new DateTime(2024, 1, 9).ToShortDateString() },
                     Find<DateEditor>(Item<DateRangeFilterElement>(view, 2)).Select(e => e.Text));
                 Type(quantities[0], "4");
-                Assert.Equal(new[] { "Salt" }, grid.Rows.Cast<DataGridViewRow>().Select(r => ((DataRowView)r.DataBoundItem)["Name"]));
-            }
+                Assert.Equal("Salt", ShownNames(grid));
+            }, dataSource: table);
         }
 
         [Fact]
