@@ -1,6 +1,9 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Resources;
+using System.Windows.Forms;
+using C1.Util.Localization;
 using Xunit;
 using DataFilterStrings = C1.Win.DataFilter.Localization.Strings;
 using InputStrings = C1.Win.Input.Localization.Strings;
@@ -64,6 +67,20 @@ namespace C1.Win.Tests
                 InputStrings.ResourceManager = null;
             }
             Assert.Equal("More", DataFilterStrings.RuntimeStrings.More);
+        }
+
+        [Fact]
+        public void LinkMarkedByTheDerivedFormTableKeepsItsAreaInTheBaseFormPass()
+        {
+            using (var link = new LinkLabel { Text = "Click <here>" })
+            {
+                // An inherited form is localized with its own table, then with its base form's.
+                C1Localizer.LocalizeControl(link, null, new Hashtable { { "Click <here>", "Klicken Sie <hier>" } });
+                C1Localizer.LocalizeControl(link, null, new Hashtable { { "Cancel", "Abbrechen" } });
+
+                Assert.Equal("Klicken Sie hier", link.Text);
+                Assert.Equal(new LinkArea(12, 4), link.LinkArea);
+            }
         }
     }
 }

@@ -198,7 +198,8 @@ namespace C1.Util.Localization
 			string resString = Lookup(ctl.Text, ht);
 			// Texts are keyed by their current displayed value, not by control name. A miss leaves
 			// the text as it is.
-			if(resString != null) ctl.Text = resString;
+			bool textLocalized = resString != null;
+			if(textLocalized) ctl.Text = resString;
 
 			// Context Menu
 			if(ctl.ContextMenu != null) 
@@ -210,15 +211,16 @@ namespace C1.Util.Localization
 			if(ctl is System.Windows.Forms.UserControl && components == null)
 			{
 				// A UserControl without a container has its ToolTips only in non-public fields of
-				// its own runtime type. They are gathered into a new container, which the
-				// recursion then reuses for every child control.
+				// its own runtime type. They are gathered into the container the first one is sited
+				// in, so they stay with the control and are disposed with it, or else into a new
+				// container. The recursion then reuses it for every child control.
 				FieldInfo[] infos = ctl.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance);
 				foreach(FieldInfo info in infos) 
 				{
 					if( info.FieldType == typeof(ToolTip) ) 
 					{
 						ToolTip obj = info.GetValue(ctl) as ToolTip;
-						if(components == null) components = new Container();
+						if(components == null) components = obj != null && obj.Site != null ? obj.Site.Container : new Container();
 						components.Add(obj);
 					}
 				}
@@ -251,8 +253,9 @@ namespace C1.Util.Localization
                 
 				// This runs after the Text translation, so the markers come from the translated
 				// text. The first '<'..'>' pair marks the link: "Click <here> now" becomes "Click
-				// here now" with LinkArea(6, 4) covering "here". Without a valid pair the whole
-				// text is the link.
+				// here now" with LinkArea(6, 4) covering "here". Without a valid pair a text
+				// translated in this pass is a link as a whole; otherwise the link area is kept, so a
+				// later table's pass does not undo the area an earlier one marked.
 				int idxFrom = resString.IndexOf('<');
 				int idxTo   = resString.IndexOf('>');
 
@@ -263,7 +266,7 @@ namespace C1.Util.Localization
 					link.Text = resString;
 					link.LinkArea = new LinkArea(idxFrom,idxTo - idxFrom - 1);
 				} 
-				else 
+				else if(textLocalized)
 				{
 					link.LinkArea = new LinkArea(0,resString.Length);
 				}
@@ -286,7 +289,7 @@ namespace C1.Util.Localization
 
 			// format ToolStrip/StatusStrip objects like ToolBar-s by just inspecting their items collection
 			if (ctl is System.Windows.Forms.ToolStrip) LocalizeToolStripItems(((System.Windows.Forms.ToolStrip)ctl).Items, ht);
-			if (ctl is System.Windows.Forms.StatusStrip) LocalizeToolStripItems(((System.Windows.Forms.StatusStrip)ctl).Items, ht);
+			else if (ctl is System.Windows.Forms.StatusStrip) LocalizeToolStripItems(((System.Windows.Forms.StatusStrip)ctl).Items, ht);
 			
 			if(ctl is System.Windows.Forms.TabPage) 
 			{
