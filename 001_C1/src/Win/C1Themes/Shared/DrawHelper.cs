@@ -151,13 +151,15 @@ namespace C1.Win.C1Themes.Shared
                         break;
                     }
                     // The metafile is first drawn into a bitmap, and that bitmap is then drawn
-                    // under the clip.
+                    // under the clip and disposed.
+                    Bitmap bmp = null;
                     if (img is Metafile)
                     {
-                        img = new Bitmap(img);
+                        img = bmp = new Bitmap(img);
                     }
                     // The clip is saved and restored so that clipping to rc does not affect later
                     // drawing on g.
+                    using (bmp)
                     using (Region oldClip = g.Clip)
                     {
                         g.IntersectClip(rc);
