@@ -432,6 +432,7 @@ namespace C1.Win.C1Themes.Shared.Utils
     {
         private System.Text.StringBuilder _sb;
         private string _value;
+        private bool _added;
         /// <summary>
         /// The cursor starts one before the data, so the first Next call begins at index 0.
         /// </summary>
@@ -454,11 +455,11 @@ namespace C1.Win.C1Themes.Shared.Utils
 
         public void Add(string s)
         {
-            // A separator is written only once the buffer already holds text. Because of this, a
-            // null or empty first value leaves no trace, and the next value becomes the first one
-            // read back.
-            if (_sb.Length > 0)
+            // A separator is written once the buffer holds text or a value has been added, so a
+            // null or empty first value is read back as an empty value in its place.
+            if (_sb.Length > 0 || _added)
                 _sb.Append("\r");
+            _added = true;
             if (s != null)
                 _sb.Append(s);
         }
