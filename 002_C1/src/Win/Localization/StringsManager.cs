@@ -57,6 +57,7 @@ namespace C1.Win.Localization
             catch (ReflectionTypeLoadException e)
             {
                 // Uses whatever types did load rather than failing the whole type initializer.
+                // The types that failed are null entries, which the search skips.
                 typesInAsm = e.Types;
             }
             catch (Exception)
@@ -65,7 +66,7 @@ namespace C1.Win.Localization
             }
 
 			foreach (var type in typesInAsm)
-                if (type.IsClass && type.Name == c_StringsClassName)
+                if (type != null && type.IsClass && type.Name == c_StringsClassName)
 				{
                     s_ResourceManagerPI = type.GetProperty(c_ResourceManagerPropertyName, BindingFlags.Static|BindingFlags.Public);
                     // A candidate must pass both property checks; otherwise the search moves on to
