@@ -1,6 +1,8 @@
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System;
 using C1.Win.C1Themes.Shared;
+using C1.Win.C1Themes.Shared.Utils;
 using Xunit;
 
 namespace C1.Win.Tests
@@ -34,6 +36,31 @@ namespace C1.Win.Tests
             ThemeBrushBase decoded;
             Assert.False(ThemeBrushBase.TryDecodeFromString("NoSuchBrush", out decoded));
             Assert.Null(decoded);
+        }
+
+        [Fact]
+        public void EmptyFirstValueIsReadBackInItsPlace()
+        {
+            var store = new ValuesStore();
+            store.Add("");
+            store.Add("a");
+
+            var read = new ValuesStore(store.GetData());
+            Assert.True(read.Next());
+            Assert.Equal("", read.Value);
+            Assert.True(read.Next());
+            Assert.Equal("a", read.Value);
+        }
+
+        [Fact]
+        public void HelperDisposesItsCachedGradientBrushWhenItRebuildsForANewRectangle()
+        {
+            var helper = new ThemeBrushHelper { ThemeBrush = new ThemeTwoColorLinearBrush { StartColor = Color.Red, EndColor = Color.Blue } };
+            var first = (LinearGradientBrush)helper.GetBrush(new Rectangle(0, 0, 10, 20));
+            Assert.NotSame(first, helper.GetBrush(new Rectangle(0, 0, 30, 20)));
+
+            Assert.Throws<ArgumentException>(() => first.LinearColors);
+            helper.Dispose();
         }
     }
 }

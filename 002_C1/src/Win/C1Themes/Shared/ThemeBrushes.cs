@@ -71,7 +71,7 @@ namespace C1.Win.C1Themes.Shared
 
 		public override int GetHashCode()
 		{
-			return _color.GetHashCode();
+			return _color.ToArgb();
 		}
 
 		public override bool Equals(object obj)
@@ -260,8 +260,9 @@ namespace C1.Win.C1Themes.Shared
 		public override int GetHashCode()
 		{
 			// (int) truncates the angle, so angles such as 45.2 and 45.9 hash alike. That is
-			// allowed, since Equals still compares the exact value.
-			return (int)Angle ^ (GammaCorrection ? 1 : 0) ^ _startColor.GetHashCode() ^ _endColor.GetHashCode() ^ (_blend == null ? 0 : _blend.GetHashCode());
+			// allowed, since Equals still compares the exact value. Colours hash by ARGB value and
+			// blends not at all, as Equals compares them by value.
+			return (int)Angle ^ (GammaCorrection ? 1 : 0) ^ _startColor.ToArgb() ^ _endColor.ToArgb();
 		}
 
 		public override bool Equals(object obj)
@@ -365,7 +366,7 @@ namespace C1.Win.C1Themes.Shared
 
 		public override int GetHashCode()
 		{
-			return (GammaCorrection ? 1 : 0) ^ (int)Angle ^ (_interpolationColors == null ? 0 : _interpolationColors.GetHashCode());
+			return (GammaCorrection ? 1 : 0) ^ (int)Angle;
 		}
 
 		public override bool Equals(object obj)
@@ -555,7 +556,7 @@ namespace C1.Win.C1Themes.Shared
 
 		public override int GetHashCode()
 		{
-			return Center.X ^ Center.Y ^ _centerColor.GetHashCode() ^ _surroundColor.GetHashCode() ^ (_blend == null ? 0 : _blend.GetHashCode());
+			return Center.X ^ Center.Y ^ _centerColor.ToArgb() ^ _surroundColor.ToArgb();
 		}
 
 		#endregion
@@ -652,7 +653,7 @@ namespace C1.Win.C1Themes.Shared
 
 		public override int GetHashCode()
 		{
-			return Center.X ^ Center.Y ^ (_interpolationColors == null ? 0 : _interpolationColors.GetHashCode());
+			return Center.X ^ Center.Y;
 		}
 
 		#endregion
@@ -755,8 +756,8 @@ namespace C1.Win.C1Themes.Shared
 					return _brush;
 			}
 
-			// The previous _brush is overwritten without being disposed here, so every rebuild for
-			// a new rectangle drops the earlier brush object.
+			// The brush built for the previous rectangle is disposed before it is replaced.
+			DisposeBrush();
 			if (_themeBrush == null)
 				_brush = null;
 			else
