@@ -1,8 +1,10 @@
+using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using C1.Framework;
 using C1.Win.C1Themes;
 using C1.Win.DataFilter.Styles;
+using C1.Win.Input;
 using Xunit;
 
 namespace C1.Win.Tests
@@ -39,6 +41,51 @@ namespace C1.Win.Tests
             provider.ApplyTheme(null);
             Assert.Equal(foreColor, header.ForeColor);
             Assert.Equal(padding, header.Padding);
+        }
+
+        private static C1Theme MultiSelectTheme(string body)
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, "<Theme><C1Input><C1MultiSelect>" + body + "</C1MultiSelect></C1Input></Theme>");
+            var theme = new C1Theme(file);
+            File.Delete(file);
+            return theme;
+        }
+
+        [Fact]
+        public void APressedDropDownButtonColourIsSavedAndReset()
+        {
+            var ms = new C1MultiSelect();
+            Color pressed = ms.Styles.DropDownButton.Pressed.BackColor;
+
+            ms.Styles.DropDownButton.Pressed.BackColor = Color.Red;
+            Assert.True(TypeDescriptor.GetProperties(ms.Styles)["DropDownButton"].ShouldSerializeValue(ms.Styles));
+
+            ms.Styles.Reset();
+            Assert.Equal(pressed, ms.Styles.DropDownButton.Pressed.BackColor);
+        }
+
+        [Fact]
+        public void ASecondThemeKeepsNoValueOfTheFirst()
+        {
+            var ms = new C1MultiSelect();
+            Color border = ms.Styles.DropDownButton.BorderColor;
+
+            ms.ThemeChanged(MultiSelectTheme("<DropDownButton><BorderColor>Red</BorderColor></DropDownButton>"));
+            ms.ThemeChanged(MultiSelectTheme(""));
+            Assert.Equal(border, ms.Styles.DropDownButton.BorderColor);
+        }
+
+        [Fact]
+        public void AfterTheThemeIsRemovedResettingTheBackColourGivesThePlainOne()
+        {
+            var ms = new C1MultiSelect();
+            Color back = ms.BackColor;
+
+            ms.ThemeChanged(MultiSelectTheme("<C1TagEditor><Common><Background><BackColor>Navy</BackColor></Background></Common></C1TagEditor>"));
+            ms.ThemeChanged(null);
+            TypeDescriptor.GetProperties(ms)["BackColor"].ResetValue(ms);
+            Assert.Equal(back, ms.BackColor);
         }
     }
 }

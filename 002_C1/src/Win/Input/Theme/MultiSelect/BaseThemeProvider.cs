@@ -101,7 +101,10 @@ namespace C1.Win.Input.Theme.MultiSelect
 				CurrentTheme = null;
 			else
 			{
-				// The font is set before applying the theme so theme values can build on it.
+				// Fresh defaults are themed, so a value this theme lacks falls back to the built-in
+				// default rather than to an earlier theme's value. The font is set before applying
+				// the theme so theme values can build on it.
+				this.DefaultTheme = this.EmptyTheme;
 				this.DefaultTheme.SetFont(ControlFont);
 				this.DefaultTheme.ApplyTheme(tp);
 

@@ -321,8 +321,8 @@ namespace C1.Win.Input.Theme.MultiSelect
 		{
 			base.Merge(style);
 
-            // Pressed is not merged here.
             Hot.Merge(style.Hot);
+            Pressed.Merge(style.Pressed);
             HotPressed.Merge(style.HotPressed);
             Disabled.Merge(style.Disabled);
 
@@ -341,7 +341,7 @@ namespace C1.Win.Input.Theme.MultiSelect
 				return base.IsDefault
 					&& !ShouldSerializeMargins() && !ShouldSerializePadding()
 					&& !ShouldSerializeCorners() && !ShouldSerializeImage()
-					&& !ShouldSerializeHot() && !ShouldSerializeHotPressed() && !ShouldSerializeDisabled()
+					&& !ShouldSerializeHot() && !ShouldSerializePressed() && !ShouldSerializeHotPressed() && !ShouldSerializeDisabled()
 					;
 			}
 		}

@@ -84,6 +84,8 @@ namespace C1.Win.Input.Theme.MultiSelect
                     // DefaultTheme is rebuilt before the check below, so assigning it back on the
                     // next line gives the fresh defaults.
                     DefaultTheme = EmptyTheme;
+                    // The tag editor drops its themed defaults too, as the check list does below.
+                    TagEditorThemeProvider.ApplyTheme(null);
                     // CheckList must be set before this branch runs, because it is used without a
                     // null check.
                     CheckList.ThemeChanged(null);
