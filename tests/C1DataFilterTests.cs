@@ -128,6 +128,10 @@ namespace C1.Win.Tests
                 Type(Find<NumericEditor>(Item<RangeFilterElement>(view, 1)).First(), "10");
                 Assert.Equal(10, range.LowerValue);
                 Assert.Equal("12", Shown(grid));
+                var changed = 0;
+                slider.LowerValueChanged += (s, e) => changed++;
+                Ui.Click(view, Find<ThumbElement>(slider).First());
+                Assert.Equal(0, changed);
             });
         }
 

@@ -17,8 +17,8 @@ namespace C1.Win.DataFilter.View
 		private RangeSliderElement _owner;
 		private double _value;
 		/// <summary>
-		/// Set on every value change. OnMouseUp raises ValueChanged only when this flag is set,
-		/// then clears it.
+		/// Set on a value change while the thumb is pressed. OnMouseUp raises ValueChanged only
+		/// when this flag is set, then clears it.
 		/// </summary>
 		private bool _isValueChanged;
 
@@ -125,11 +125,12 @@ namespace C1.Win.DataFilter.View
 			set
 			{
 				// Exact comparison, so only real changes raise events. While the thumb is pressed
-				// it raises ValueChanging, otherwise ValueChanged immediately.
+				// it raises ValueChanging and leaves ValueChanged to mouse up, otherwise it raises
+				// ValueChanged immediately.
 				if (value != _value)
 				{
 					_value = value;
-					_isValueChanged = true;
+					_isValueChanged = IsPressed;
 
 					if (IsPressed)
 						OnValueChanging();
