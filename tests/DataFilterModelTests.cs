@@ -161,6 +161,34 @@ namespace C1.Win.Tests
         }
 
         [Fact]
+        public void RangesTakeAnExpressionWhollyBelowTheirCurrentValues()
+        {
+            var count = new RangeFilter("Count", false) { LowerValue = 50, UpperValue = 80 };
+            count.Expression = new RangeFilter("Count", false) { UpperValue = 20, LowerValue = 10 }.Expression;
+            Assert.Equal(new[] { 10d, 20d }, new[] { count.LowerValue, count.UpperValue });
+            var date = new DateRangeFilter("Date", false) { LowerValue = new DateTime(2024, 2, 1) };
+            date.Expression = new DateRangeFilter("Date", false) { UpperValue = new DateTime(2024, 1, 20), LowerValue = new DateTime(2024, 1, 5) }.Expression;
+            Assert.Equal(new[] { new DateTime(2024, 1, 5), new DateTime(2024, 1, 20) }, new[] { date.LowerValue, date.UpperValue });
+        }
+
+        [Fact]
+        public void BoundsMovedPastBothValuesBringBothValuesInside()
+        {
+            var count = new RangeFilter("Count", false) { LowerValue = 50 };
+            count.Maximum = 30;
+            Assert.Equal(new[] { 30d, 30d }, new[] { count.LowerValue, count.UpperValue });
+            count = new RangeFilter("Count", false) { UpperValue = 50 };
+            count.Minimum = 70;
+            Assert.Equal(new[] { 70d, 70d }, new[] { count.LowerValue, count.UpperValue });
+            var date = new DateRangeFilter("Date", false) { Minimum = new DateTime(2024, 1, 1), LowerValue = new DateTime(2024, 2, 1) };
+            date.Maximum = new DateTime(2024, 1, 20);
+            Assert.Equal(new[] { new DateTime(2024, 1, 20), new DateTime(2024, 1, 20) }, new[] { date.LowerValue, date.UpperValue });
+            date = new DateRangeFilter("Date", false) { Maximum = new DateTime(2024, 2, 1), UpperValue = new DateTime(2024, 1, 10) };
+            date.Minimum = new DateTime(2024, 1, 20);
+            Assert.Equal(new[] { new DateTime(2024, 1, 20), new DateTime(2024, 1, 20) }, new[] { date.LowerValue, date.UpperValue });
+        }
+
+        [Fact]
         public void FiltersAddedRemovedAndMovedByHandApplyInTurn()
         {
             var model = new DataFilterModel { ItemsSource = Rows() };

@@ -113,9 +113,11 @@ namespace C1.DataFilter
                     max = Minimum;
                 // Any real change moves UpperValue to the new bound, discarding the earlier upper
                 // choice. The raw value is passed on, and the UpperValue setter truncates and
-                // clamps it again.
+                // clamps it again. A LowerValue after the new bound is first moved back to it.
                 if (SetField(ref _maximum, max))
                 {
+                    if (LowerValue > max)
+                        LowerValue = max;
                     UpperValue = value;
                 }
             }
@@ -145,9 +147,12 @@ namespace C1.DataFilter
                 DateTime min = value.Date;
                 if (min > Maximum)
                     min = Maximum;
-                // Any real change moves LowerValue to the new bound in the same way.
+                // Any real change moves LowerValue to the new bound in the same way, after an
+                // UpperValue before the new bound is moved up to it.
                 if (SetField(ref _minimum, min))
                 {
+                    if (UpperValue < min)
+                        UpperValue = min;
                     LowerValue = value;
                 }
             }
@@ -203,11 +208,13 @@ namespace C1.DataFilter
 
                 OperationExpression upper = ce.Expressions.Cast<OperationExpression>().FirstOrDefault(x=>x.FilterOperation==C1.CollectionView.FilterOperation.LessThanOrEqualTo);
                 // UpperValue is set first, and each setter clamps against the other's current
-                // value. The restored range therefore depends on this order.
+                // value, so UpperValue is set again once LowerValue is in place: a range wholly
+                // before the current LowerValue would otherwise keep its upper bound raised to it.
                 UpperValue = Convert.ToDateTime(upper.Value, CultureInfo.CurrentCulture);
 
                 OperationExpression lower = ce.Expressions.Cast<OperationExpression>().FirstOrDefault(x => x.FilterOperation == C1.CollectionView.FilterOperation.GreaterThanOrEqualTo);
                 LowerValue = Convert.ToDateTime(lower.Value, CultureInfo.CurrentCulture);
+                UpperValue = Convert.ToDateTime(upper.Value, CultureInfo.CurrentCulture);
             }
         }
     }

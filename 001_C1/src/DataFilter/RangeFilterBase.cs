@@ -127,12 +127,15 @@ namespace C1.DataFilter
 			{
 				// Maximum never goes below Minimum. Any change resets UpperValue to the new
 				// maximum; for example, going from 100 to 200 makes UpperValue 200. The UpperValue
-				// setter re-clamps the raw value passed on.
+				// setter re-clamps the raw value passed on. A LowerValue above the new maximum is
+				// first lowered to it.
 				var val = value;
 				if (val < Minimum)
 					val = Minimum;
 				if (SetField(ref _maximum, val))
 				{
+					if (LowerValue > val)
+						LowerValue = val;
 					UpperValue = value;
 				}
 			}
@@ -150,12 +153,15 @@ namespace C1.DataFilter
 			set
 			{
 				// This mirrors Maximum: any change resets LowerValue to the new minimum. For
-				// example, going from 0 to 10 makes LowerValue 10.
+				// example, going from 0 to 10 makes LowerValue 10. An UpperValue below the new
+				// minimum is first raised to it.
 				var val = value;
 				if (val > Maximum)
 					val = Maximum;
 				if (SetField(ref _minimum, val))
 				{
+					if (UpperValue < val)
+						UpperValue = val;
 					LowerValue = value;
 				}
 			}
@@ -228,7 +234,8 @@ namespace C1.DataFilter
 
 				// Upper is applied before lower, and each is clamped against the other's current
 				// value. For example, moving from 0..10 to 50..80 arrives intact because 80 is set
-				// while LowerValue is still 0.
+				// while LowerValue is still 0. Moving from 50..80 to 10..20 first raises 20 to 50,
+				// so upper is applied again once lower is 10.
 				var upper = convertedValue.Expressions.Cast<OperationExpression>()
 					.FirstOrDefault(x => x.FilterOperation == FilterOperation.IsLessThanOrEqualTo);
 				// The value may be a number or a string; strings are parsed with the current
@@ -238,6 +245,7 @@ namespace C1.DataFilter
 				var lower = convertedValue.Expressions.Cast<OperationExpression>()
 					.FirstOrDefault(x => x.FilterOperation == FilterOperation.IsGreaterThanOrEqualTo);
 				LowerValue = Convert.ToDouble(lower.Value, CultureInfo.CurrentCulture);
+				UpperValue = Convert.ToDouble(upper.Value, CultureInfo.CurrentCulture);
 			}
 		}
 
