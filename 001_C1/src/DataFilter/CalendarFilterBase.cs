@@ -85,10 +85,10 @@ namespace C1.DataFilter
 		}
 
 		/// <summary>
-		/// MaxDate is written only when it differs from DateTime.MaxValue; reset restores that
-		/// value and keeps the selection.
+		/// MaxDate is written only when it lies before the day of DateTime.MaxValue; reset restores
+		/// that day and keeps the selection.
 		/// </summary>
-		internal bool ShouldSerializeMaxDate() { return !MaxDate.Equals(DateTime.MaxValue); }
+		internal bool ShouldSerializeMaxDate() { return !MaxDate.Date.Equals(DateTime.MaxValue.Date); }
 		internal void ResetMaxDate() { MaxDate = DateTime.MaxValue; }
 
 		/// <summary>

@@ -88,7 +88,7 @@ namespace C1.DataFilter
 
         internal bool ShouldSerializeUpperValue()
         {
-            return !UpperValue.Equals(DateTime.MaxValue);
+            return !UpperValue.Equals(DateTime.MaxValue.Date);
         }
 
         internal void ResetUpperValue()
@@ -125,7 +125,7 @@ namespace C1.DataFilter
 
         internal bool ShouldSerializeMaximum()
         {
-            return !Maximum.Equals(DateTime.MaxValue);
+            return !Maximum.Equals(DateTime.MaxValue.Date);
         }
 
         internal void ResetMaximum()
