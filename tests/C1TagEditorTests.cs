@@ -118,6 +118,21 @@ namespace C1.Win.Tests
         }
 
         [Fact]
+        public void MovingLeftFromAnEditedTagAddsJustBeforeIt()
+        {
+            var model = new TagEditorModel();
+            foreach (string tag in new[] { "a", "b", "c" })
+                model.Tags.Add(tag);
+            using (var viewModel = new TagEditorViewModel(model))
+            {
+                viewModel.EditingTagIndex = 1;
+                viewModel.DecrementAddingTagIndex();
+                Assert.Equal(1, viewModel.AddingTagIndex);
+                Assert.Equal(-1, viewModel.EditingTagIndex);
+            }
+        }
+
+        [Fact]
         public void OnAShownFormTheTextBoxFollowsTheLastChip()
         {
             var editor = new C1TagEditor();

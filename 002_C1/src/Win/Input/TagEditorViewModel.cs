@@ -84,7 +84,6 @@ namespace C1.Win.Input
 
         /// <summary>
         /// Moves the insertion point left; while editing, it starts just before the edited tag.
-        /// From editing index 0 this yields -1, which ends both modes.
         /// </summary>
         public void DecrementAddingTagIndex()
         {
@@ -95,7 +94,7 @@ namespace C1.Win.Input
             }
             else if (_editingTagIndex > -1)
             {
-                AddingTagIndex = _editingTagIndex - 1;
+                AddingTagIndex = _editingTagIndex;
             }
         }
 
