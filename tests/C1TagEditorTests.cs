@@ -204,11 +204,21 @@ namespace C1.Win.Tests
                 Assert.Equal(NotifyCollectionChangedAction.Remove, changes.Last().Action);
                 Assert.Equal(1, changes.Last().OldStartingIndex);
 
+                editor.Tags.Add("a");
+                editor.Tags.Add("d");
+                Box(editor).Select(2, 3);
+                Box(editor).SelectedText = "d";
+                Assert.Equal(new[] { "a", "d", "d" }, editor.Tags.ToArray());
+                Assert.Equal("a,d,d,", Box(editor).Text);
+                Box(editor).Select(2, 1);
+                Box(editor).SelectedText = "c,a";
+                Assert.Equal(new[] { "a", "c", "a", "d" }, editor.Tags.ToArray());
+
                 editor.Separator = ";";
-                Assert.Equal("a;c;", Box(editor).Text);
-                Assert.Equal(new[] { "a", "c" }, editor.Tags.ToArray());
+                Assert.Equal("a;c;a;d;", Box(editor).Text);
+                Assert.Equal(new[] { "a", "c", "a", "d" }, editor.Tags.ToArray());
                 editor.DisplayMode = DisplayMode.Tag;
-                Assert.Equal(new[] { "a", "c" }, ChipTexts(editor));
+                Assert.Equal(new[] { "a", "c", "a", "d" }, ChipTexts(editor));
             });
         }
 

@@ -266,8 +266,9 @@ namespace C1.Win.Input
                 List<KeyValuePair<int, string>> oldTagsInEditorNotExistsInNewTagsInEditor = FindNonExistingInSecondArray(oldTagsInEditor, newTagsInEditor);
 
                 // With one more tag, the single value missing from the old text is inserted at its
-                // index in the new text.
-                if (newTagsInEditorNotExistsInOldTagsInEditor.Count == 1 && oldTagsInEditorNotExistsInNewTagsInEditor.Count == 0)
+                // index in the new text, if the other tags keep their order.
+                if (newTagsInEditorNotExistsInOldTagsInEditor.Count == 1 && oldTagsInEditorNotExistsInNewTagsInEditor.Count == 0
+                    && oldTagsInEditor.SequenceEqual(newTagsInEditor.Where((tag, i) => i != newTagsInEditorNotExistsInOldTagsInEditor[0].Key)))
                 {
                     _tagEditorViewModel.InsertTag(newTagsInEditorNotExistsInOldTagsInEditor[0].Key, newTagsInEditorNotExistsInOldTagsInEditor[0].Value);
                 }
@@ -281,7 +282,8 @@ namespace C1.Win.Input
                 List<KeyValuePair<int, string>> newTagsInEditorNotExistsInOldTagsInEditor = FindNonExistingInSecondArray(newTagsInEditor, oldTagsInEditor);
                 List<KeyValuePair<int, string>> oldTagsInEditorNotExistsInNewTagsInEditor = FindNonExistingInSecondArray(oldTagsInEditor, newTagsInEditor);
 
-                if (newTagsInEditorNotExistsInOldTagsInEditor.Count == 0 && oldTagsInEditorNotExistsInNewTagsInEditor.Count == 1)
+                if (newTagsInEditorNotExistsInOldTagsInEditor.Count == 0 && oldTagsInEditorNotExistsInNewTagsInEditor.Count == 1
+                    && newTagsInEditor.SequenceEqual(oldTagsInEditor.Where((tag, i) => i != oldTagsInEditorNotExistsInNewTagsInEditor[0].Key)))
                 {
                     _tagEditorViewModel.RemoveTagAt(oldTagsInEditorNotExistsInNewTagsInEditor[0].Key);
                 }
