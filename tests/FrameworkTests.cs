@@ -61,7 +61,9 @@ namespace C1.Win.Tests
             var wrap = new StackWrapPanel(new Style { ChildSpacing = new Size(5, 5) }, true) { Width = 100 };
             for (int i = 0; i < 3; i++)
                 wrap.Children.Add(new Element { Size = new Size(40, 10) });
-            foreach (Element x in new[] { a, hidden, b, row, wrap })
+            var bottom = new StackWrapPanel(new Style { VerticalAlignment = Alignment.Bottom }) { Size = new Size(30, 30) };
+            bottom.Children.Add(new Element { Size = new Size(10, 10) });
+            foreach (Element x in new[] { a, hidden, b, row, wrap, bottom })
                 root.Children.Add(x);
             foreach (Element x in new[] { c, d, e })
                 row.Children.Add(x);
@@ -75,6 +77,7 @@ namespace C1.Win.Tests
                 Assert.Equal(new Rectangle(108, 30, 10, 20), view.GetBounds(e));
                 Assert.Equal(new Rectangle(50, 54, 100, 25), wrap.Bounds);
                 Assert.Equal(new[] { new Point(0, 0), new Point(45, 0), new Point(0, 15) }, new[] { wrap.Children[0].Location, wrap.Children[1].Location, wrap.Children[2].Location });
+                Assert.Equal(new Point(0, 20), bottom.Children[0].Location);
 
                 row.RightToLeft = true;
                 root.Layout();

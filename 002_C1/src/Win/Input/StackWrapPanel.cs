@@ -316,9 +316,9 @@ namespace C1.Win.Input
         
 					// vertical alignment
 					Alignment alignment = style.VerticalAlignment;
-					// Top and Bottom need no pass here; the other alignments are applied child by
-					// child.
-					if (alignment != Alignment.Top && alignment != Alignment.Bottom)
+					// Top needs no pass here, as children are laid out at the top; the other
+					// alignments are applied child by child.
+					if (alignment != Alignment.Top)
 					{
 						if (alignment == Alignment.Stretch)
 						{
