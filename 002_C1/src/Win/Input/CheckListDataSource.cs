@@ -79,6 +79,7 @@ namespace C1.Win.Input
         void DataSourceDisposed(object sender, EventArgs e)
         {
             // Unbinds and clears the member, so the disposed component is no longer referenced.
+            _originalSource = null;
             SetDataSource(null, new BindingMemberInfo(String.Empty));
         }
 
@@ -121,13 +122,13 @@ namespace C1.Win.Input
             // below is dropped.
             _settingDataSource = true;
 
+            // detach from current currency manager
+            DetachCurrencyManager();
+            _currencyManager = null;
+
             // have data source?
             if (ds != null && ds != System.Convert.DBNull)
             {
-                // detach from current currency manager
-                DetachCurrencyManager();
-                _currencyManager = null;
-
                 // get a new currency manager
                 BindingContext bc = _owner.BindingContext;
                 if (bc == null)
