@@ -84,10 +84,10 @@ namespace C1.Win.DataFilter.View
             Children.Add(moreLessPanel);
             UpdateMoreLessButtonVisible();
             UpdateSelectAllVisible();
-            UpdateSelectAllState();
-            // Items are loaded last, after every handler and the select-all state exist, so events
-            // raised while loading find them ready.
+            // Items are loaded last, after every handler exists, so events raised while loading
+            // find them ready; the select-all state is worked out from the loaded items.
             _checkList.SetItems(_filter.Items, _filter.DisplayedItems);
+            UpdateSelectAllState();
         }
 		/// <summary>
 		/// While expanded, the button stays while more items can be shown than are visible or than
@@ -216,6 +216,8 @@ namespace C1.Win.DataFilter.View
                     break;
                 case "SelectionMode":
                     _checkList.IsMultiselected = _filter.SelectionMode == SelectionMode.Multiple;
+                    UpdateSelectAllState();
+                    UpdateSelectAllText();
                     UpdateSelectAllVisible();
                     break;
                 case "ShowSelectAll":

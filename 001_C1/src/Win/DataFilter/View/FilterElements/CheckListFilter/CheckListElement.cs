@@ -76,9 +76,7 @@ namespace C1.Win.DataFilter.View.FilterElements.CheckListFilter
             for (int i = 0; i < Children.Count; i++)
             {
                 var str = ((CheckListItemElement)Children[i]).Text?.ToLower(CultureInfo.CurrentCulture);
-                // A non-empty filter and an item whose Text is null would call Contains on null
-                // here.
-                Children[i].Visible = (ShowAll || count < _maxCount) && (string.IsNullOrEmpty(_filterText) || str.Contains(_filterText));
+                Children[i].Visible = (ShowAll || count < _maxCount) && (string.IsNullOrEmpty(_filterText) || str?.Contains(_filterText) == true);
                 if (Children[i].Visible) count++;
             }
         }
@@ -92,7 +90,7 @@ namespace C1.Win.DataFilter.View.FilterElements.CheckListFilter
             for (int i = 0; i < Children.Count; i++)
             {
                 var str = ((CheckListItemElement)Children[i]).Text?.ToLower(CultureInfo.CurrentCulture);
-                if (string.IsNullOrEmpty(_filterText) || str.Contains(_filterText)) count++;
+                if (string.IsNullOrEmpty(_filterText) || str?.Contains(_filterText) == true) count++;
             }
             return count;
         }
@@ -253,8 +251,8 @@ namespace C1.Win.DataFilter.View.FilterElements.CheckListFilter
                  //Until we have that, we move everything to a consistant spot: The right end of the first page, minus its width.
                  //Later on we adjust each element by the difference.
 
-                    //First, we offset the point by our width
-                    pt.X += contentBounds.Width;
+                    //First, we offset the point by our width, less the first column's width
+                    pt.X += contentBounds.Width - columnWidth;
                     // Tracks the leftmost child position, so the columns can be shifted back to
                     // the left edge when the width follows the content.
                     int minPositionWithholding = pt.X; //This is our least-X found, for adjusting in the future.
