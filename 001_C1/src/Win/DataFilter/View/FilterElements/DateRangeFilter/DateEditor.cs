@@ -61,8 +61,8 @@ namespace C1.Win.DataFilter.View.FilterElements.DateRangeFilter
         }
 
         /// <summary>
-        /// While the text does not parse as a date it is reset to the current value, so only text
-        /// that parses at each keystroke stays in the box.
+        /// Text set while the box is not focused is reset to the current value when it does not
+        /// parse as a date. Text being typed is kept until Enter or leaving commits it.
         /// </summary>
         public override void OnTextChanged(EventArgs e)
         {
@@ -71,7 +71,7 @@ namespace C1.Win.DataFilter.View.FilterElements.DateRangeFilter
             CultureInfo culture = CultureInfo.CurrentCulture;
             DateTimeStyles style = DateTimeStyles.None;
 
-            if (!DateTime.TryParse(Text, culture, style, out result))
+            if (!_owner.EditorFocused && !DateTime.TryParse(Text, culture, style, out result))
             {
                 _owner.UpdateEditor(_owner.Value);
             }
