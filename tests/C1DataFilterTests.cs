@@ -157,6 +157,24 @@ namespace C1.Win.Tests
         }
 
         [Fact]
+        public void DateTypedIntoTheEditorOneCharacterAtATimeIsKeptUntilEnter()
+        {
+            Show((dataFilter, grid, view) =>
+            {
+                var editor = Find<DateEditor>(Item<DateRangeFilterElement>(view, 2)).First();
+                var box = (TextBox)editor.Control;
+                string date = new DateTime(2024, 1, 4).ToShortDateString();
+                box.Focus();
+                box.SelectAll();
+                Ui.Type(box, date);
+                Assert.Equal(date, editor.Text);
+                Ui.Raise(box, "OnKeyDown", new KeyEventArgs(Keys.Return));
+                Assert.Equal(new DateTime(2024, 1, 4), ((DateRangeFilter)dataFilter.Filters[2]).LowerValue);
+                Assert.Equal("5,12,40,200", Shown(grid));
+            });
+        }
+
+        [Fact]
         public void ChecklistItemsSearchBoxSelectAllAndMoreLessNarrowTheGrid()
         {
             Show((dataFilter, grid, view) =>
@@ -196,6 +214,28 @@ namespace C1.Win.Tests
                 {
                     names.DisplayedItems = 2;
                     names.ShowSearchBox = true;
+                }
+            });
+        }
+
+        [Fact]
+        public void SingleSelectionChecklistKeepsItsPickAndSearchPassesAnItemWithoutText()
+        {
+            Show((dataFilter, grid, view) =>
+            {
+                var element = Item<CheckListFilterElement>(view, 3);
+                Assert.Equal(new[] { "Red" }, ((ChecklistFilter)dataFilter.Filters[3]).SelectedItems.Select(i => i.DisplayValue));
+                Assert.Equal("1,40", Shown(grid));
+
+                Find<SearchEditor>(element).Single().Text = "gr";
+                Assert.Equal(new[] { "Green" }, Find<CheckListItemElement>(Find<CheckListElement>(element).Single()).Where(i => i.IsVisible).Select(i => i.Text));
+            }, dataFilter => dataFilter.FilterAutoGenerating += (s, e) =>
+            {
+                if (e.Filter is ChecklistFilter names)
+                {
+                    names.SelectionMode = C1.DataFilter.SelectionMode.Single;
+                    names.ShowSearchBox = true;
+                    names.Items[2].DisplayValue = null;
                 }
             });
         }
