@@ -10,7 +10,7 @@ namespace C1.Win.DataFilter.Styles
 		/// through GetProperty and SetProperty under these exact names. A name here must match the
 		/// string used by the matching property accessor below.
 		/// </summary>
-		internal DataFilterCheckBoxGlyphStyle(DataFilterThemeProvider provider) : base(provider, "DataFilterCaptionGlyphStyle", new C1Themes.StyledPropertyInfo[]
+		internal DataFilterCheckBoxGlyphStyle(DataFilterThemeProvider provider) : base(provider, "DataFilterCheckBoxGlyphStyle", new C1Themes.StyledPropertyInfo[]
 		{
 			  new C1Themes.StyledPropertyInfo("Checked", typeof(DataFilterCheckedGlyphStyle)),
 			  new C1Themes.StyledPropertyInfo("Unchecked", typeof(DataFilterUncheckedGlyphStyle)),
@@ -741,7 +741,7 @@ namespace C1.Win.DataFilter.Styles
 	public class DataFilterCollapsedGlyphStyle : BaseItemStyle
 	{
 		internal DataFilterCollapsedGlyphStyle(DataFilterThemeProvider provider)
-			: base(provider, "DataFilterExpandedGlyphStyle")
+			: base(provider, "DataFilterCollapsedGlyphStyle")
 		{
 			Root = "C1DataFilter\\C1DataFilter\\FilterCaption\\Glyph\\Collapsed";
 

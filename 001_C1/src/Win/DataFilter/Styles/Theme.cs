@@ -150,7 +150,7 @@ namespace C1.Win.DataFilter.Styles
 
         protected bool ShouldSerializeScrollBar() => !this.ScrollBar.IsDefault;
 
-        protected void ResetScrollbar() => this.ScrollBar.Reset();
+        protected void ResetScrollBar() => this.ScrollBar.Reset();
 
         /// <summary>
         /// Default values for every part come from the provider's default theme.

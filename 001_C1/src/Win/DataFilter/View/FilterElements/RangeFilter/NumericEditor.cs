@@ -105,7 +105,7 @@ namespace C1.Win.DataFilter.View.FilterElements.RangeFilter
             /// </summary>
             protected override void OnKeyPress(KeyPressEventArgs e)
             {
-                var d = CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalSeparator;
+                var d = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
                 bool hasDot = Text.Contains(d);
                 bool adnDot = e.KeyChar.ToString() == d;
                 bool minus = e.KeyChar == '-';
