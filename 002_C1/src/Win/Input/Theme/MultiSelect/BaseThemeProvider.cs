@@ -96,7 +96,7 @@ namespace C1.Win.Input.Theme.MultiSelect
 
 		public void ApplyTheme(C1ThemeProxy tp)
 		{
-			// A null proxy clears the current theme and leaves the default untouched.
+			// A null proxy clears the current theme; the derived providers reset to fresh defaults.
 			if (tp == null)
 				CurrentTheme = null;
 			else
@@ -124,8 +124,8 @@ namespace C1.Win.Input.Theme.MultiSelect
 				// Free managed resources.
 				if (_theme != null)
 				{
-					// Only the theme assigned at construction was subscribed; a later CurrentTheme
-					// value is disposed without having been subscribed.
+					// The current theme is subscribed, at construction or by the derived
+					// CurrentTheme setters, so it is unhooked before it is disposed.
 					_theme.PropertyChanged -= new PropertyChangedEventHandler(OnPropertyChanged);
 					_theme.Dispose();
 				}
