@@ -131,8 +131,8 @@ namespace C1.Win.Input.Theme.MultiSelect
             else if (brush is ThemeTwoColorLinearBrush)
             {
                 var tclb = (ThemeTwoColorLinearBrush)brush;
-                // Turns the theme angle into a GradientMode value through the byte cast.
-                bbProvider.GradientMode = (GradientMode)(byte)Utils.AngleToGradientMode(tclb.Angle);
+                // Turns the theme angle into a GradientMode value through a cast.
+                bbProvider.GradientMode = (GradientMode)Utils.AngleToGradientMode(tclb.Angle);
                 bbProvider.GammaCorrection = tclb.GammaCorrection;
                 bbProvider.BackColor = tclb.StartColor;
                 bbProvider.GradientColor = tclb.EndColor;
@@ -150,7 +150,7 @@ namespace C1.Win.Input.Theme.MultiSelect
             else if (brush is ThemeMultiColorLinearBrush)
             {
                 ThemeMultiColorLinearBrush tmlb = (ThemeMultiColorLinearBrush)brush;
-                bbProvider.GradientMode = (GradientMode)(byte)Utils.AngleToGradientMode(tmlb.Angle);
+                bbProvider.GradientMode = (GradientMode)Utils.AngleToGradientMode(tmlb.Angle);
                 bbProvider.GammaCorrection = tmlb.GammaCorrection;
                 bbProvider.InterpolationColors = tmlb.InterpolationColors;
             }
