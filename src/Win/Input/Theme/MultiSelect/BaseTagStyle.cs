@@ -44,8 +44,7 @@ namespace C1.Win.Input.Theme.MultiSelect
 				if (ThemeProvider == null)
 					return null;
 
-				TagEditorStyles styles = (TagEditorStyles)ThemeProvider.DefaultTheme;
-				TagStyle defaultStyle = styles.Tag;
+				TagStyle defaultStyle = ((TagEditorStyles)ThemeProvider.DefaultTheme).Tag;
 				// Only the four tag names are recognized; any other name throws when a default is
 				// requested.
 				switch (Name)

@@ -367,8 +367,7 @@ namespace C1.Win.Input.Theme.MultiSelect
 
 				// Throws InvalidCastException if the provider's default theme is not
 				// TagEditorStyles.
-				TagEditorStyles styles = (TagEditorStyles)ThemeProvider.DefaultTheme;
-				return styles.Tag;
+				return ((TagEditorStyles)ThemeProvider.DefaultTheme).Tag;
 			}
 		}
 		#endregion
