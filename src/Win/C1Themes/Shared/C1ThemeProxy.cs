@@ -312,13 +312,13 @@ namespace C1.Win.C1Themes.Shared
 			// Theme types without brush support return the default instead of failing.
 			if (_getBackgroundBrushStr == null)
 				return defaultValue;
-			string orCreator = (string)_getBackgroundBrushStr.Invoke(_theme, new Object[] { path });
-			if (string.IsNullOrEmpty(orCreator))
+			string brushStr = (string)_getBackgroundBrushStr.Invoke(_theme, new Object[] { path });
+			if (string.IsNullOrEmpty(brushStr))
 				return defaultValue;
 
 			ThemeBrushBase value;
 			// Undecodable or unknown-type brush strings fall back to the default.
-			if (!ThemeBrushBase.TryDecodeFromString(orCreator, out value))
+			if (!ThemeBrushBase.TryDecodeFromString(brushStr, out value))
 				return defaultValue;
 			else
 				return value;

@@ -76,10 +76,10 @@ namespace C1.Win.C1Themes.Shared
 
 		public override bool Equals(object obj)
 		{
-			ThemeSolidBrush transBrush = obj as ThemeSolidBrush;
+			ThemeSolidBrush brush = obj as ThemeSolidBrush;
 			// Compares ARGB values only, so a named colour and an unnamed colour with the same
 			// value are equal. Example: Color.Red equals Color.FromArgb(255,0,0).
-			return transBrush != null && _color.ToArgb() == transBrush._color.ToArgb();
+			return brush != null && _color.ToArgb() == brush._color.ToArgb();
 		}
 
 		#endregion
@@ -371,9 +371,9 @@ namespace C1.Win.C1Themes.Shared
 
 		public override bool Equals(object obj)
 		{
-			ThemeMultiColorLinearBrush twoColorBrush = obj as ThemeMultiColorLinearBrush;
-			return twoColorBrush != null && GammaCorrection == twoColorBrush.GammaCorrection && Angle == twoColorBrush.Angle &&
-				Utils.Utils.IsColorBlendEqual(_interpolationColors, twoColorBrush._interpolationColors);
+			ThemeMultiColorLinearBrush brush = obj as ThemeMultiColorLinearBrush;
+			return brush != null && GammaCorrection == brush.GammaCorrection && Angle == brush.Angle &&
+				Utils.Utils.IsColorBlendEqual(_interpolationColors, brush._interpolationColors);
 		}
 
 		#endregion
@@ -966,12 +966,12 @@ namespace C1.Win.C1Themes.Shared
 			ThemeBrushBase res = CreateThemeBrush(themeProxy, path);
 			if (res == null)
 				return defaultValue;
-			ThemeSolidBrush transParam = res as ThemeSolidBrush;
-			if (transParam == null)
+			ThemeSolidBrush solidBrush = res as ThemeSolidBrush;
+			if (solidBrush == null)
 				return res;
 			// A solid brush that draws nothing is treated as absent, so the default is used.
 			// Gradient brushes are returned even if their colours are transparent.
-			return (transParam.Color == Color.Transparent || transParam.Color.IsEmpty) ? defaultValue : res;
+			return (solidBrush.Color == Color.Transparent || solidBrush.Color.IsEmpty) ? defaultValue : res;
 		}
 
 		#endregion
