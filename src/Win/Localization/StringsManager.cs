@@ -262,15 +262,15 @@ namespace C1.Win.Localization
                 if (actualResName != null)
                 {
                     // Walks back to the segment just before the matched name. For
-                    // "App.ja.MyLib.de" and ".MyLib.de", pos starts at 5 and stops at 3, so name1
-                    // is "ja".
+                    // "App.ja.MyLib.de" and ".MyLib.de", pos starts at 5 and stops at 3, so
+                    // precedingSegment is "ja".
                     int pos = actualResName.Length - name.Length - 1;
                     while ((pos >= 0) && !(actualResName[pos] == '.'))
                         pos--;
-                    string name1 = actualResName.Substring(pos + 1, actualResName.Length - name.Length - 1 - pos);
+                    string precedingSegment = actualResName.Substring(pos + 1, actualResName.Length - name.Length - 1 - pos);
                     // A main-assembly resource whose preceding segment is "zh", "ko" or "ja" is
                     // ignored, and the lookup goes on to the satellite assembly.
-                    if ((string.Compare(name1, "zh", true) != 0) && (string.Compare(name1, "ko", true) != 0) && (string.Compare(name1, "ja", true) != 0))
+                    if ((string.Compare(precedingSegment, "zh", true) != 0) && (string.Compare(precedingSegment, "ko", true) != 0) && (string.Compare(precedingSegment, "ja", true) != 0))
                         rtn = assembly.GetManifestResourceStream(actualResName + ".resources");
                 }
             }
@@ -604,8 +604,8 @@ namespace C1.Win.Localization
             if (culture == null)
                 return;
 
-			ResourceManager useResourceManager;
-			GetInfo(stringsType, out useResourceManager);
+			ResourceManager userResourceManager;
+			GetInfo(stringsType, out userResourceManager);
 
 			Dictionary<string, string> dict = new Dictionary<string, string>();
 
@@ -616,7 +616,7 @@ namespace C1.Win.Localization
 
 			if (!SkipUserResources)
 			{
-				ResourceManager rm = useResourceManager;
+				ResourceManager rm = userResourceManager;
 				if (rm != null)
 				{
 					cultureName = culture.Name;

@@ -586,8 +586,8 @@ namespace C1.Win.Localization
         /// The single argument is inserted into the format text before it is stored as the fallback
         /// description.
         /// </summary>
-        public C1DescriptionAttribute(Type stringsType, string key, string formatDescription, string ag0)
-            : this(stringsType, key, string.Format(formatDescription, ag0))
+        public C1DescriptionAttribute(Type stringsType, string key, string formatDescription, string arg0)
+            : this(stringsType, key, string.Format(formatDescription, arg0))
         {
         }
         public override string Description
