@@ -91,7 +91,7 @@ namespace C1.Win.C1Themes
         /// Accepts either a raw Style or a wrapper and returns the underlying Style. Anything else,
         /// including null, yields null.
         /// </summary>
-        internal static C1.Framework.Style TryConvertToSyle(object obj)
+        internal static C1.Framework.Style TryConvertToStyle(object obj)
         {
             C1.Framework.Style c1FrameworkStyle = obj as C1.Framework.Style;
             if (c1FrameworkStyle != null)
