@@ -125,21 +125,21 @@ namespace C1.Win.C1Themes
         internal virtual void Copy(object prototype)
         {
             Type thisType = GetType();
-            Type priototypeType = prototype.GetType();
+            Type prototypeType = prototype.GetType();
             // Properties are matched by name through reflection and copied only when both types
             // declare them with the same property type; others are skipped without error. Values
             // are assigned as they are, so reference-type values end up shared with the prototype.
             foreach (var prop in StyledProperties)
             {
                 PropertyInfo thisPropInfo = thisType.GetProperty(prop);
-                PropertyInfo protPropInfo = priototypeType.GetProperty(prop);
+                PropertyInfo protPropInfo = prototypeType.GetProperty(prop);
                 if (thisPropInfo != null && protPropInfo != null && thisPropInfo.PropertyType == protPropInfo.PropertyType)
                     thisPropInfo.SetValue(this, protPropInfo.GetValue(prototype, null), null);
             }
 
             // Nested styles are paired by position. This is done only for the same concrete type
             // and only when both arrays have the same length.
-            if (thisType == priototypeType)
+            if (thisType == prototypeType)
             {
                 BaseStyle[] thisStyles = this.GetPropertiesByType<BaseStyle>();
                 BaseStyle[] protStyles = ((BaseStyle)prototype).GetPropertiesByType<BaseStyle>();
@@ -188,7 +188,7 @@ namespace C1.Win.C1Themes
         {
             get
             {
-                bool defalut = true;
+                bool isDefault = true;
                 Type type = GetType();
                 foreach (var propName in StyledProperties)
                 {
@@ -198,14 +198,14 @@ namespace C1.Win.C1Themes
                     // that checks it, non-default.
                     MethodInfo shouldSerializeMethod = type.GetMethod("ShouldSerialize" + propName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                     if (shouldSerializeMethod != null)
-                        defalut = defalut && !(bool)shouldSerializeMethod.Invoke(this, null);
+                        isDefault = isDefault && !(bool)shouldSerializeMethod.Invoke(this, null);
                 }
 
                 var styles = this.GetPropertiesByType<BaseStyle>();
                 foreach (var si in styles)
-                    defalut = defalut && si.IsDefault;
+                    isDefault = isDefault && si.IsDefault;
 
-                return defalut;
+                return isDefault;
             }
         }
 
