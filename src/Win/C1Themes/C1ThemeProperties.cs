@@ -154,8 +154,8 @@ namespace C1.Win.C1Themes
         public StyleTemplate(BackgroundBrushProvider bbp, Color borderColor, Color foreColor, int padding, int margins, 
             StyleTemplate hot = null, StyleTemplate pressed = null, StyleTemplate hotPressed = null)
         {
-            Bakcground = bbp;
-            BorederColor = borderColor;
+            Background = bbp;
+            BorderColor = borderColor;
             ForeColor = foreColor;
             Padding = padding;
             Margins = margins;
@@ -169,7 +169,7 @@ namespace C1.Win.C1Themes
 
         #region Properties
 
-        public BackgroundBrushProvider Bakcground 
+        public BackgroundBrushProvider Background 
         {
             get
             {
@@ -182,7 +182,7 @@ namespace C1.Win.C1Themes
                 _background = value;
             }
         }
-        public Color BorederColor { get; private set; }
+        public Color BorderColor { get; private set; }
         public Color ForeColor { get; private set; }
         public int Padding { get; private set; }
         public int Margins { get; private set; }
@@ -198,9 +198,9 @@ namespace C1.Win.C1Themes
         {
             // Only the normal state is applied unless the matching flag is set. Missing state
             // styles are created on the target, and their own nested states are not applied.
-            ApplyBackground(style, Bakcground);
+            ApplyBackground(style, Background);
 
-            style.BorderColor = BorederColor;
+            style.BorderColor = BorderColor;
             style.ForeColor = ForeColor;
             style.Padding = Padding;
             style.Margins = Margins;

@@ -236,8 +236,8 @@ namespace C1.Win.DataFilter.Styles
             BaseThemeProperties.Instance.Content.ApplyToStyle(theme.FilterCaption.Glyph.Collapsed.GetStyle(), true, true, false);
 
             //scrollbar style
-            theme.ScrollBar.BackColor = BaseThemeProperties.Instance.Control.Bakcground.BackColor;
-            theme.ScrollBar.BorderColor = BaseThemeProperties.Instance.Control.BorederColor;
+            theme.ScrollBar.BackColor = BaseThemeProperties.Instance.Control.Background.BackColor;
+            theme.ScrollBar.BorderColor = BaseThemeProperties.Instance.Control.BorderColor;
 
             BaseThemeProperties.Instance.Header.ApplyToStyle(theme.ScrollBar.Buttons.GetStyle(), false, false, false);
 
