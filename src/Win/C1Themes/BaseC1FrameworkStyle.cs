@@ -193,7 +193,7 @@ namespace C1.Win.C1Themes
                                 {
                                     // The background brush is applied first, so the theme's
                                     // BackColor entry is the last value written to BackColor.
-                                    C1ThemeProxyExtension.ApplyBrush(tp, (BackgroundBrushProvider)Style.BackBrushProvider, Root + "\\Background");
+                                    C1ThemeProxyExtension.ApplyBrush(tp, Style.BackBrushProvider, Root + "\\Background");
                                     Style.BackColor = tp.GetColor(Root + "\\BackColor", Style.BackColor);
                                 }
                                 break;

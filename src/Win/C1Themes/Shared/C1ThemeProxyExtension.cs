@@ -25,7 +25,7 @@ namespace C1.Win.C1Themes.Shared
                 // null is returned instead of a font.
                 if (defaultFont == null)
                     return null;
-                double size = themeProxy.GetDouble(fontPath + "\\Size", (double)defaultFont.Size);
+                double size = themeProxy.GetDouble(fontPath + "\\Size", defaultFont.Size);
                 string name = themeProxy.GetString(fontPath + "\\Name", defaultFont.Name);
                 // Start from Regular and add each style flag the theme turns on, so a flag left
                 // out of the theme keeps the default font's setting.

@@ -133,8 +133,7 @@ namespace C1.Win.C1Themes.Shared
                     {
                         // Uniform fit keeps the aspect ratio. Example: a 200x100 image in a
                         // 100x100 rectangle scales by 0.5 to 100x50.
-                        float s = Math.Min((float)rc.Width / (float)szImg.Width, (float)rc.Height / (float)szImg.Height);
-                        sx = sy = s;
+                        sx = sy = Math.Min((float)rc.Width / szImg.Width, (float)rc.Height / szImg.Height);
                     }
                     goto case ImageScaling.Clip;
                 case ImageScaling.Clip:
