@@ -47,7 +47,7 @@ namespace C1.Win.DataFilter.Styles
         /// </summary>
         protected bool ShouldSerializeBackColor()
         {
-            return !this.BackColor.Equals(this.DefaultBaseThumbStyle.BackColor);
+            return !this.BackColor.Equals(this.DefaultBaseScrollStyle.BackColor);
         }
 
         /// <summary>
@@ -55,7 +55,7 @@ namespace C1.Win.DataFilter.Styles
         /// </summary>
         protected void ResetBackColor()
         {
-            this.BackColor = this.DefaultBaseThumbStyle.BackColor;
+            this.BackColor = this.DefaultBaseScrollStyle.BackColor;
         }
 
         #endregion BackColor
@@ -78,7 +78,7 @@ namespace C1.Win.DataFilter.Styles
         /// </summary>
         protected bool ShouldSerializeBorderColor()
         {
-            return !this.BorderColor.Equals(this.DefaultBaseThumbStyle.BorderColor);
+            return !this.BorderColor.Equals(this.DefaultBaseScrollStyle.BorderColor);
         }
 
         /// <summary>
@@ -86,7 +86,7 @@ namespace C1.Win.DataFilter.Styles
         /// </summary>
         protected void ResetBorderColor()
         {
-            this.BorderColor = this.DefaultBaseThumbStyle.BorderColor;
+            this.BorderColor = this.DefaultBaseScrollStyle.BorderColor;
         }
 
         #endregion BorderColor
@@ -95,7 +95,7 @@ namespace C1.Win.DataFilter.Styles
         /// The default theme's style of the same kind. It is null when DefaultStyle is not a
         /// BaseScrollStyle.
         /// </summary>
-        BaseScrollStyle DefaultBaseThumbStyle
+        BaseScrollStyle DefaultBaseScrollStyle
         {
             get
             {
