@@ -129,9 +129,6 @@ namespace C1.Win.DataFilter.Styles
         /// </summary>
         internal void ApplyToScrollBar(ScrollBarElement sb, bool isVertical)
         {
-            System.Drawing.Color foreColor = this.Buttons.ForeColor;
-            ImageWorkerService imgWrkSrv = new C1.Win.ImageWorkerService();
-
             // apply style to pageDown and pageUp buttons
             if (sb.PageDownButton.Style == null)
             {
