@@ -42,8 +42,7 @@ namespace C1.Win.DataFilter.Design
             {
                // The localized default header is set only when the editor's context instance is a
                // C1DataFilter. Otherwise the filter keeps the header it was created with.
-               C1DataFilter df = Context.Instance as C1DataFilter;
-               if (df != null)
+               if (Context.Instance is C1DataFilter)
                {
                    filter.HeaderText = Strings.DesignStrings.NewFilterHeaderText;
                }
