@@ -20,7 +20,7 @@ namespace C1.DataFilter
 		private string _headerText = string.Empty;
 		private bool _showHeader = true;
 		private string _memberPath = string.Empty;
-		private bool _initilizing = false;
+		private bool _initializing = false;
 		private bool _generating = false;
 		#endregion fields
 
@@ -362,7 +362,7 @@ namespace C1.DataFilter
 
 		public async void GenerateFilters(bool forced = false)
 		{
-			if (_initilizing)
+			if (_initializing)
 				return;
 			if ((AutoGenerateFilters && !DesignMode || forced) && HasSource)
 			{
@@ -445,11 +445,11 @@ namespace C1.DataFilter
 		/// </summary>
 		void ISupportInitialize.BeginInit()
 		{
-			_initilizing = true;
+			_initializing = true;
 		}
 		void ISupportInitialize.EndInit()
 		{
-			_initilizing = false;
+			_initializing = false;
 			GenerateFilters();
 		}
 		#endregion ISupportInitialize
