@@ -26,7 +26,7 @@ namespace C1.DataFilter
         SelectionMode _selectionMode = SelectionMode.Multiple;
         string _displayMemberPath = string.Empty;
         string _valueMemberPath = string.Empty;
-        bool _showSerachBox = false;
+        bool _showSearchBox = false;
         bool _showSelectAll = true;
         int _maxHeight = 200;
         /// <summary>
@@ -82,8 +82,8 @@ namespace C1.DataFilter
         [DefaultValue(false)]
         public bool ShowSearchBox
         {
-            get { return _showSerachBox; }
-            set { SetField(ref _showSerachBox, value); }
+            get { return _showSearchBox; }
+            set { SetField(ref _showSearchBox, value); }
         }
         #region Properties
         /// <summary>
