@@ -75,13 +75,13 @@ namespace C1.DataFilter
             get { return _upperValue; }
             set
             {
-                DateTime min = value.Date;
-                if (min > Maximum)
-                    min = Maximum;
+                DateTime max = value.Date;
+                if (max > Maximum)
+                    max = Maximum;
                 // The date is clamped to Maximum first and then to LowerValue, so LowerValue wins
                 // when the two conflict.
-                if (min < LowerValue) min = LowerValue;
-                if (SetField(ref _upperValue, min))
+                if (max < LowerValue) max = LowerValue;
+                if (SetField(ref _upperValue, max))
                     OnValueChanged();
             }
         }
