@@ -224,9 +224,9 @@ namespace C1.DataFilter
             {
                 // The value must be a CombinationExpression whose children are all
                 // OperationExpression, or the casts throw.
-                CombinationExpression item = (CombinationExpression)value;
+                CombinationExpression combination = (CombinationExpression)value;
 
-                if (item.FilterCombination == C1.CollectionView.FilterCombination.And)
+                if (combination.FilterCombination == C1.CollectionView.FilterCombination.And)
                 {
                     UnselectAll();
                 }
@@ -236,10 +236,10 @@ namespace C1.DataFilter
                     // Item_PropertyChanged and raises its own ValueChanged. In Single mode every
                     // selection clears the others, so only the last matching item in Items order
                     // stays selected.
-                    var ll = item.Expressions.Cast<OperationExpression>().Select(x => x.Value).ToList();
+                    var selectedValues = combination.Expressions.Cast<OperationExpression>().Select(x => x.Value).ToList();
                     foreach (var x in Items)
                     {
-                        x.Selected = ll.Contains(x.Value);
+                        x.Selected = selectedValues.Contains(x.Value);
                     }
                 }
             }
