@@ -498,14 +498,14 @@ namespace C1.DataFilter
             // The old source is read through ItemsSource, so detaching must happen before
             // _itemsSource is overwritten. The rebuild also reads ItemsSource, so it must follow
             // the assignment.
-            var ll = ItemsSource as INotifyCollectionChanged;
-            if (ll != null)
-                ll.CollectionChanged -= ItemsSource_CollectionChanged;
+            var observable = ItemsSource as INotifyCollectionChanged;
+            if (observable != null)
+                observable.CollectionChanged -= ItemsSource_CollectionChanged;
             _itemsSource = itemsSource;
             UpdateItems(ItemsSource);
-            ll = _itemsSource as INotifyCollectionChanged;
-            if (ll != null)
-                ll.CollectionChanged += ItemsSource_CollectionChanged;
+            observable = _itemsSource as INotifyCollectionChanged;
+            if (observable != null)
+                observable.CollectionChanged += ItemsSource_CollectionChanged;
         }
 
         private CombinationExpression GetExpression(C1.CollectionView.FilterCombination filterCombination, ICollection<object> values)
