@@ -26,7 +26,7 @@ namespace C1.DataFilter
         SelectionMode _selectionMode = SelectionMode.Multiple;
         string _displayMemberPath = string.Empty;
         string _valueMemberPath = string.Empty;
-        bool _showSerachBox = false;
+        bool _showSearchBox = false;
         bool _showSelectAll = true;
         int _maxHeight = 200;
         /// <summary>
@@ -82,8 +82,8 @@ namespace C1.DataFilter
         [DefaultValue(false)]
         public bool ShowSearchBox
         {
-            get { return _showSerachBox; }
-            set { SetField(ref _showSerachBox, value); }
+            get { return _showSearchBox; }
+            set { SetField(ref _showSearchBox, value); }
         }
         #region Properties
         /// <summary>
@@ -224,9 +224,9 @@ namespace C1.DataFilter
             {
                 // The value must be a CombinationExpression whose children are all
                 // OperationExpression, or the casts throw.
-                CombinationExpression item = (CombinationExpression)value;
+                CombinationExpression combination = (CombinationExpression)value;
 
-                if (item.FilterCombination == C1.CollectionView.FilterCombination.And)
+                if (combination.FilterCombination == C1.CollectionView.FilterCombination.And)
                 {
                     UnselectAll();
                 }
@@ -236,10 +236,10 @@ namespace C1.DataFilter
                     // Item_PropertyChanged and raises its own ValueChanged. In Single mode every
                     // selection clears the others, so only the last matching item in Items order
                     // stays selected.
-                    var ll = item.Expressions.Cast<OperationExpression>().Select(x => x.Value).ToList();
+                    var selectedValues = combination.Expressions.Cast<OperationExpression>().Select(x => x.Value).ToList();
                     foreach (var x in Items)
                     {
-                        x.Selected = ll.Contains(x.Value);
+                        x.Selected = selectedValues.Contains(x.Value);
                     }
                 }
             }
@@ -498,14 +498,14 @@ namespace C1.DataFilter
             // The old source is read through ItemsSource, so detaching must happen before
             // _itemsSource is overwritten. The rebuild also reads ItemsSource, so it must follow
             // the assignment.
-            var ll = ItemsSource as INotifyCollectionChanged;
-            if (ll != null)
-                ll.CollectionChanged -= ItemsSource_CollectionChanged;
+            var observable = ItemsSource as INotifyCollectionChanged;
+            if (observable != null)
+                observable.CollectionChanged -= ItemsSource_CollectionChanged;
             _itemsSource = itemsSource;
             UpdateItems(ItemsSource);
-            ll = _itemsSource as INotifyCollectionChanged;
-            if (ll != null)
-                ll.CollectionChanged += ItemsSource_CollectionChanged;
+            observable = _itemsSource as INotifyCollectionChanged;
+            if (observable != null)
+                observable.CollectionChanged += ItemsSource_CollectionChanged;
         }
 
         private CombinationExpression GetExpression(C1.CollectionView.FilterCombination filterCombination, ICollection<object> values)
