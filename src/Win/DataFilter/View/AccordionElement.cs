@@ -14,7 +14,7 @@ namespace C1.Win.DataFilter.View
 	/// </summary>
 	internal class AccordionElement : ColumnPanel
 	{
-		#region F
+		#region Fields
 
 		private readonly Filter _filter;
 		private readonly AccordionElementHeader _header;

@@ -10,7 +10,7 @@ namespace C1.Win.DataFilter.View
 	/// </summary>
 	internal class BoolFilterElement : CheckBoxElement, IFilterWithStyle, IFocusContainer
 	{
-		#region F
+		#region Fields
 
 		private BoolFilter _filter;
 		#endregion

@@ -13,7 +13,7 @@ namespace C1.Win.DataFilter.View
 	/// </summary>
 	internal class CalendarFilterElement : ControlHostElement, IFilterWithTheme, IFocusContainer
 	{
-		#region F
+		#region Fields
 
 		private CalendarFilter _filter;
 

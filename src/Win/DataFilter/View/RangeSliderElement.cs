@@ -11,7 +11,7 @@ namespace C1.Win.DataFilter.View
 	/// </summary>
 	internal class RangeSliderElement : BasePanel
 	{
-		#region F
+		#region Fields
 
 		ThumbElement _thumbLower;
 		ThumbElement _thumbUpper;

@@ -12,7 +12,7 @@ namespace C1.Win.DataFilter.View
 	/// </summary>
 	internal class ThumbElement : Element, IToolTipElement
 	{
-		#region F
+		#region Fields
 
 		private RangeSliderElement _owner;
 		private double _value;
