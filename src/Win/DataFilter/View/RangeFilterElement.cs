@@ -78,8 +78,8 @@ namespace C1.Win.DataFilter.View
             _upperEditor.Value = _filter.UpperValue;
             _lowerEditor.Value = _filter.LowerValue;                        
             _editorsPanel.Visible = _filter.EditorsVisible;
-            _lowerEditor.Incriment = _filter.Increment;
-            _upperEditor.Incriment = _filter.Increment;
+            _lowerEditor.Increment = _filter.Increment;
+            _upperEditor.Increment = _filter.Increment;
             // Any EditorsType not listed leaves the buttons as they were.
             switch (_filter.EditorsType)
             {

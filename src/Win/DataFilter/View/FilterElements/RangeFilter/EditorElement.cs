@@ -40,7 +40,7 @@ namespace C1.Win.DataFilter.View.FilterElements.RangeFilter
         /// Step for the arrows, keys and wheel. It defaults to 0, so stepping does nothing until
         /// this is set.
         /// </summary>
-        public double Incriment { get; set; }
+        public double Increment { get; set; }
 
         protected DataFilterTheme Theme => ((DataFilterView)GetParentOfType(typeof(DataFilterView))).Theme;
 
@@ -153,12 +153,12 @@ namespace C1.Win.DataFilter.View.FilterElements.RangeFilter
 
         public void IncValue()
         {
-            Value += Incriment;
+            Value += Increment;
         }
 
         public void DecValue()
         {
-            Value -= Incriment;
+            Value -= Increment;
         }
 
         private void UpdateEditor(double value)
