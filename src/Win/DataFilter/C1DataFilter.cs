@@ -285,7 +285,7 @@ namespace C1.Win.DataFilter
         {
             if (keyData == Keys.Tab || keyData == (Keys.Tab | Keys.Shift))
             {
-                List<Element> elements = _view.GetFocsableElements();
+                List<Element> elements = _view.GetFocusableElements();
                 int i = elements.FindIndex(e => (e as ControlHostElement)?.Control?.ContainsFocus == true);
                 if (i < 0)
                     i = elements.IndexOf(_xView.FocusedElement);

@@ -97,7 +97,7 @@ namespace C1.Win.DataFilter.View
         /// Builds the tab order across filters: only expanded-visible filter elements that
         /// implement IFocusContainer add their elements, in accordion order.
         /// </summary>
-        public List<Element> GetFocsableElements()
+        public List<Element> GetFocusableElements()
         {
             var elements = new List<Element>();
             foreach (AccordionElement item in _panel.Children)
