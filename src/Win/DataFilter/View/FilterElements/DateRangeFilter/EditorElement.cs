@@ -104,11 +104,11 @@ namespace C1.Win.DataFilter.View.FilterElements.DateRangeFilter
         protected override bool UpdateStyle(DynamicStyle ds, Element targetElement)
         {
             Color backColor, innerColor, borderColor;
-            GetArrowStyle(targetElement, out backColor,out innerColor, out borderColor);
+            GetArrowStyle(targetElement, out backColor, out borderColor, out innerColor);
             if (ds.Name == "DropDownButton")
             {
                 var dfv = (DataFilterView)GetParentOfType(typeof(DataFilterView));
-                ds.BackImage = dfv.GetImage(Glyphs.SpinArrowDown, backColor, innerColor, borderColor);
+                ds.BackImage = dfv.GetImage(Glyphs.SpinArrowDown, backColor, borderColor, innerColor);
                 return true;
             }
             return base.UpdateStyle(ds, targetElement);

@@ -75,17 +75,17 @@ namespace C1.Win.DataFilter.View.FilterElements.RangeFilter
         protected override bool UpdateStyle(DynamicStyle ds, Element targetElement)
         {
             Color backColor, innerColor, borderColor;
-            GetArrowStyle(targetElement, out backColor,out innerColor, out borderColor);
+            GetArrowStyle(targetElement, out backColor, out borderColor, out innerColor);
             if (ds.Name == "SpinArrowUp")
             {
                 var dfv = (DataFilterView)GetParentOfType(typeof(DataFilterView));
-                ds.BackImage = dfv.GetImage(Glyphs.SpinArrowUp, backColor, innerColor, borderColor);
+                ds.BackImage = dfv.GetImage(Glyphs.SpinArrowUp, backColor, borderColor, innerColor);
                 return true;
             }
             else if (ds.Name == "SpinArrowDown")
             {
                 var dfv = (DataFilterView)GetParentOfType(typeof(DataFilterView));
-                ds.BackImage = dfv.GetImage(Glyphs.SpinArrowDown, backColor, innerColor, borderColor);
+                ds.BackImage = dfv.GetImage(Glyphs.SpinArrowDown, backColor, borderColor, innerColor);
                 return true;
             }  
             return base.UpdateStyle(ds, targetElement);
