@@ -191,11 +191,11 @@ namespace C1.Win.DataFilter.View.FilterElements.CheckListFilter
                 if (p != null)
                 {
                     contentBounds = p.ContentBounds;
-                    C1.Framework.ScrollBarElement hScrollBar = p.ScrollBarVertical;
+                    C1.Framework.ScrollBarElement vScrollBar = p.ScrollBarVertical;
                     // In RTL, the vertical scroll bar's width is taken off so the rightmost column
                     // is not placed under the bar.
-                    if (isRtl && hScrollBar.IsVisible)
-                        contentBounds.Width -= hScrollBar.Width;
+                    if (isRtl && vScrollBar.IsVisible)
+                        contentBounds.Width -= vScrollBar.Width;
                 }
                 Point pt = contentBounds.Location;
                 int ypadding = RenderStyle.Margins.Top + RenderStyle.Padding.Top;
