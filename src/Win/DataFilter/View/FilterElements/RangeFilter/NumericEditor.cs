@@ -107,11 +107,11 @@ namespace C1.Win.DataFilter.View.FilterElements.RangeFilter
             {
                 var d = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
                 bool hasDot = Text.Contains(d);
-                bool adnDot = e.KeyChar.ToString() == d;
+                bool isDot = e.KeyChar.ToString() == d;
                 bool minus = e.KeyChar == '-';
                 bool minusPlace = SelectionStart == 0 && (!Text.Contains("-") || SelectionLength > 0);
 
-                if (!char.IsControl(e.KeyChar) && !char.IsNumber(e.KeyChar) && (!adnDot || hasDot) && !(minus && minusPlace))
+                if (!char.IsControl(e.KeyChar) && !char.IsNumber(e.KeyChar) && (!isDot || hasDot) && !(minus && minusPlace))
                     e.Handled = true;
 
                 base.OnKeyPress(e);
