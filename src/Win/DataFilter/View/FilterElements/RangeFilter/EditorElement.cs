@@ -127,21 +127,21 @@ namespace C1.Win.DataFilter.View.FilterElements.RangeFilter
 
             // Each arrow takes half the height, so an odd height such as 21 leaves one spare row
             // under 10 + 10.
-            int hb1 = bounds.Height / 2;
+            int arrowHeight = bounds.Height / 2;
 
             _upArrow.Layout(g);
-            _upArrow.SetSize(bw, hb1);
+            _upArrow.SetSize(bw, arrowHeight);
             if (isRtl)
                 _upArrow.Location = new Point(0, 0);
             else
                 _upArrow.Location = new Point(_editor.Bounds.Right, 0);
  
             _downArrow.Layout(g);
-            _downArrow.SetSize(bw, hb1);
+            _downArrow.SetSize(bw, arrowHeight);
             if (isRtl)
-                _downArrow.Location = new Point(0, hb1);
+                _downArrow.Location = new Point(0, arrowHeight);
             else
-                _downArrow.Location = new Point(_editor.Bounds.Right, hb1);
+                _downArrow.Location = new Point(_editor.Bounds.Right, arrowHeight);
    
             // The panel takes the editor's height while keeping the width from SizeToParent.
             SetSize(bounds.Size);
