@@ -417,22 +417,22 @@ namespace C1.Win.DataFilter.View
 		{
 			bool rtl = this.RightToLeft;
 			double coef = (double)RangeWidth / RangeValue;
-			int q = 0;
+			int direction = 0;
 			if (rtl)
 			{
 				// The inverse of UpdateThumbValue, then shifted by half a thumb width: the lower
 				// thumb moves toward the start and the upper toward the end. For example, value 50
 				// with coef 1.8 and width 6 puts the lower thumb at 87 and the upper at 93.
 				thumb.Position = RangeWidth - (int)((thumb.Value - MinValue) * coef);
-				q = thumb == _thumbUpper ? -1 : 1;
+				direction = thumb == _thumbUpper ? -1 : 1;
 			}
 			else
 			{
 				thumb.Position = (int)((thumb.Value - MinValue) * coef);
-				q = thumb == _thumbLower ? -1 : 1;
+				direction = thumb == _thumbLower ? -1 : 1;
 			}
 
-			thumb.Position += (thumb.Width / 2) * q;
+			thumb.Position += (thumb.Width / 2) * direction;
 			thumb.SetDirty();
 		}
 

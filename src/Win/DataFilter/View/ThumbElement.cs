@@ -54,18 +54,18 @@ namespace C1.Win.DataFilter.View
 				// and the direction. With width 6, the lower thumb in left-to-right layout loses 9
 				// and the upper loses 15. The owner then clamps the result.
 				Position = e.X - style.Padding.Left - style.Margins.Left;
-				int q = 0;
+				int offset = 0;
 				if (!rtl)
 				{
 
 					// The cast truncates: width 5 gives 12 and 7.
-					q = _isUpper ? (int)(2.5 * Width) : (int)(1.5 * Width);
+					offset = _isUpper ? (int)(2.5 * Width) : (int)(1.5 * Width);
 				}
 				else
 				{
-					q = _isUpper ? (int)(1.5 * Width) : (int)(2.5 * Width);
+					offset = _isUpper ? (int)(1.5 * Width) : (int)(2.5 * Width);
 				}
-				Position -= q;
+				Position -= offset;
 				Owner.UpdateThumbValue(this);
 				this.SetDirty();
 			}
