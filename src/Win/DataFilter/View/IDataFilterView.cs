@@ -29,7 +29,7 @@ namespace C1.Win.DataFilter.View
         // Sets header text
         void SetHeaderText(string text);
         // Applies style provider
-        void ApplyStyle(BaseThemeProvider provider, bool theme);
+        void ApplyStyle(BaseThemeProvider provider, bool themeApplied);
         #endregion methods
 
         #region events
