@@ -297,7 +297,7 @@ namespace C1.Win.DataFilter.View
             List<Element> elements = new List<Element>() { };
             if (_searchEditor.Visible) elements.Add(_searchEditor);
             if (_selectAll.Visible) elements.Add(_selectAll);
-            elements.AddRange(_checkList.Children.ToArray().Cast<Element>().Where(e => e.Visible && e.Enabled).ToList());            
+            elements.AddRange(_checkList.Children.ToArray().Where(e => e.Visible && e.Enabled).ToList());            
             return elements;
         }
     }

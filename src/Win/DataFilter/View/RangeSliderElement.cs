@@ -402,12 +402,12 @@ namespace C1.Win.DataFilter.View
 
 			// coef is pixels per unit. With RangeWidth 180 over 0..100 it is 1.8, so position 45
 			// gives 25, or 75 in right-to-left.
-			double coef = (double)RangeWidth / RangeValue;
+			double coef = RangeWidth / RangeValue;
 
 			if (rtl)
-				thumb.Value = ((double)(RangeWidth - thumb.Position) / coef) + MinValue;
+				thumb.Value = ((RangeWidth - thumb.Position) / coef) + MinValue;
 			else
-				thumb.Value = ((double)thumb.Position / coef) + MinValue;
+				thumb.Value = (thumb.Position / coef) + MinValue;
 		}
 
 		/// <summary>
@@ -416,7 +416,7 @@ namespace C1.Win.DataFilter.View
 		private void UpdateThumbPosition(ThumbElement thumb)
 		{
 			bool rtl = this.RightToLeft;
-			double coef = (double)RangeWidth / RangeValue;
+			double coef = RangeWidth / RangeValue;
 			int direction = 0;
 			if (rtl)
 			{

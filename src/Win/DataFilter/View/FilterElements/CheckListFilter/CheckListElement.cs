@@ -171,7 +171,7 @@ namespace C1.Win.DataFilter.View.FilterElements.CheckListFilter
             if (IsDirty)
             {
                 base.Layout(g);
-                VisibleCount = Children.ToArray().Count(x => ((C1.Framework.Element)x).IsVisible);
+                VisibleCount = Children.ToArray().Count(x => x.IsVisible);
             }
         }
 
@@ -225,7 +225,7 @@ namespace C1.Win.DataFilter.View.FilterElements.CheckListFilter
                 // A viewport narrower than one column gives 0 columns. Forcing 1 here avoids a
                 // division by zero below.
                 if (columns == 0) columns++;
-                int itemsInColumn = (int)Math.Ceiling((double)count / (double)columns);
+                int itemsInColumn = (int)Math.Ceiling((double)count / columns);
                 int pageCount = 0;
                 if (!isRtl)
                 {

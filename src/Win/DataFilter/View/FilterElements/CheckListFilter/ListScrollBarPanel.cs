@@ -41,7 +41,7 @@ namespace C1.Win.DataFilter.View.FilterElements.CheckListFilter
                     Height = size.Height;
                     ScrollBarElement hScrollBar = ScrollBarHorizontal;
                     if (hScrollBar.IsVisible)
-                        Height += (int)(SystemInformation.HorizontalScrollBarHeight * hScrollBar.ZoomFactor + (float)0.5);
+                        Height += (int)(SystemInformation.HorizontalScrollBarHeight * hScrollBar.ZoomFactor + 0.5f);
                 }
 
                 // A second layout pass runs because Height changed after the first pass.
