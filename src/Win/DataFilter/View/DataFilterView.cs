@@ -107,8 +107,7 @@ namespace C1.Win.DataFilter.View
                 // matched none in AddFilter throws here.
                 if (item.FilterElement.Visible && filterElement is IFocusContainer)
                 {
-                    List<Element> filterElements = ((IFocusContainer)filterElement).GetFocusableElements();
-                    elements.AddRange(filterElements);
+                    elements.AddRange(((IFocusContainer)filterElement).GetFocusableElements());
                 }
             }          
             return elements;

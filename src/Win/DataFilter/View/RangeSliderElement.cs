@@ -97,8 +97,7 @@ namespace C1.Win.DataFilter.View
 			get
 			{
 				var style = RenderStyle;
-				var w = this.Width - ThumbWidth * 2 - style.Padding.Width - style.Margins.Width;
-				return w;
+				return this.Width - ThumbWidth * 2 - style.Padding.Width - style.Margins.Width;
 			}
 		}
 
@@ -297,7 +296,6 @@ namespace C1.Win.DataFilter.View
 		/// </summary>
 		protected override void LayoutChildren(Graphics g)
 		{
-			bool rtl = this.RightToLeft;
 			var style = RenderStyle;
 
 			// Integer centring: a height of 20 and a thumb of 16 give y = 10 - 8 = 2.

@@ -35,7 +35,6 @@ namespace C1.Win.DataFilter.View
 		/// </summary>
 		public ThumbElement(bool upper = false)
 		{
-			_isUpper = false;
 			_isUpper = upper;
 			HitTestable = true;
 			Style = new C1.Framework.Style { BackColor = Color.Black  };

@@ -25,9 +25,8 @@ namespace C1.Win.DataFilter.View.FilterElements.CheckListFilter
         {
             if (IsDirty)
             {
-                ScrollablePanel container = ScrollablePanel;
                 // The content is laid out first so its size is known before the height is chosen.
-                container.Layout(g);
+                ScrollablePanel.Layout(g);
 
                 base.Layout(g);
 
