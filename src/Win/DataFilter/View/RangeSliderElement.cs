@@ -11,7 +11,7 @@ namespace C1.Win.DataFilter.View
 	/// </summary>
 	internal class RangeSliderElement : BasePanel
 	{
-		#region F
+		#region Fields
 
 		ThumbElement _thumbLower;
 		ThumbElement _thumbUpper;
@@ -97,8 +97,7 @@ namespace C1.Win.DataFilter.View
 			get
 			{
 				var style = RenderStyle;
-				var w = this.Width - ThumbWidth * 2 - style.Padding.Width - style.Margins.Width;
-				return w;
+				return this.Width - ThumbWidth * 2 - style.Padding.Width - style.Margins.Width;
 			}
 		}
 
@@ -297,7 +296,6 @@ namespace C1.Win.DataFilter.View
 		/// </summary>
 		protected override void LayoutChildren(Graphics g)
 		{
-			bool rtl = this.RightToLeft;
 			var style = RenderStyle;
 
 			// Integer centring: a height of 20 and a thumb of 16 give y = 10 - 8 = 2.
@@ -402,12 +400,12 @@ namespace C1.Win.DataFilter.View
 
 			// coef is pixels per unit. With RangeWidth 180 over 0..100 it is 1.8, so position 45
 			// gives 25, or 75 in right-to-left.
-			double coef = (double)RangeWidth / RangeValue;
+			double coef = RangeWidth / RangeValue;
 
 			if (rtl)
-				thumb.Value = ((double)(RangeWidth - thumb.Position) / coef) + MinValue;
+				thumb.Value = ((RangeWidth - thumb.Position) / coef) + MinValue;
 			else
-				thumb.Value = ((double)thumb.Position / coef) + MinValue;
+				thumb.Value = (thumb.Position / coef) + MinValue;
 		}
 
 		/// <summary>
@@ -416,23 +414,23 @@ namespace C1.Win.DataFilter.View
 		private void UpdateThumbPosition(ThumbElement thumb)
 		{
 			bool rtl = this.RightToLeft;
-			double coef = (double)RangeWidth / RangeValue;
-			int q = 0;
+			double coef = RangeWidth / RangeValue;
+			int direction = 0;
 			if (rtl)
 			{
 				// The inverse of UpdateThumbValue, then shifted by half a thumb width: the lower
 				// thumb moves toward the start and the upper toward the end. For example, value 50
 				// with coef 1.8 and width 6 puts the lower thumb at 87 and the upper at 93.
 				thumb.Position = RangeWidth - (int)((thumb.Value - MinValue) * coef);
-				q = thumb == _thumbUpper ? -1 : 1;
+				direction = thumb == _thumbUpper ? -1 : 1;
 			}
 			else
 			{
 				thumb.Position = (int)((thumb.Value - MinValue) * coef);
-				q = thumb == _thumbLower ? -1 : 1;
+				direction = thumb == _thumbLower ? -1 : 1;
 			}
 
-			thumb.Position += (thumb.Width / 2) * q;
+			thumb.Position += (thumb.Width / 2) * direction;
 			thumb.SetDirty();
 		}
 

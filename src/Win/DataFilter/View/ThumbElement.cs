@@ -12,7 +12,7 @@ namespace C1.Win.DataFilter.View
 	/// </summary>
 	internal class ThumbElement : Element, IToolTipElement
 	{
-		#region F
+		#region Fields
 
 		private RangeSliderElement _owner;
 		private double _value;
@@ -35,7 +35,6 @@ namespace C1.Win.DataFilter.View
 		/// </summary>
 		public ThumbElement(bool upper = false)
 		{
-			_isUpper = false;
 			_isUpper = upper;
 			HitTestable = true;
 			Style = new C1.Framework.Style { BackColor = Color.Black  };
@@ -54,18 +53,18 @@ namespace C1.Win.DataFilter.View
 				// and the direction. With width 6, the lower thumb in left-to-right layout loses 9
 				// and the upper loses 15. The owner then clamps the result.
 				Position = e.X - style.Padding.Left - style.Margins.Left;
-				int q = 0;
+				int offset = 0;
 				if (!rtl)
 				{
 
 					// The cast truncates: width 5 gives 12 and 7.
-					q = _isUpper ? (int)(2.5 * Width) : (int)(1.5 * Width);
+					offset = _isUpper ? (int)(2.5 * Width) : (int)(1.5 * Width);
 				}
 				else
 				{
-					q = _isUpper ? (int)(1.5 * Width) : (int)(2.5 * Width);
+					offset = _isUpper ? (int)(1.5 * Width) : (int)(2.5 * Width);
 				}
-				Position -= q;
+				Position -= offset;
 				Owner.UpdateThumbValue(this);
 				this.SetDirty();
 			}

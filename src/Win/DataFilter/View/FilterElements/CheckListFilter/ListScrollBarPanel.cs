@@ -25,9 +25,8 @@ namespace C1.Win.DataFilter.View.FilterElements.CheckListFilter
         {
             if (IsDirty)
             {
-                ScrollablePanel container = ScrollablePanel;
                 // The content is laid out first so its size is known before the height is chosen.
-                container.Layout(g);
+                ScrollablePanel.Layout(g);
 
                 base.Layout(g);
 
@@ -41,7 +40,7 @@ namespace C1.Win.DataFilter.View.FilterElements.CheckListFilter
                     Height = size.Height;
                     ScrollBarElement hScrollBar = ScrollBarHorizontal;
                     if (hScrollBar.IsVisible)
-                        Height += (int)(SystemInformation.HorizontalScrollBarHeight * hScrollBar.ZoomFactor + (float)0.5);
+                        Height += (int)(SystemInformation.HorizontalScrollBarHeight * hScrollBar.ZoomFactor + 0.5f);
                 }
 
                 // A second layout pass runs because Height changed after the first pass.

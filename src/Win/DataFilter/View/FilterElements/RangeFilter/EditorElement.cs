@@ -40,7 +40,7 @@ namespace C1.Win.DataFilter.View.FilterElements.RangeFilter
         /// Step for the arrows, keys and wheel. It defaults to 0, so stepping does nothing until
         /// this is set.
         /// </summary>
-        public double Incriment { get; set; }
+        public double Increment { get; set; }
 
         protected DataFilterTheme Theme => ((DataFilterView)GetParentOfType(typeof(DataFilterView))).Theme;
 
@@ -75,17 +75,17 @@ namespace C1.Win.DataFilter.View.FilterElements.RangeFilter
         protected override bool UpdateStyle(DynamicStyle ds, Element targetElement)
         {
             Color backColor, innerColor, borderColor;
-            GetArrowStyle(targetElement, out backColor,out innerColor, out borderColor);
+            GetArrowStyle(targetElement, out backColor, out borderColor, out innerColor);
             if (ds.Name == "SpinArrowUp")
             {
                 var dfv = (DataFilterView)GetParentOfType(typeof(DataFilterView));
-                ds.BackImage = dfv.GetImage(Glyphs.SpinArrowUp, backColor, innerColor, borderColor);
+                ds.BackImage = dfv.GetImage(Glyphs.SpinArrowUp, backColor, borderColor, innerColor);
                 return true;
             }
             else if (ds.Name == "SpinArrowDown")
             {
                 var dfv = (DataFilterView)GetParentOfType(typeof(DataFilterView));
-                ds.BackImage = dfv.GetImage(Glyphs.SpinArrowDown, backColor, innerColor, borderColor);
+                ds.BackImage = dfv.GetImage(Glyphs.SpinArrowDown, backColor, borderColor, innerColor);
                 return true;
             }  
             return base.UpdateStyle(ds, targetElement);
@@ -127,21 +127,21 @@ namespace C1.Win.DataFilter.View.FilterElements.RangeFilter
 
             // Each arrow takes half the height, so an odd height such as 21 leaves one spare row
             // under 10 + 10.
-            int hb1 = bounds.Height / 2;
+            int arrowHeight = bounds.Height / 2;
 
             _upArrow.Layout(g);
-            _upArrow.SetSize(bw, hb1);
+            _upArrow.SetSize(bw, arrowHeight);
             if (isRtl)
                 _upArrow.Location = new Point(0, 0);
             else
                 _upArrow.Location = new Point(_editor.Bounds.Right, 0);
  
             _downArrow.Layout(g);
-            _downArrow.SetSize(bw, hb1);
+            _downArrow.SetSize(bw, arrowHeight);
             if (isRtl)
-                _downArrow.Location = new Point(0, hb1);
+                _downArrow.Location = new Point(0, arrowHeight);
             else
-                _downArrow.Location = new Point(_editor.Bounds.Right, hb1);
+                _downArrow.Location = new Point(_editor.Bounds.Right, arrowHeight);
    
             // The panel takes the editor's height while keeping the width from SizeToParent.
             SetSize(bounds.Size);
@@ -153,12 +153,12 @@ namespace C1.Win.DataFilter.View.FilterElements.RangeFilter
 
         public void IncValue()
         {
-            Value += Incriment;
+            Value += Increment;
         }
 
         public void DecValue()
         {
-            Value -= Incriment;
+            Value -= Increment;
         }
 
         private void UpdateEditor(double value)
