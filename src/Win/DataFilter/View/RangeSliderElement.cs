@@ -369,7 +369,7 @@ namespace C1.Win.DataFilter.View
 		}
 
 		/// <summary>
-		/// Computes the thumb position from the selected value.
+		/// Computes the selected value from the position of the thumb.
 		/// </summary>
 		public void UpdateThumbValue(ThumbElement thumb)
 		{
@@ -409,7 +409,7 @@ namespace C1.Win.DataFilter.View
 		}
 
 		/// <summary>
-		/// Computes the selected value from the position of the thumb.
+		/// Computes the thumb position from the selected value.
 		/// </summary>
 		private void UpdateThumbPosition(ThumbElement thumb)
 		{
