@@ -41,10 +41,10 @@ namespace C1.Win.Input
         public override void OnMouseDown(MouseEventArgs e)
         {
             base.OnMouseDown(e);
-            MultiSelectElement ownerCompat = Owner;
-            if (ownerCompat != null)
+            MultiSelectElement owner = Owner;
+            if (owner != null)
             {
-                ownerCompat.HandleDropDownButtonMouseDown();
+                owner.HandleDropDownButtonMouseDown();
             }
         }
 

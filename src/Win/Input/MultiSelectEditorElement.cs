@@ -238,10 +238,10 @@ namespace C1.Win.Input
 
         private void AddTagToSelectedItemCollection(string tag)
         {
-            MultiSelectElement ownerCompat = Owner;
-            if (ownerCompat != null)
+            MultiSelectElement owner = Owner;
+            if (owner != null)
             {
-                ownerCompat.AddTagToSelectedItemCollection(tag);
+                owner.AddTagToSelectedItemCollection(tag);
             }
         }
 
@@ -253,28 +253,28 @@ namespace C1.Win.Input
 
         private void RemoveTagFromSelectedItemCollection(string tag)
         {
-            MultiSelectElement ownerCompat = Owner;
-            if (ownerCompat != null)
+            MultiSelectElement owner = Owner;
+            if (owner != null)
             {
-                ownerCompat.RemoveTagFromSelectedItemCollection(tag);
+                owner.RemoveTagFromSelectedItemCollection(tag);
             }
         }
 
         private void ReplaceTagInSelectedItemCollection(string oldTag, string newTag)
         {
-            MultiSelectElement ownerCompat = Owner;
-            if (ownerCompat != null)
+            MultiSelectElement owner = Owner;
+            if (owner != null)
             {
-                ownerCompat.ReplaceTagInSelectedItemCollection(oldTag, newTag);
+                owner.ReplaceTagInSelectedItemCollection(oldTag, newTag);
             }
         }
 
         private void ResetTagsInSelectedItemCollection(string[] tags)
         {
-            MultiSelectElement ownerCompat = Owner;
-            if (ownerCompat != null)
+            MultiSelectElement owner = Owner;
+            if (owner != null)
             {
-                ownerCompat.ResetTagsInSelectedItemCollection(tags);
+                owner.ResetTagsInSelectedItemCollection(tags);
             }
         }
 
@@ -289,55 +289,55 @@ namespace C1.Win.Input
 
         private void TagEditor_MouseDown(object sender, MouseEventArgs e)
         {
-            MultiSelectElement ownerCompat = Owner;
-            if (ownerCompat != null)
+            MultiSelectElement owner = Owner;
+            if (owner != null)
             {
-                ownerCompat.HandleEditorMouseDown();
+                owner.HandleEditorMouseDown();
             }
         }
 
         private void TagEditor_Click(object sender, EventArgs e)
         {
-            MultiSelectElement ownerCompat = Owner;
-            if (ownerCompat != null)
+            MultiSelectElement owner = Owner;
+            if (owner != null)
             {
-                ownerCompat.HandleEditorClick(e);
+                owner.HandleEditorClick(e);
             }
         }
 
         private void TagEditor_MouseClick(object sender, MouseEventArgs e)
         {
-            MultiSelectElement ownerCompat = Owner;
-            if (ownerCompat != null)
+            MultiSelectElement owner = Owner;
+            if (owner != null)
             {
-                ownerCompat.HandleEditorMouseClick(e);
+                owner.HandleEditorMouseClick(e);
             }
         }
 
         private void TagEditor_MouseDoubleClick(object sender, MouseEventArgs e)
         {
-            MultiSelectElement ownerCompat = Owner;
-            if (ownerCompat != null)
+            MultiSelectElement owner = Owner;
+            if (owner != null)
             {
-                ownerCompat.HandleEditorMouseDoubleClick(e);
+                owner.HandleEditorMouseDoubleClick(e);
             }
         }
 
         private void TagEditor_DoubleClick(object sender, EventArgs e)
         {
-            MultiSelectElement ownerCompat = Owner;
-            if (ownerCompat != null)
+            MultiSelectElement owner = Owner;
+            if (owner != null)
             {
-                ownerCompat.HandleEditorDoubleClick(e);
+                owner.HandleEditorDoubleClick(e);
             }
         }
 
         private void TagEditor_KeyDown(object sender, KeyEventArgs e)
         {
-            MultiSelectElement ownerCompat = Owner;
-            if (ownerCompat != null)
+            MultiSelectElement owner = Owner;
+            if (owner != null)
             {
-                ownerCompat.HandleEditorKeyDown(e);
+                owner.HandleEditorKeyDown(e);
             }
         }
 
