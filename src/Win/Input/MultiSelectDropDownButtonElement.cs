@@ -91,11 +91,11 @@ namespace C1.Win.Input
         /// </summary>
         internal void HideBorder()
         {
-            Style.Border = (Framework.Thickness)0;
-            Style.Hot.Border = (Framework.Thickness)0;
-            Style.Pressed.Border = (Framework.Thickness)0;
-            Style.HotPressed.Border = (Framework.Thickness)0;
-            Style.Disabled.Border = (Framework.Thickness)0;
+            Style.Border = 0;
+            Style.Hot.Border = 0;
+            Style.Pressed.Border = 0;
+            Style.HotPressed.Border = 0;
+            Style.Disabled.Border = 0;
         }
 
         /// <summary>
