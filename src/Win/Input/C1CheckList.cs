@@ -361,13 +361,13 @@ namespace C1.Win.Input
                     return;
                 }
 
-                var n = GetNodeAtPoint(this.GetBounds(fe).Location);
+                var node = GetNodeAtPoint(this.GetBounds(fe).Location);
 
                 // Space flips the selection of the focused node when check boxes are shown, so
                 // checking a box and selecting an item stay the same action.
-                if (n != null && e.KeyCode == Keys.Space && this.CheckBoxes)
+                if (node != null && e.KeyCode == Keys.Space && this.CheckBoxes)
                 {
-                    n.Selected = !n.Selected;
+                    node.Selected = !node.Selected;
                 }
 
                 base.OnKeyDown(e);
@@ -1082,7 +1082,6 @@ namespace C1.Win.Input
 
         internal C1CheckListItem GetSelectedItem(string textValue, bool caseInsensitive = false)
         {
-            var selItems = this.SelectedItems;
             return this.SelectedItems.FirstOrDefault(x =>
             {
                 if (caseInsensitive)
@@ -1207,9 +1206,9 @@ namespace C1.Win.Input
         }
 
         [System.Reflection.Obfuscation(Exclude = false)]
-        internal void SetThemePath(string tag)
+        internal void SetThemePath(string themePath)
         {
-            _treeView.ThemePath = tag;
+            _treeView.ThemePath = themePath;
         }
 
 
