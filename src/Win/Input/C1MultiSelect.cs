@@ -851,7 +851,7 @@ namespace C1.Win.Input
             _checkList.EnableFindingItem();
             if (DroppedDown)
             {
-                var itemFinded = _checkList.FindNotSelectedItem(text, false);
+                var foundItem = _checkList.FindNotSelectedItem(text, false);
                 // _itemForFind records the item this method selected itself, so the previous match
                 // is unselected before the next one is picked. If the user has already unselected
                 // it, the old reference is left as is.
@@ -862,9 +862,9 @@ namespace C1.Win.Input
                 }
                 // A match is shown by selecting it and scrolling to it. With no match, nothing
                 // stays selected from earlier finds.
-                if (itemFinded != null)
+                if (foundItem != null)
                 {
-                    _itemForFind = itemFinded;
+                    _itemForFind = foundItem;
                     _itemForFind.Selected = true;
                     _checkList.ScrollToItem(_itemForFind);
                 }

@@ -418,10 +418,10 @@ namespace C1.Win.Input
                             tagEditor.Width = overallWidthOfElements + left;
 
                             // if control should be autosized then get max elem location
-                            int prefferedHeight = 0;
+                            int preferredHeight = 0;
                             for (int i = 0; i < children.Count; i++)
-                                prefferedHeight = Math.Max(prefferedHeight, children[i].Location.Y + children[i].Height + top);
-                            tagEditor.Height = prefferedHeight;
+                                preferredHeight = Math.Max(preferredHeight, children[i].Location.Y + children[i].Height + top);
+                            tagEditor.Height = preferredHeight;
                         }
                     } 
                     else
