@@ -41,20 +41,20 @@ namespace C1.Win.Input
 		{
 			get
 			{
-				var cb = TextBox;
+				var textBox = TextBox;
 				// An empty box that holds DBNull outside edit mode reads as empty, so the
 				// placeholder text never leaks into Text.
-				if (cb != null && (cb.EditMode || cb.Value != DBNull.Value))
-					return cb.Text;
+				if (textBox != null && (textBox.EditMode || textBox.Value != DBNull.Value))
+					return textBox.Text;
 				else
 					return string.Empty;
 			}
 			set
 			{
-				var cb = TextBox;
-				if (cb != null)
+				var textBox = TextBox;
+				if (textBox != null)
 				{
-					cb.Text = value;
+					textBox.Text = value;
 				}
 			}
 		}
@@ -180,9 +180,9 @@ namespace C1.Win.Input
 			// stripped. For example, with separator ";" the text "abc;" places "abc".
 			if (!string.IsNullOrEmpty(Separator) && text.Length >= this.Separator.Length)
 			{
-				var str = text.Substring(text.Length - Separator.Length);
+				var ending = text.Substring(text.Length - Separator.Length);
 
-				if (Separator == str)
+				if (Separator == ending)
 				{
 					return PlaceTagToViewModel(text.Substring(0, text.Length - Separator.Length));
 				}
