@@ -894,8 +894,7 @@ namespace C1.Win.Input
 
         private TagElement CreateTagElement(string tagText, bool showRemoveButton)
         {
-            TagElement tagElement = new TagElement(tagText, showRemoveButton, _themeProvider);
-            return tagElement;
+            return new TagElement(tagText, showRemoveButton, _themeProvider);
         }
 
         /// <summary>
