@@ -574,7 +574,7 @@ namespace C1.Win.Input
                 {
                     // Null entries in the collection compare as null and so never match the
                     // lowered text.
-                    if ((item?.ToString().ToLower() ?? null) == loweredTagText)
+                    if (item?.ToString().ToLower() == loweredTagText)
                     {
                         isAlreadyContains = true;
                         break;
