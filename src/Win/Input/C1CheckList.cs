@@ -175,7 +175,7 @@ namespace C1.Win.Input
                 if (_tp != null)
                 {
                     string path = this.ThemePath;
-                    c1Styles.CheckBoxStyle = (CheckBoxStyle)(_tp.GetEnum(path + "Common\\CheckBoxStyle", c1Styles.CheckBoxStyle));
+                    c1Styles.CheckBoxStyle = _tp.GetEnum(path + "Common\\CheckBoxStyle", c1Styles.CheckBoxStyle);
                     c1Styles.BorderColor = _tp.GetColor(path + "Common\\BorderColor", this.BorderColor);
                 }
 
@@ -218,8 +218,8 @@ namespace C1.Win.Input
                 {
                     string path = this.ThemePath;
                     styles.Font = Input.Theme.MultiSelect.BaseStyle.GetThemedFont(_tp, path + "Common\\Font", styles.Font);
-                    styles.HorizontalAlign = (HorizontalAlignment)_tp.GetEnum(path + "Common\\HorizontalAlign", styles.HorizontalAlign);
-                    styles.VerticalAlign = (System.Windows.Forms.VisualStyles.VerticalAlignment)_tp.GetEnum(path + "Common\\VerticalAlign", styles.VerticalAlign);
+                    styles.HorizontalAlign = _tp.GetEnum(path + "Common\\HorizontalAlign", styles.HorizontalAlign);
+                    styles.VerticalAlign = _tp.GetEnum(path + "Common\\VerticalAlign", styles.VerticalAlign);
                     styles.WordWrap = _tp.GetBool(path + "Common\\WordWrap", styles.WordWrap);
                 }
             }
@@ -341,8 +341,8 @@ namespace C1.Win.Input
                     string path = this.ThemePath;
                     this.ApplyBrush(style, path + "Header\\Background");
                     style.ForeColor = _tp.GetColor(path + "Header\\ForeColor", style.ForeColor);
-                    style.HorizontalAlign = (HorizontalAlignment)_tp.GetEnum(path + "Header\\HorizontalAlign", style.HorizontalAlign);
-                    style.VerticalAlign = (System.Windows.Forms.VisualStyles.VerticalAlignment)_tp.GetEnum(path + "Header\\VerticalAlign", style.VerticalAlign);
+                    style.HorizontalAlign = _tp.GetEnum(path + "Header\\HorizontalAlign", style.HorizontalAlign);
+                    style.VerticalAlign = _tp.GetEnum(path + "Header\\VerticalAlign", style.VerticalAlign);
                     style.WordWrap = _tp.GetBool(path + "Header\\WordWrap", style.WordWrap);
                     style.Font = Input.Theme.MultiSelect.BaseStyle.GetThemedFont(_tp, path + "Header\\Font", style.Font);
                 }
