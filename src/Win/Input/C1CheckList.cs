@@ -175,7 +175,7 @@ namespace C1.Win.Input
                 if (_tp != null)
                 {
                     string path = this.ThemePath;
-                    c1Styles.CheckBoxStyle = (CheckBoxStyle)(_tp.GetEnum(path + "Common\\CheckBoxStyle", c1Styles.CheckBoxStyle));
+                    c1Styles.CheckBoxStyle = _tp.GetEnum(path + "Common\\CheckBoxStyle", c1Styles.CheckBoxStyle);
                     c1Styles.BorderColor = _tp.GetColor(path + "Common\\BorderColor", this.BorderColor);
                 }
 
@@ -218,8 +218,8 @@ namespace C1.Win.Input
                 {
                     string path = this.ThemePath;
                     styles.Font = Input.Theme.MultiSelect.BaseStyle.GetThemedFont(_tp, path + "Common\\Font", styles.Font);
-                    styles.HorizontalAlign = (HorizontalAlignment)_tp.GetEnum(path + "Common\\HorizontalAlign", styles.HorizontalAlign);
-                    styles.VerticalAlign = (System.Windows.Forms.VisualStyles.VerticalAlignment)_tp.GetEnum(path + "Common\\VerticalAlign", styles.VerticalAlign);
+                    styles.HorizontalAlign = _tp.GetEnum(path + "Common\\HorizontalAlign", styles.HorizontalAlign);
+                    styles.VerticalAlign = _tp.GetEnum(path + "Common\\VerticalAlign", styles.VerticalAlign);
                     styles.WordWrap = _tp.GetBool(path + "Common\\WordWrap", styles.WordWrap);
                 }
             }
@@ -341,8 +341,8 @@ namespace C1.Win.Input
                     string path = this.ThemePath;
                     this.ApplyBrush(style, path + "Header\\Background");
                     style.ForeColor = _tp.GetColor(path + "Header\\ForeColor", style.ForeColor);
-                    style.HorizontalAlign = (HorizontalAlignment)_tp.GetEnum(path + "Header\\HorizontalAlign", style.HorizontalAlign);
-                    style.VerticalAlign = (System.Windows.Forms.VisualStyles.VerticalAlignment)_tp.GetEnum(path + "Header\\VerticalAlign", style.VerticalAlign);
+                    style.HorizontalAlign = _tp.GetEnum(path + "Header\\HorizontalAlign", style.HorizontalAlign);
+                    style.VerticalAlign = _tp.GetEnum(path + "Header\\VerticalAlign", style.VerticalAlign);
                     style.WordWrap = _tp.GetBool(path + "Header\\WordWrap", style.WordWrap);
                     style.Font = Input.Theme.MultiSelect.BaseStyle.GetThemedFont(_tp, path + "Header\\Font", style.Font);
                 }
@@ -361,13 +361,13 @@ namespace C1.Win.Input
                     return;
                 }
 
-                var n = GetNodeAtPoint(this.GetBounds(fe).Location);
+                var node = GetNodeAtPoint(this.GetBounds(fe).Location);
 
                 // Space flips the selection of the focused node when check boxes are shown, so
                 // checking a box and selecting an item stay the same action.
-                if (n != null && e.KeyCode == Keys.Space && this.CheckBoxes)
+                if (node != null && e.KeyCode == Keys.Space && this.CheckBoxes)
                 {
-                    n.Selected = !n.Selected;
+                    node.Selected = !node.Selected;
                 }
 
                 base.OnKeyDown(e);
@@ -1082,7 +1082,6 @@ namespace C1.Win.Input
 
         internal C1CheckListItem GetSelectedItem(string textValue, bool caseInsensitive = false)
         {
-            var selItems = this.SelectedItems;
             return this.SelectedItems.FirstOrDefault(x =>
             {
                 if (caseInsensitive)
@@ -1207,9 +1206,9 @@ namespace C1.Win.Input
         }
 
         [System.Reflection.Obfuscation(Exclude = false)]
-        internal void SetThemePath(string tag)
+        internal void SetThemePath(string themePath)
         {
-            _treeView.ThemePath = tag;
+            _treeView.ThemePath = themePath;
         }
 
 

@@ -418,10 +418,10 @@ namespace C1.Win.Input
                             tagEditor.Width = overallWidthOfElements + left;
 
                             // if control should be autosized then get max elem location
-                            int prefferedHeight = 0;
+                            int preferredHeight = 0;
                             for (int i = 0; i < children.Count; i++)
-                                prefferedHeight = Math.Max(prefferedHeight, children[i].Location.Y + children[i].Height + top);
-                            tagEditor.Height = prefferedHeight;
+                                preferredHeight = Math.Max(preferredHeight, children[i].Location.Y + children[i].Height + top);
+                            tagEditor.Height = preferredHeight;
                         }
                     } 
                     else
@@ -894,8 +894,7 @@ namespace C1.Win.Input
 
         private TagElement CreateTagElement(string tagText, bool showRemoveButton)
         {
-            TagElement tagElement = new TagElement(tagText, showRemoveButton, _themeProvider);
-            return tagElement;
+            return new TagElement(tagText, showRemoveButton, _themeProvider);
         }
 
         /// <summary>
